@@ -1,0 +1,331 @@
+using System;
+using System.Linq;
+using System.Text;
+using GooglePlayGames;
+using Facebook.Unity;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+public class GPG_CloudSaveSystem
+{
+    private static GPG_CloudSaveSystem _instance;
+    private string saveString = string.Empty;
+
+    public static GPG_CloudSaveSystem Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new GPG_CloudSaveSystem();
+            }
+            return _instance;
+        }
+    }
+
+    private static string m_saveName = "Medieval_Clicker";
+
+    private bool Authenticated
+    {
+        get
+        {
+            return Social.Active.localUser.authenticated;
+        }
+    }
+
+    private bool m_saving;
+
+    /// <summary>
+    /// Process the cloud data with the provided method.
+    /// </summary>
+    /// <param name="cloudData">Cloud data.</param>
+    private void ProcessCloudData(byte[] cloudData)
+    {
+        if (cloudData == null || cloudData.Length == 0)
+        {
+            MobileDebug.Log("No data saved to the cloud yet...");
+            return;
+        }
+    }
+
+    /// <summary>
+    /// Loads from cloud.
+    /// </summary>
+    public void LoadFromCloud()
+    {
+        if (Authenticated)
+        {
+            MobileDebug.Log("Loading progress from the cloud... filename: " + m_saveName);
+            // Both load and save open the same slot; this flag tells SavedGameOpened whether to
+            // read the data or prepare a write.
+            m_saving = false;
+            ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveName, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
+        }
+        else
+        {
+            MobileDebug.Log("Not authenticated! when preparing to load from cloud!");
+        }
+    }
+
+    /// <summary>
+    /// Saves to cloud.
+    /// </summary>
+    public void SaveToCloud()
+    {
+        if (Authenticated)
+        {
+            MobileDebug.Log("Saving progress to the cloud... filename: " + m_saveName);
+            m_saving = true;
+            ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveName, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
+        }
+        else
+        {
+            MobileDebug.Log("Not authenticated when preparing to save to cloud!");
+        }
+    }
+
+    private bool firstSave = true;
+    private byte[] gameDataBytes;
+    private ISavedGameMetadata metaDataGame;
+    private SavedGameMetadataUpdate updatedMetadata;
+
+    /// <summary>
+    /// Callback methods for open save game
+    /// </summary>
+    /// <param name="status">Status.</param>
+    /// <param name="game">Game.</param>
+    private void SavedGameOpened(SavedGameRequestStatus status, ISavedGameMetadata game)
+    {
+
+        // On a failed open the callback returns without any log, and metaDataGame keeps whatever
+        // the previous open stored.
+        if (Instance == null || status != SavedGameRequestStatus.Success || game == null)
+        {
+            return;
+        }
+
+        // A save that has never been written reports zero played time, so zero here marks a first
+        // save.
+        if (game.TotalTimePlayed.TotalSeconds > 0)
+        {
+            firstSave = false;
+        }
+        else
+        {
+            firstSave = true;
+        }
+
+
+        if (status == SavedGameRequestStatus.Success)
+        {
+            metaDataGame = game;
+
+            // A save only prepares the metadata here. FinalSave must be called afterwards with the
+            // game bytes to commit the write.
+            if (m_saving)
+            {
+
+                var updateForMetaData = new SavedGameMetadataUpdate.Builder();
+                int localPhase = GlobalManager.Instance.phase;
+                int localLvl = GlobalManager.Instance.evolution.lvl;
+                MobileDebug.Log("Cuando preparo el metadata tengo prestigio " + localLvl + " fase " + localPhase);
+                // The played time carries progress rather than real time: hours hold the level and
+                // minutes hold the phase. Level 3, phase 12 gives 3h 12m. TimeSpan carries minutes
+                // of 60 or more into hours, so a phase of 60 or more would not read back as the
+                // same pair.
+                updateForMetaData.mNewPlayedTime = new TimeSpan(localLvl, localPhase, 0);
+                MobileDebug.Log("y le añado el tiempo al metadata prestigio " + updateForMetaData.mNewPlayedTime.Value.Hours + " fase " + updateForMetaData.mNewPlayedTime.Value.Minutes);
+
+                updatedMetadata = updateForMetaData.Build();
+            }
+            else
+            {
+                ((PlayGamesPlatform)Social.Active).SavedGame.ReadBinaryData(metaDataGame, SavedGameLoaded);
+            }
+        }
+        else
+        {
+            MobileDebug.Log("Error opening game: " + status + " o la partida es nula");
+        }
+    }
+
+    public bool AreWeInAFurtherPhase()
+    {
+        int localPhase = GlobalManager.Instance.phase;
+        int localLvl = GlobalManager.Instance.evolution.lvl;
+        TimeSpan localTS = new TimeSpan(localLvl, localPhase, 0);
+        if (metaDataGame != null)
+        {
+            // Compares the (level, phase) pair as one duration, so a higher level always wins
+            // whatever the phase. Returns false while nothing has been opened yet.
+            if (localTS.Subtract(metaDataGame.TotalTimePlayed).TotalSeconds > 0)
+            {
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Reads hours back as the level and minutes as the phase. metaDataGame must have been set by a
+    /// successful open first.
+    /// </summary>
+    public void GetCloudGameInfo(ref int pr, ref int ph)
+    {
+        ph = metaDataGame.TotalTimePlayed.Minutes;
+        pr = metaDataGame.TotalTimePlayed.Hours;
+    }
+
+    /// <summary>
+    /// Depends on SaveToCloud having opened the slot and built updatedMetadata; the open is
+    /// asynchronous, so this must run after its callback.
+    /// </summary>
+    public void FinalSave(byte[] gDBytes)
+    {
+        gameDataBytes = gDBytes;
+        ((PlayGamesPlatform)Social.Active).SavedGame.CommitUpdate(metaDataGame, updatedMetadata, gameDataBytes, SavedGameWritten);
+    }
+
+    /// <summary>
+    /// Deletes whichever save the last successful open returned.
+    /// </summary>
+    public void DeleteGame()
+    {
+        ((PlayGamesPlatform)Social.Active).SavedGame.Delete(metaDataGame);
+    }
+
+    /// <summary>
+    /// Handles read operation for saved game.
+    /// </summary>
+    /// <param name="status">Status.</param>
+    /// <param name="data">Data.</param>
+    private void SavedGameLoaded(SavedGameRequestStatus status, byte[] data)
+    {
+        if (status == SavedGameRequestStatus.Success)
+        {
+            ProcessCloudData(data);
+        }
+        else
+        {
+            Debug.LogWarning("Error reading game: " + status);
+        }
+    }
+
+    /// <summary>
+    /// Handles write operation for the saved game.
+    /// </summary>
+    /// <param name="status">Status.</param>
+    /// <param name="game">Game.</param>
+    private void SavedGameWritten(SavedGameRequestStatus status, ISavedGameMetadata game)
+    {
+        switch (status)
+        {
+            case SavedGameRequestStatus.Success:
+                {
+                    MobileDebug.Log("FINAL SAVE SUCCESS");
+                    break;
+                }
+            case SavedGameRequestStatus.TimeoutError:
+                {
+                    MobileDebug.Log("FINAL SAVE TIME OUT ERROR");
+                    break;
+                }
+            case SavedGameRequestStatus.InternalError:
+                {
+                    MobileDebug.Log("FINAL SAVE INTERNAL ERROR");
+                    break;
+                }
+            case SavedGameRequestStatus.AuthenticationError:
+                {
+                    MobileDebug.Log("FINAL SAVE AUTHENTICATION ERROR");
+                    break;
+                }
+            case SavedGameRequestStatus.BadInputError:
+                {
+                    MobileDebug.Log("FINAL SAVE BAD INPUT ERROR");
+                    break;
+                }
+        }
+    }
+
+    /// <summary>
+    /// Merges the with new save info
+    /// </summary>
+    /// <param name="other">Other.</param>
+    private void MergeWith(string other)
+    {
+        // An empty string keeps the current saveString instead of overwriting it.
+        if (other != string.Empty)
+        {
+            saveString = other;
+        }
+        else
+        {
+            Debug.Log("Loaded save string doesn't have any content");
+        }
+    }
+
+    /// <summary>
+    /// Serializes a string value to a byte array
+    /// </summary>
+    /// <returns>The bytes.</returns>
+    private byte[] ToBytes()
+    {
+        byte[] bytes = Encoding.UTF8.GetBytes(saveString);
+        return bytes;
+    }
+
+    /// <summary>
+    /// Deserializes a byte array to a string
+    /// </summary>
+    /// <returns>The bytes.</returns>
+    /// <param name="bytes">Bytes.</param>
+    private string FromBytes(byte[] bytes)
+    {
+        string str = Encoding.UTF8.GetString(bytes);
+        return str;
+    }
+
+    public void showUI()
+    {
+        ShowSaveSystemUI(Social.localUser, (status, game) =>
+        {
+        });
+    }
+    private void ShowSaveSystemUI(ILocalUser user, Action<SelectUIStatus, ISavedGameMetadata> callback)
+    {
+        uint maxNumToDisplay = 3;
+        bool allowCreateNew = true;
+        bool allowDelete = true;
+        ISavedGameClient savedGame = PlayGamesPlatform.Instance.SavedGame;
+        if (savedGame != null)
+        {
+            savedGame.ShowSelectSavedGameUI(user.userName + "'s saves",
+                maxNumToDisplay,
+                allowCreateNew,
+                allowDelete,
+                (status, saveGame) =>
+                {
+                    if (status != SelectUIStatus.SavedGameSelected)
+                    {
+                        // Any result other than a selection, including a cancel, reopens the
+                        // picker, so the callback only ever sees a selected game.
+                        ShowSaveSystemUI(user, callback);
+                        return;
+                    }
+
+                    if (callback != null)
+                    {
+                        callback(status, saveGame);
+                    }
+                });
+        }
+        else
+        {
+            Debug.LogError("Save Game client is null...");
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class JourneyManager : MonoBehaviour
+{
+    public static JourneyManager Instance { get; private set; }
+}
