@@ -19,7 +19,7 @@ public class CheeseController : MonoBehaviour {
         {
             case CheeseType.GOLD:
                 int phase = GlobalManager.Instance.phase;
-                amount = Merchant.SellPhaseMultiplier(
+                amount = Equations.Merchant.SellPhaseMultiplier(
                     GlobalManager.Instance.materialsInfo.GetLastPhaseMaterial().levelPassiveSell, phase);
 
                 // Gold is 20 times the phase sell value, or 50 times when aLot is set.

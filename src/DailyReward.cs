@@ -34,7 +34,7 @@ public class DailyReward : MonoBehaviour
 	[SerializeField] private Sprite ticketSprite = null;
 
 	[Space]
-	[SerializeField] private Material selectedMaterial = null;
+	[SerializeField] private UnityEngine.Material selectedMaterial = null;
 
 	[Space]
 	[SerializeField] private Transform rewardContainer = null;

@@ -29,7 +29,7 @@ public class GameCenterController : MonoBehaviour
     [SerializeField] ButtonInfo[] buttons;
 
     [SerializeField] Sprite selectedButton, unselectedButton;
-    [SerializeField] Material selectedFont, unselectedFont;
+    [SerializeField] UnityEngine.Material selectedFont, unselectedFont;
 
     private Animation menuAnimation;
 
@@ -111,7 +111,7 @@ public class GameCenterController : MonoBehaviour
             if (loadRank.gameObject.activeSelf) return;
 
             StartLoadRank();
-            GameCenterManager.Instance.LoadLeaderboardFameScores(new Range(1, 100), true, UserScope.Global, LoadLeaderboardUI);
+            GameCenterManager.Instance.LoadLeaderboardFameScores(new UnityEngine.SocialPlatforms.Range(1, 100), true, UserScope.Global, LoadLeaderboardUI);
         });        
     }
 
@@ -131,7 +131,7 @@ public class GameCenterController : MonoBehaviour
             if (loadFriends.gameObject.activeSelf) return;
 
             StartLoadFriends();
-            GameCenterManager.Instance.LoadLeaderboardFameScores(new Range(1, 200), false, UserScope.FriendsOnly, LoadLeaderboardFriendsUI);
+            GameCenterManager.Instance.LoadLeaderboardFameScores(new UnityEngine.SocialPlatforms.Range(1, 200), false, UserScope.FriendsOnly, LoadLeaderboardFriendsUI);
         });        
     }
 
@@ -441,7 +441,7 @@ public class GameCenterController : MonoBehaviour
         foreach (IAchievementDescription descrip in achievementsDescriptions)
         {
             GameCenterManager.Achievement type = GameCenterManager.Instance.GetAchievementByID(descrip.id);
-            if (type == GameCenterManager.Achievement.None) continue;
+            if (type == GameCenterManager.Achievement.NONE) continue;
 
             if (SingletonScriptableObject<DataManager>.Instance.AchievementExist(descrip.id) && !GameCenterManager.Instance.isAchievementLast(type, descrip.id)) continue;
 

@@ -63,7 +63,7 @@ public class GameCenterManager : MonoBehaviour
         achievementsID.Add(Achievement.LEGENDARY_WEAPON, new AchievementCollection(new AchievementID[] {
             new AchievementID("YOUR_ACHIEVEMENT_ID_LEGENDARY_WEAPON_1", 1),
             new AchievementID("YOUR_ACHIEVEMENT_ID_LEGENDARY_WEAPON_2", 5),
-            new AchievementID("YOUR_ACHIEVEMENT_ID_LEGENDARY_WEAPON_2", 15)
+            new AchievementID("YOUR_ACHIEVEMENT_ID_LEGENDARY_WEAPON_3", 15)
         }));
         achievementsID.Add(Achievement.MATERIAL, new AchievementCollection(new AchievementID[] {
             new AchievementID("YOUR_ACHIEVEMENT_ID_MATERIAL_1", 1),
@@ -148,7 +148,7 @@ public class GameCenterManager : MonoBehaviour
         return leaderboard;
     }
 
-    public void LoadLeaderboardFameScores(Range range, bool checkRange, UserScope scope, Action<IScore[]> callback)
+    public void LoadLeaderboardFameScores(UnityEngine.SocialPlatforms.Range range, bool checkRange, UserScope scope, Action<IScore[]> callback)
     {
         ILeaderboard leaderboardGold = CreateLeaderBoard();
 

@@ -997,7 +997,7 @@ public class GameManager : MonoBehaviour
     void MissionUI(Mission mission)
     {
         //Busca en la mision si la tiene completada entonces llama a una funcion para hacer lo que tenga que hacer
-        if (onMission || mission == null || mission.journey != Mission.Journey.Special || mission.subType == Mission.SubType.None || mission.completed)
+        if (onMission || mission == null || mission.journey != Mission.Journey.Day || mission.subType == Mission.SubType.None || mission.completed)
             return;
         
         HideMissionUI();

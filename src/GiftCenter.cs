@@ -109,13 +109,13 @@ public class GiftCenter : MonoBehaviour
 		}
 		while (true)
 		{
-			if (ObjectLoader.Instance.objectLoaded == null && GameCenterManager.Instance.GameCenterController.IsGameCenterPanelHiden() && (GlobalManager.Instance.missionSelected == null || GlobalManager.Instance.missionSelected.subType == MissionsSubType.None))
+			if (ObjectLoader.Instance.objectLoaded == null && GameCenterManager.Instance.GameCenterController.IsGameCenterPanelHiden() && (GlobalManager.Instance.missionSelected == null || GlobalManager.Instance.missionSelected.subType == Mission.SubType.None))
 			{
 				break;
 			}
 			// While a mission with a subtype is selected or a blocker is active, the poll backs
 			// off to once a minute instead of every half second.
-			if ((GlobalManager.Instance.missionSelected != null && GlobalManager.Instance.missionSelected.subType != MissionsSubType.None) || Blocker.NumBlocks > 0)
+			if ((GlobalManager.Instance.missionSelected != null && GlobalManager.Instance.missionSelected.subType != Mission.SubType.None) || Blocker.NumBlocks > 0)
 			{
 				yield return new WaitForSeconds(60f);
 			}
@@ -159,7 +159,7 @@ public class GiftCenter : MonoBehaviour
 				return;
 			}
 			Blocker.RemoveBlockSmash();
-			Blocker.BlockDown(instantTop: true);
+			Blocker.BlockDown(true);
 			ObjectLoader.Instance.LoadSceneObject("SpinPanel");
 			circusPanel.SetActive(value: false);
 			circusButton.onClick.RemoveAllListeners();
@@ -303,11 +303,11 @@ public class GiftCenter : MonoBehaviour
 			Invoke("ExitGift", 1.2f);
 			if (!isGold)
 			{
-				CoinSpawner.Gems(amount, gemsImage.transform.position, random: true);
+				CoinSpawner.Gems(amount, gemsImage.transform.position, true);
 			}
 			else
 			{
-				CoinSpawner.Gold(amount, goldImage.transform.position, random: true);
+				CoinSpawner.Gold(amount, goldImage.transform.position, true);
 			}
 			// Listeners are removed after the first tap so the reward cannot be collected twice.
 			yesButton.onClick.RemoveAllListeners();

@@ -5,11 +5,6 @@ using UnityEngine;
 using ValdaTro;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using UnityEngine.Apple.ReplayKit;
-using Material = Materials.Material;
-using SpecialMaterial = Materials.SpecialMaterial;
-using Weapon = Materials.Weapon;
-using Warehouse = Materials.Warehouse;
 using UnityEngine.UI;
 
 public struct MissionEventData
@@ -679,7 +674,7 @@ public class GlobalManager : MonoBehaviour
         {
             foreach (var item in currentMissions)
             {
-                if (item.subType != Mission.Type.NONE && !item.created)
+                if (item.subType != Mission.SubType.None && !item.created)
                 {
                     missionsAlert.SetActive(true);
                     return;
@@ -737,7 +732,7 @@ public class GlobalManager : MonoBehaviour
             {
                 List<Weapon> weapons = materialsInfo.materials[i].weapons;
 
-                List<Weapon> listFound = weapons.FindAll(x => (x.rarity == Weapon.Rarity.Uncommon || x.rarity == Weapon.Rarity.Rare) && !x.created);
+                List<Weapon> listFound = weapons.FindAll(x => (x.rarity == Weapon.Rarity.Common || x.rarity == Weapon.Rarity.Rare) && !x.created);
                 // toSee is cleared before testing, so each check rebuilds it for phases 0 to
                 // phase.
                 materialsInfo.materials[i].toSee = false;

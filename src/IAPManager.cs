@@ -1,4 +1,3 @@
-using Stores;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,7 +31,8 @@ public class IAPManager : MonoBehaviour, IStoreListener
         MythicPack,
 
         Video,
-        Ticket
+        Ticket,
+        FollowTwiter
     }
 
     //*********************************************************************// PRIVATES

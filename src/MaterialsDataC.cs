@@ -44,7 +44,7 @@ public class MaterialsDataC
 	{
 		p = material.phase;
 		List<WeaponsDataC> list = new List<WeaponsDataC>();
-		Weapon[] weapons = material.weapons;
+		List<Weapon> weapons = material.weapons;
 		foreach (Weapon weapon in weapons)
 		{
 			if (weapon.unlocked)

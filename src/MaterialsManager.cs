@@ -19,8 +19,8 @@ public class MaterialsManager : MonoBehaviour
     public string selectedPanel;
     public Sprite btnSelectedImage;
     public Sprite btnUnselectedImage;
-    public Material btnSelectedMaterial;
-    public Material btnUnselectedMaterial;
+    public UnityEngine.Material btnSelectedMaterial;
+    public UnityEngine.Material btnUnselectedMaterial;
     public float btnSelectedWidth = 560f;
     public float btnUnselectedWidth = 291f;
     public float btnHeight = 120f;
@@ -208,8 +208,7 @@ public class MaterialsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Same as the standard list but over specialMaterials; it also applies its offset to the
-    /// standard container.
+    /// Same as the standard list but over specialMaterials.
     /// </summary>
     IEnumerator CreateSpecialMaterialsUI()
     {
@@ -264,7 +263,7 @@ public class MaterialsManager : MonoBehaviour
         }
 
         offSet += 355;
-        var rectTrans = containerStandardMaterials.GetComponent<RectTransform>();
+        var rectTrans = containerSpecialMaterials.GetComponent<RectTransform>();
         var lasPos = rectTrans.localPosition;
         lasPos.x += offSet;
         rectTrans.localPosition = lasPos;

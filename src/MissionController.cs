@@ -40,7 +40,7 @@ public class MissionController : MonoBehaviour
     [SerializeField]
     Sprite primaryMissionSprite;
     [SerializeField]
-    Material titleMaterial;
+    UnityEngine.Material titleMaterial;
 
     /// <summary>
     /// Set once the requirement icons are instantiated, so repeated UpdateUI calls on the same card

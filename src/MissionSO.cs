@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using MissionSystem;
 
 [System.Serializable]
 public class MissionSO : ScriptableObject

@@ -442,7 +442,6 @@ public class MissionsManager : MonoBehaviour
         }
         else if(missionsInfo.completedMissions > missionsInfo.totalMissions[phase] - 1 && phase < 22)
         {
-            CheckLastPhase();
             missionsInfo.completedMissions = missionsInfo.totalMissions[phase] - 1;
             missionsInfo.missionToCreate = missionsInfo.totalMissions[phase];
         }

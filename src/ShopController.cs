@@ -61,8 +61,8 @@ public class ShopController : MonoBehaviour
     public Sprite btnSelectedImage;
     public Sprite btnUnselectedImage;
 
-    public Material btnSelectedMaterial;
-    public Material btnUnselectedMaterial;
+    public UnityEngine.Material btnSelectedMaterial;
+    public UnityEngine.Material btnUnselectedMaterial;
 
     // Scroll rect with the skins sections
     [SerializeField] private ScrollRect scrollSkins;
