@@ -59,7 +59,12 @@ namespace ValdaTro.Basic
 
 		private IEnumerator LoadScene()
 		{
+			DataManager data = DataManager.Instance;
 			yield return new WaitForSeconds(loadDelay);
+			data.LoadObsolete();
+			yield return DataManager.LoadAllUserData();
+			yield return DataManager.LoadAllTitleData();
+			data.canSave = true;
 			async = SceneManager.LoadSceneAsync(loadScene);
 			yield return async;
 			// Runs only after the load has finished, so ObjectLoader from the new scene is

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a mission (Mission implements it).
+/// </summary>
+public interface IMission
+{
+}

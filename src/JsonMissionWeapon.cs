@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Data of a weapons mission (MissionWeaponSO).
+/// </summary>
+[Serializable]
+public class JsonMissionWeapon : JsonMission
+{
+	public int commonWeapons;
+	public int rareWeapons;
+}

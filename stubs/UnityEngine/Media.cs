@@ -1,0 +1,307 @@
+// Stand-in for UnityEngine media and rendering components: Sprite, Texture2D, AudioClip, AudioSource, Animator, Animation, CanvasGroup, Canvas, Camera.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+		public void Apply() { }
+	}
+
+	// A material is only a named reference here.
+	public class Material : Object
+	{
+		internal Material() { }
+		public Material(Material source) { name = source.name; color = source.color; }
+		public Color color { get; set; } = Color.white;
+	}
+
+	[Serializable]
+	public class RectOffset
+	{
+		public int left;
+		public int right;
+		public int top;
+		public int bottom;
+		public RectOffset() { }
+		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+		public int horizontal { get { return left + right; } }
+		public int vertical { get { return top + bottom; } }
+	}
+
+	public sealed class Sprite : Object
+	{
+		public Texture2D texture { get; internal set; }
+		public Rect rect { get; internal set; }
+		public Vector2 pivot { get; internal set; }
+		public float pixelsPerUnit { get; internal set; } = 100f;
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		{
+			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+		}
+	}
+
+	// A clip has no samples here; length is 0 unless set.
+	public sealed class AudioClip : Object
+	{
+		public float length { get; internal set; }
+	}
+
+	// Plays nothing: records each play (EngineHost.Sounds); isPlaying lasts the clip's length, or until Stop when looping.
+	public sealed class AudioSource : Behaviour
+	{
+		[NonSerialized] double m_End = -1;
+		[NonSerialized] bool m_Looping;
+		float m_Volume = 1f;
+
+		public AudioClip clip;
+		public bool loop;
+		public bool mute;
+		public bool playOnAwake = true;
+		public float pitch = 1f;
+		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+		public bool isPlaying { get { return m_Looping || (m_End >= 0 && Time.timeAsDouble < m_End); } }
+		public float time { get { return 0f; } set { } }
+
+		public void Play()
+		{
+			if (clip == null)
+				return;
+			EngineHost.RecordSound(this, clip, m_Volume, false);
+			m_Looping = loop;
+			m_End = Time.timeAsDouble + clip.length;
+		}
+		public void Play(ulong delay) { Play(); }
+		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+		public void PlayOneShot(AudioClip clip, float volumeScale)
+		{
+			if (clip != null)
+				EngineHost.RecordSound(this, clip, m_Volume * volumeScale, true);
+		}
+		public void Stop() { m_Looping = false; m_End = -1; }
+		public void Pause() { Stop(); }
+		public void UnPause() { }
+
+		internal override void EngineEnable()
+		{
+			if (playOnAwake && !isPlaying)
+				Play();
+		}
+		internal override void EngineDisable() { Stop(); }
+	}
+
+	// One animation event: the method sent to the GameObject, delay seconds after its state or clip starts.
+	[Serializable]
+	public class AnimationEventInfo
+	{
+		public string function;
+		public float delay;
+		public object arg;
+	}
+
+	// Keeps parameters. "events" (from asset JSON) maps a state or trigger name ("" or "Entry" for the entry state) to events.
+	public sealed class Animator : Behaviour
+	{
+		[NonSerialized] readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
+		[NonSerialized] readonly List<object> m_Pending = new List<object>();
+		[SerializeField] Dictionary<string, List<AnimationEventInfo>> events = new Dictionary<string, List<AnimationEventInfo>>();
+		public float speed = 1f;
+		public bool applyRootMotion;
+
+		public void SetTrigger(string name) { m_Params[name] = true; Enter(name); }
+		public void ResetTrigger(string name) { m_Params[name] = false; }
+		public void SetBool(string name, bool value)
+		{
+			m_Params[name] = value;
+			if (value)
+				Enter(name);
+		}
+		public bool GetBool(string name) { return m_Params.TryGetValue(name, out object v) && v is bool b && b; }
+		public void SetFloat(string name, float value) { m_Params[name] = value; }
+		public float GetFloat(string name) { return m_Params.TryGetValue(name, out object v) && v is float f ? f : 0f; }
+		public void SetInteger(string name, int value) { m_Params[name] = value; }
+		public int GetInteger(string name) { return m_Params.TryGetValue(name, out object v) && v is int i ? i : 0; }
+		public void Play(string stateName) { Play(stateName, -1, 0f); }
+		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+		public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName); }
+		public void Rebind() { m_Params.Clear(); }
+
+		// A new state drops the events still pending from the previous one.
+		void Enter(string state)
+		{
+			if (!isActiveAndEnabled || events == null || !events.TryGetValue(state, out List<AnimationEventInfo> list))
+				return;
+			foreach (object token in m_Pending)
+				Engine.Cancel(token);
+			m_Pending.Clear();
+			foreach (AnimationEventInfo e in list)
+			{
+				AnimationEventInfo ev = e;
+				m_Pending.Add(Engine.Schedule(Time.time + ev.delay / (speed > 0f ? speed : 1f), 0f, () =>
+				{
+					if (isActiveAndEnabled)
+						gameObject.SendMessage(ev.function, ev.arg, SendMessageOptions.RequireReceiver);
+				}, this));
+			}
+		}
+
+		internal override void EngineEnable()
+		{
+			if (events != null)
+				Enter(events.ContainsKey("Entry") ? "Entry" : "");
+		}
+		internal override void EngineDisable()
+		{
+			foreach (object token in m_Pending)
+				Engine.Cancel(token);
+			m_Pending.Clear();
+		}
+	}
+
+	// Legacy clip: a name, a length and events; no curves.
+	public sealed class AnimationClip : Object
+	{
+		public float length { get; internal set; }
+		public bool legacy { get; set; } = true;
+		public WrapMode wrapMode { get; set; }
+		[SerializeField] internal List<AnimationEventInfo> events = new List<AnimationEventInfo>();
+	}
+
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+	// Legacy Animation: "clips" (first one is the default clip); isPlaying for the clip's length.
+	public sealed class Animation : Behaviour
+	{
+		[NonSerialized] double m_End = -1;
+		[NonSerialized] string m_Playing;
+		[NonSerialized] readonly List<object> m_Pending = new List<object>();
+		[SerializeField] List<AnimationClip> clips = new List<AnimationClip>();
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public WrapMode wrapMode;
+
+		public bool isPlaying { get { return m_Playing != null && (Time.timeAsDouble < m_End || Clip(m_Playing)?.wrapMode == WrapMode.Loop); } }
+		public bool IsPlaying(string name) { return isPlaying && m_Playing == name; }
+		public bool Play() { return Play(DefaultClip?.name); }
+		public bool Play(string animation)
+		{
+			AnimationClip c = Clip(animation);
+			if (c == null || !isActiveAndEnabled)
+				return false;
+			Stop();
+			m_Playing = c.name;
+			m_End = Time.timeAsDouble + c.length;
+			foreach (AnimationEventInfo e in c.events)
+			{
+				AnimationEventInfo ev = e;
+				m_Pending.Add(Engine.Schedule(Time.time + ev.delay, 0f, () =>
+				{
+					if (isActiveAndEnabled)
+						gameObject.SendMessage(ev.function, ev.arg, SendMessageOptions.RequireReceiver);
+				}, this));
+			}
+			return true;
+		}
+		public void Stop()
+		{
+			m_Playing = null;
+			m_End = -1;
+			foreach (object token in m_Pending)
+				Engine.Cancel(token);
+			m_Pending.Clear();
+		}
+		public void AddClip(AnimationClip clip, string newName) { clip.name = newName; clips.Add(clip); }
+		public int GetClipCount() { return clips.Count; }
+
+		AnimationClip DefaultClip { get { return clip != null ? clip : clips.Count > 0 ? clips[0] : null; } }
+		AnimationClip Clip(string name)
+		{
+			if (name == null)
+				return null;
+			foreach (AnimationClip c in clips)
+				if (c != null && c.name == name)
+					return c;
+			return clip != null && clip.name == name ? clip : null;
+		}
+		internal override void EngineEnable()
+		{
+			if (playAutomatically)
+				Play();
+		}
+		internal override void EngineDisable() { Stop(); }
+	}
+
+	public sealed class CanvasGroup : Behaviour
+	{
+		public float alpha = 1f;
+		public bool interactable = true;
+		public bool blocksRaycasts = true;
+		public bool ignoreParentGroups;
+	}
+
+	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+	public sealed class Canvas : Behaviour
+	{
+		public RenderMode renderMode;
+		public Camera worldCamera;
+		public int sortingOrder;
+		public bool overrideSorting;
+		public float scaleFactor = 1f;
+	}
+
+	// Orthographic camera without rotation: one screen pixel is 2*orthographicSize/Screen.height world units,
+	// the screen centre is the camera's x/y; screen z is the distance in front of the camera.
+	public sealed class Camera : Behaviour
+	{
+		public bool orthographic = true;
+		public float orthographicSize = 5f;
+		public float depth;
+		public Color backgroundColor = Color.black;
+		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+
+		public static Camera main
+		{
+			get
+			{
+				Camera first = null;
+				foreach (Object o in Engine.FindObjects(typeof(Camera), false))
+				{
+					Camera c = (Camera)o;
+					if (!c.isActiveAndEnabled)
+						continue;
+					if (c.CompareTag("MainCamera"))
+						return c;
+					first = first ?? c;
+				}
+				return first;
+			}
+		}
+
+		float UnitsPerPixel { get { return Screen.height > 0 ? 2f * orthographicSize / Screen.height : 0f; } }
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			Vector3 c = transform.position;
+			float k = UnitsPerPixel;
+			return new Vector3(c.x + (position.x - Screen.width / 2f) * k, c.y + (position.y - Screen.height / 2f) * k, c.z + position.z);
+		}
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 c = transform.position;
+			float k = UnitsPerPixel;
+			return k == 0f ? Vector3.zero : new Vector3((position.x - c.x) / k + Screen.width / 2f, (position.y - c.y) / k + Screen.height / 2f, position.z - c.z);
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Boots the game as the player does, on a fresh engine with a save folder of the test's own.
+public static class World
+{
+	public static string NewSaveFolder()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		return folder;
+	}
+
+	public static Player.Commands Boot(string saveFolder = null)
+	{
+		EngineHost.Reset();
+		// A new run is a new process in Unity: the static events of the last run's objects go.
+		DataManager.onSaveUserData = DataManager.onLoadUserData = DataManager.onLoadTitleData = null;
+		EngineHost.PersistentDataPath = saveFolder ?? NewSaveFolder();
+		Player.Commands player = new Player.Commands { Out = new StringWriter() };
+		player.Boot();
+		return player;
+	}
+
+	public static T Find<T>() where T : class
+	{
+		return EngineHost.FindAll<T>().Find(x => true);
+	}
+}
