@@ -95,10 +95,22 @@ namespace Player
 			foreach (Component c in EngineHost.FindAll<Component>())
 			{
 				string text = c is TMP_Text tmp ? tmp.text : c is Text ui ? ui.text : null;
-				if (!string.IsNullOrEmpty(text) && c.gameObject.activeInHierarchy && (filter == "" || text.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0))
+				if (!string.IsNullOrEmpty(text) && c.gameObject.activeInHierarchy && Visible(c.transform) && (filter == "" || text.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0))
 					lines.Add(EngineHost.PathOf(c.gameObject) + ": " + text);
 			}
 			return lines;
+		}
+
+		// Hidden by a CanvasGroup at alpha 0 on the way up.
+		static bool Visible(Transform t)
+		{
+			for (; t != null; t = t.parent)
+			{
+				CanvasGroup group = t.GetComponent<CanvasGroup>();
+				if (group != null && group.alpha <= 0f)
+					return false;
+			}
+			return true;
 		}
 
 		// Presses an active, interactable Button found by object name or path.
@@ -135,7 +147,7 @@ namespace Player
 			Type type = EngineHost.FindType(typeName);
 			if (type == null)
 				throw new ArgumentException("No type " + typeName);
-			List<UnityEngine.Object> found = EngineHost.FindAll(type);
+			List<UnityEngine.Object> found = EngineHost.FindAll(type, true);
 			if (index >= found.Count)
 				throw new ArgumentException("No live " + typeName + "[" + index + "]");
 			return found[index];
