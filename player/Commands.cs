@@ -95,7 +95,7 @@ namespace Player
 			foreach (Component c in EngineHost.FindAll<Component>())
 			{
 				string text = c is TMP_Text tmp ? tmp.text : c is Text ui ? ui.text : null;
-				if (!string.IsNullOrEmpty(text) && c.gameObject.activeInHierarchy && Visible(c.transform) && (filter == "" || text.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0))
+				if (!string.IsNullOrEmpty(text) && ((Behaviour)c).isActiveAndEnabled && Visible(c.transform) && (filter == "" || text.IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0))
 					lines.Add(EngineHost.PathOf(c.gameObject) + ": " + text);
 			}
 			return lines;

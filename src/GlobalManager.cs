@@ -326,7 +326,7 @@ public class GlobalManager : MonoBehaviour
         weaponsCounter = DataManager.Instance.WeaponsCount;
         DataManager.Instance.SetPotionsInfo(potions);
         AudioManager.Instance.musicVolume = DataManager.Instance.MusicValue;
-        AudioManager.Instance.soundVolume = DataManager.Instance.SoundValue;
+        AudioManager.Instance.SetSoundVolume(DataManager.Instance.SoundValue);
         proVersion = DataManager.Instance.ProVersion;
         semiProVersion = DataManager.Instance.SemiProVersion;
         mythicPack = DataManager.Instance.MythicPack;

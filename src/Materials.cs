@@ -41,6 +41,7 @@ public class Materials : ScriptableObject
     public float GetGoldWeaponValue(Material m, Weapon w)
     {
         passiveSell.lvl = m.levelPassiveSell;
+        passiveSell.dummyMaterial = m.phase;
         passivePercentage.lvl = m.levelPassivePercentage;
         float value = w.priceMultiplier;
         passiveSell.ImproveMerchantEarnings(ref value);

@@ -409,6 +409,13 @@ public class RepairRequirements : MissionRequirements
 	}
 	public RepairRequirements(MissionRequirementsData missRequirData) : base(missRequirData)
 	{
+		timeToBeMade = missRequirData.timeToBeMade;
+		timeAchieved = missRequirData.timeAchieved;
+		weaponsToRepair = missRequirData.weaponsToRepair;
+		weaponsRepaired = missRequirData.weaponsRepaired;
+		hitsToRepair = missRequirData.hitsToRepair;
+		speedBarMultiplier = missRequirData.speedBarMultiplier;
+		sizeBarMultiplier = missRequirData.sizeBarMultiplier;
 	}
 
 	public override void Reset()

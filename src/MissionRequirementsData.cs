@@ -22,6 +22,11 @@ public class MissionRequirementsData
 	public float timeToBeMade;
 	public float timeAchieved;
 	public float healthMultiplier;
+	public int weaponsToRepair;
+	public int weaponsRepaired;
+	public int hitsToRepair;
+	public float speedBarMultiplier;
+	public float sizeBarMultiplier;
 
 	public MissionRequirementsData(MissionRequirements r)
 	{
@@ -61,6 +66,17 @@ public class MissionRequirementsData
 			timeToBeMade = _r.timeToBeMade;
 			timeAchieved = _r.timeAchieved;
 			healthMultiplier = _r.healthMultiplier;
+		}
+		else if (r is RepairRequirements)
+		{
+			RepairRequirements _r = r as RepairRequirements;
+			timeToBeMade = _r.timeToBeMade;
+			timeAchieved = _r.timeAchieved;
+			weaponsToRepair = _r.weaponsToRepair;
+			weaponsRepaired = _r.weaponsRepaired;
+			hitsToRepair = _r.hitsToRepair;
+			speedBarMultiplier = _r.speedBarMultiplier;
+			sizeBarMultiplier = _r.sizeBarMultiplier;
 		}
 	}
 }

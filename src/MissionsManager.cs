@@ -125,7 +125,7 @@ public class MissionsManager : MonoBehaviour
         dateMission = GlobalManager.Instance.timerMission;
         timesMissionBuy = DataManager.Instance.TimesMissionBuy;
 
-        co_timer = StartCoroutine(TimerMission());
+        RestartMission();
     }
 
     public void SaveGlobalInfo()
@@ -153,8 +153,8 @@ public class MissionsManager : MonoBehaviour
 
         if (missionsInfo == null)
         {
-            // Reloads state if missionsInfo was never loaded; this also starts another
-            // TimerMission coroutine.
+            // Reloads state if missionsInfo was never loaded; this also restarts the TimerMission
+            // coroutine.
             GetGlobalInfo();
         }
 
@@ -203,6 +203,9 @@ public class MissionsManager : MonoBehaviour
 
     IEnumerator TimerMission()
     {
+        // Waits a frame so the caller stores this coroutine in co_timer before ResetTimer clears it.
+        yield return null;
+
         // No timer runs while the tutorial is active; the loop polls once per second until it
         // ends.
         while (TutorialManager.Instance.isActive)

@@ -83,7 +83,11 @@ public class ObjectLoader : MonoBehaviour
 			objectLoaded = null;
 		}
 		if (name == GamePanel)
+		{
+			// Back on the game screen, the game picks up what the panels changed (such as a mission started from the board).
+			GameManager.Instance.StartGameManager();
 			return;
+		}
 
 		GameObject prefab = LoadMenu(name);
 		if (prefab == null)

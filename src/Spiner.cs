@@ -28,4 +28,17 @@ public class Spiner : MonoBehaviour
 		gemsText.text = GlobalManager.Instance.gems.AdjustNumber();
 		ticketsText.text = GlobalManager.Instance.tickets.AdjustNumber();
 	}
+
+	/// <summary>
+	/// The close button: back to the game, releasing the block GiftCenter took for the spin and
+	/// restarting its counter; ignored while the panel is still opening.
+	/// </summary>
+	public void Close()
+	{
+		ObjectLoader.Instance.LoadSceneObject("GamePanel");
+		if (ObjectLoader.Instance.objectLoaded != null)
+			return;
+		Blocker.RemoveBlockDown();
+		GiftCenter.Instance.StartCounter();
+	}
 }

@@ -33,12 +33,12 @@ namespace ValdaTro
 			public bool textDown;
 
 			[Header("Menu buttons")]
-			public bool shopButton;
-			public bool hammerButton;
-			public bool materialsButton;
-			public bool potionsButton;
-			public bool missionButton;
-			public bool galleryButton;
+			public bool shopButton = true;
+			public bool hammerButton = true;
+			public bool materialsButton = true;
+			public bool potionsButton = true;
+			public bool missionButton = true;
+			public bool galleryButton = true;
 			public bool warehouseButton;
 			public bool anim;
 
@@ -47,7 +47,7 @@ namespace ValdaTro
 			public bool stopExtasis;
 			public int gems;
 			public bool giveAlwaysGems;
-			public bool showWarehouse;
+			public bool showWarehouse = true;
 
 			[Header("Event that ends the phase")]
 			public bool useEvents;

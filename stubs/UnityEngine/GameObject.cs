@@ -116,10 +116,9 @@ namespace UnityEngine
 			CollectInto(type, go, children, includeInactive, all, result);
 			return result;
 		}
+		// As Unity: the object itself is always searched; inactive children only with includeInactive.
 		static void CollectInto(Type type, GameObject go, bool children, bool includeInactive, bool all, List<Component> result)
 		{
-			if (children && !includeInactive && !go.ActiveChain)
-				return;
 			foreach (Component c in go.m_Components)
 				if (type.IsInstanceOfType(c) && !c.m_Destroyed)
 				{
@@ -131,6 +130,8 @@ namespace UnityEngine
 				return;
 			foreach (Transform t in go.m_Transform.m_Children)
 			{
+				if (!includeInactive && !t.m_GameObject.ActiveChain)
+					continue;
 				CollectInto(type, t.m_GameObject, true, includeInactive, all, result);
 				if (!all && result.Count > 0)
 					return;

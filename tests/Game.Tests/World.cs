@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,8 +19,9 @@ public static class World
 	public static Player.Commands Boot(string saveFolder = null)
 	{
 		EngineHost.Reset();
-		// A new run is a new process in Unity: the static events of the last run's objects go.
+		// A new run is a new process in Unity: the statics that hold the last run's objects go.
 		DataManager.onSaveUserData = DataManager.onLoadUserData = DataManager.onLoadTitleData = null;
+		typeof(IAPManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		EngineHost.PersistentDataPath = saveFolder ?? NewSaveFolder();
 		Player.Commands player = new Player.Commands { Out = new StringWriter() };
 		player.Boot();

@@ -1,0 +1,218 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using ValdaTro;
+using Xunit;
+
+public class ForgeTests
+{
+	[Fact]
+	public void TapsForgeAWeaponAndTheNextTapSellsItForGold()
+	{
+		Player.Commands player = World.Boot();
+
+		Forge(player);
+
+		Assert.Contains("Unlocker/Panel/Title: Sword Unlocked!", player.Texts());
+		Assert.Contains("Game/HUD/HealthSlider/Text: 20", player.Texts());
+		Assert.True(GlobalManager.Instance.materialsInfo.materials[0].weapons[0].unlocked);
+		Assert.Equal(1, DataManager.Instance.WeaponsForged);
+		Assert.Equal(1, DataManager.Instance.WeaponsUnlock);
+		Assert.Equal(20, DataManager.Instance.Fame);
+
+		Sell(player);
+		player.Execute("wait 3");
+
+		// A copper sword: price 1 times the phase-0 sell curve at level 1 (2.4 * 1.25).
+		Assert.Equal(3f, GlobalManager.Instance.gold);
+		Assert.Contains("Game/HUD/Counters/Gold/Text: 3", player.Texts());
+		Assert.Single(EngineHost.FindAll<MaterialController>());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void CriticalHitsPopInTheirOwnContainerAndExtasisAutoSmashesThenDrains()
+	{
+		Player.Commands player = AfterTutorial();
+		GlobalManager.Instance.blacksmith.UpdatePassives();
+		Random.InitState(9);
+
+		List<string> crits = new List<string>();
+		for (int i = 0; i < 15 && crits.Count == 0; i++)
+		{
+			player.Execute("tap");
+			crits = player.Texts().Where(t => t.StartsWith("Game/HUD/DmgCritickTexts/")).ToList();
+		}
+
+		// Damage 2 times the level-1 critical multiplier (1.5 * 1.05), rounded.
+		Assert.Equal(new[] { "Game/HUD/DmgCritickTexts/TextContainer(Clone)/Text: 3" }, crits);
+		Assert.Contains("Game/HUD/DmgTexts/TextContainer(Clone)/Text: 2", player.Texts());
+
+		BlackSmith blacksmith = GlobalManager.Instance.blacksmith;
+		for (int i = 0; i < 40 && !blacksmith.inExtasis; i++)
+			player.Execute("tap");
+		Assert.True(blacksmith.inExtasis);
+		Assert.True(Animator("FireLight").GetBool("InExtasis"));
+		Assert.True(Animator("ExtasisSlider").GetBool("InExtasis"));
+
+		int hits = 0;
+		GameManager.Instance.OnSmash.AddListener(() => hits++);
+		GameManager.Instance.OnSmashCritick.AddListener(() => hits++);
+		player.Execute("wait 1");
+		Assert.InRange(hits, 7, 9);
+
+		player.Execute("wait 6");
+		Assert.False(blacksmith.inExtasis);
+		Assert.Equal(0, blacksmith.energy);
+		Assert.False(Animator("FireLight").GetBool("InExtasis"));
+	}
+
+	[Fact]
+	public void WeaponsUnlockCommonThenRareThenLegendary()
+	{
+		Player.Commands player = AfterTutorial();
+		StrongHammer();
+		Random.InitState(5);
+		Material copper = GlobalManager.Instance.materialsInfo.materials[0];
+
+		List<Weapon.Rarity> order = new List<Weapon.Rarity>();
+		for (int i = 0; i < 80 && order.Count < copper.weapons.Count; i++)
+		{
+			List<Weapon> before = copper.weapons.Where(w => w.unlocked).ToList();
+			Forge(player);
+			order.AddRange(copper.weapons.Where(w => w.unlocked && !before.Contains(w)).Select(w => w.rarity));
+			Sell(player);
+		}
+
+		Assert.Equal(copper.weapons.Select(w => w.rarity).OrderBy(r => r), order);
+		Assert.Equal(order.Count, DataManager.Instance.WeaponsUnlock);
+
+		// Past materialsToFinalProbability weapons without an unlock, the final odds apply: 100 for commons.
+		Player.Commands next = AfterTutorial();
+		Forge(next);
+		Sell(next);
+		copper = GlobalManager.Instance.materialsInfo.materials[0];
+		copper.weaponsWithoutUnlock = 2;
+		Forge(next);
+		Assert.Equal(2, copper.weapons.Count(w => w.unlocked));
+	}
+
+	[Fact]
+	public void TheWarehouseStoresUpToItsCapacityAndSellsAllAtOnce()
+	{
+		Player.Commands player = AfterTutorial();
+		StrongHammer();
+		player.Execute("call GameManager.ChangeGameMode");
+		Warehouse warehouse = GameManager.Instance.warehouse;
+		Assert.True(warehouse.active);
+
+		for (int i = 0; i < 30 && warehouse.GetTotalWeapons() < 10; i++)
+		{
+			Forge(player);
+			Sell(player);
+		}
+		player.Execute("wait 3");
+
+		Assert.Equal(10, warehouse.GetTotalWeapons());
+		Assert.Equal(0f, GlobalManager.Instance.gold);
+		Assert.Equal(10, player.Texts().Where(t => t.StartsWith("Game/HUD/Warehouse/Content/WarehouseItem(Clone)/Count: ") && !t.EndsWith("???")).Sum(t => int.Parse(t.Substring(t.LastIndexOf(' ') + 1))));
+
+		// Full: the next weapon is sold.
+		Forge(player);
+		Sell(player);
+		player.Execute("wait 3");
+		float sold = GlobalManager.Instance.gold;
+		Assert.True(sold > 0);
+		Assert.Equal(10, warehouse.GetTotalWeapons());
+
+		float stored = warehouse.GetPotentialGold();
+		player.Execute("call GameManager.SellPotentialWeapons");
+		player.Execute("wait 5");
+		Assert.Equal(sold + stored, GlobalManager.Instance.gold, 2);
+		Assert.Equal(0, warehouse.GetTotalWeapons());
+	}
+
+	[Fact]
+	public void AStrangeRockOpensTheGiftPopupAndPaysAfterTheVideo()
+	{
+		Player.Commands player = AfterTutorial();
+		Random.InitState(97);
+
+		player.Execute("tap");
+		Assert.Single(EngineHost.FindAll<PiedraController>());
+		player.Execute("wait 1");
+		player.Execute("call PiedraController.Go");
+
+		Assert.Contains("GiftCenter/GiftPanel/Title: Strange Gold Rock", player.Texts());
+		Assert.Contains("GiftCenter/GiftPanel/YesButton: YES", player.Texts());
+
+		player.Execute("click YesButton");
+		player.Execute("wait 1");
+		// 20 times the phase-0 sell value.
+		Assert.Contains("GiftCenter/GiftPanel/Reward/Text: Reward: 60", player.Texts());
+
+		player.Execute("click YesButton");
+		player.Execute("wait 5");
+		Assert.Equal(60f, GlobalManager.Instance.gold);
+		Assert.DoesNotContain(player.Texts(), t => t.StartsWith("GiftCenter/GiftPanel/"));
+		Assert.Empty(EngineHost.FindAll<PiedraController>());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AfterARestartWeaponsSellOnTheirPhaseCurve()
+	{
+		string save = World.NewSaveFolder();
+		World.Boot(save);
+		TutorialManager.Instance.EndTutorial();
+		GlobalManager.Instance.phase = GlobalManager.Instance.materialSelected = 1;
+		EngineHost.Quit();
+
+		Player.Commands player = World.Boot(save);
+		Random.InitState(1);
+		Forge(player);
+		Sell(player);
+		player.Execute("wait 3");
+
+		Weapon weapon = GlobalManager.Instance.materialsInfo.materials[1].weapons.Single(w => w.unlocked);
+		// The phase-1 sell curve at level 1: 9.6 * 1.25.
+		Assert.Equal(12f * weapon.priceMultiplier, GlobalManager.Instance.gold, 2);
+	}
+
+	static Player.Commands AfterTutorial()
+	{
+		Player.Commands player = World.Boot();
+		TutorialManager.Instance.EndTutorial();
+		return player;
+	}
+
+	// One hit heats any phase-0 material, as a hammer upgraded on the hammer screen does.
+	static void StrongHammer()
+	{
+		BlackSmith blacksmith = GlobalManager.Instance.blacksmith;
+		blacksmith.passives.First(p => p is HammerDamagePassive).lvl = 30;
+		blacksmith.UpdatePassives();
+	}
+
+	static void Forge(Player.Commands player)
+	{
+		int forged = DataManager.Instance.WeaponsForged;
+		for (int i = 0; i < 100 && DataManager.Instance.WeaponsForged == forged; i++)
+			player.Execute("tap");
+		Assert.True(DataManager.Instance.WeaponsForged > forged);
+	}
+
+	// Taps until the weapon on the anvil is gone (sold, or stored in the warehouse).
+	static void Sell(Player.Commands player)
+	{
+		for (int i = 0; i < 10 && EngineHost.FindAll<WeaponController>().Count > 0; i++)
+			player.Execute("tap");
+		player.Execute("wait 0.2");
+		Assert.Empty(EngineHost.FindAll<WeaponController>());
+	}
+
+	static Animator Animator(string name)
+	{
+		return EngineHost.FindAll<Animator>(true).First(a => a.name == name);
+	}
+}
