@@ -116,7 +116,7 @@ namespace Player
 		// Presses an active, interactable Button found by object name or path.
 		void Click(string name)
 		{
-			Button button = EngineHost.FindAll<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && (b.name == name || EngineHost.PathOf(b.gameObject).EndsWith(name)));
+			Button button = EngineHost.FindAll<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && Visible(b.transform) && (b.name == name || EngineHost.PathOf(b.gameObject).EndsWith("/" + name)));
 			if (button == null || !button.interactable)
 				throw new ArgumentException("No active button " + name);
 			button.onClick.Invoke();

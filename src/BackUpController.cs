@@ -26,6 +26,7 @@ public class BackUpController : MonoBehaviour
         // Disable UI
         this.yesButton.interactable = false;
         this.cancelButton.interactable = false;
+        GPG_CloudSaveSystem.Instance.LoadFromCloud();
     }
     public void DestroyPanelAndOverride()
     {
@@ -56,5 +57,7 @@ public class BackUpController : MonoBehaviour
     }
     public void DeleteCloud()
     {
+        GPG_CloudSaveSystem.Instance.DeleteGame();
+        UpdateUI();
     }
 }

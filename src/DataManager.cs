@@ -734,6 +734,7 @@ public class DataManager : SingletonScriptableObject<DataManager> {
     public override void Start() {
         onLoadUserData += LoadData;
         onSaveUserData += SaveData;
+        NativeShare.onNativeShare += AddShare;
 
         ResetData();
     }

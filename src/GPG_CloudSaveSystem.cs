@@ -6,6 +6,7 @@ using Facebook.Unity;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.SocialPlatforms;
 
 public class GPG_CloudSaveSystem
@@ -48,6 +49,10 @@ public class GPG_CloudSaveSystem
             MobileDebug.Log("No data saved to the cloud yet...");
             return;
         }
+        // The slot holds the game's save; it replaces the local one and the game reloads from it.
+        MergeWith(FromBytes(cloudData));
+        PlayerPrefs.SetString(typeof(GameDataC).ToString(), saveString);
+        SceneManager.LoadScene(0);
     }
 
     /// <summary>
@@ -122,8 +127,7 @@ public class GPG_CloudSaveSystem
         {
             metaDataGame = game;
 
-            // A save only prepares the metadata here. FinalSave must be called afterwards with the
-            // game bytes to commit the write.
+            // A save prepares the metadata here, then commits the game's current save with it.
             if (m_saving)
             {
 
@@ -139,6 +143,9 @@ public class GPG_CloudSaveSystem
                 MobileDebug.Log("y le añado el tiempo al metadata prestigio " + updateForMetaData.mNewPlayedTime.Value.Hours + " fase " + updateForMetaData.mNewPlayedTime.Value.Minutes);
 
                 updatedMetadata = updateForMetaData.Build();
+                DataManager.SaveAllUserData();
+                MergeWith(PlayerPrefs.GetString(typeof(GameDataC).ToString()));
+                FinalSave(ToBytes());
             }
             else
             {
@@ -170,11 +177,11 @@ public class GPG_CloudSaveSystem
     }
 
     /// <summary>
-    /// Reads hours back as the level and minutes as the phase. metaDataGame must have been set by a
-    /// successful open first.
+    /// Opens the slot and reads hours back as the level and minutes as the phase.
     /// </summary>
     public void GetCloudGameInfo(ref int pr, ref int ph)
     {
+        OpenSlot();
         ph = metaDataGame.TotalTimePlayed.Minutes;
         pr = metaDataGame.TotalTimePlayed.Hours;
     }
@@ -190,11 +197,20 @@ public class GPG_CloudSaveSystem
     }
 
     /// <summary>
-    /// Deletes whichever save the last successful open returned.
+    /// Opens the slot and deletes the save it holds.
     /// </summary>
     public void DeleteGame()
     {
+        OpenSlot();
         ((PlayGamesPlatform)Social.Active).SavedGame.Delete(metaDataGame);
+    }
+
+    /// <summary>
+    /// Keeps the open's metadata for the calls that read or delete the slot.
+    /// </summary>
+    private void OpenSlot()
+    {
+        ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveName, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => metaDataGame = game);
     }
 
     /// <summary>

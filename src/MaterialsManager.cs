@@ -91,7 +91,7 @@ public class MaterialsManager : MonoBehaviour
     {
         GetGlobalInfo();
         LoadButtonsEvent();
-        CreateUI();
+        StartCoroutine(CreateUI());
     }
 
     #region Obtener y guarda la información en el singletum
@@ -111,19 +111,20 @@ public class MaterialsManager : MonoBehaviour
 
     #region Crear UI
     /// <summary>
-    /// Both list coroutines start before ShowPanel, so ShowPanel may click children of containers
-    /// that are still being filled one by one.
+    /// ShowPanel clicks the selected material's entry, so it waits until the standard list, filled
+    /// one by one while new entries play their entrance, holds every entry.
     /// </summary>
-    private void CreateUI()
+    private IEnumerator CreateUI()
     {
         CheckNewEventMaterial();
 
-        StartCoroutine(CreateStandardMaterialsUI());
+        var standardList = StartCoroutine(CreateStandardMaterialsUI());
         StartCoroutine(CreateSpecialMaterialsUI());
 
         if (materialSelected != null && materialSelected.isSpecial)
             selectedPanel = "Special";
 
+        yield return standardList;
         ShowPanel(selectedPanel);
     }
 

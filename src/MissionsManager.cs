@@ -565,7 +565,8 @@ public class MissionsManager : MonoBehaviour
         }
         else
         {
-            currentMissions.Remove(m);
+            // A day mission completes through the game's copy of it, which shares its requirements.
+            currentMissions.RemoveAll(x => x.requirements == m.requirements);
 
             DataManager.SaveAllUserData();
         }

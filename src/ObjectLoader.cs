@@ -84,7 +84,8 @@ public class ObjectLoader : MonoBehaviour
 		}
 		if (name == GamePanel)
 		{
-			// Back on the game screen, the game picks up what the panels changed (such as a mission started from the board).
+			// Back on the game screen the game picks up what the panels changed, such as a mission
+			// started from the board.
 			GameManager.Instance.StartGameManager();
 			return;
 		}

@@ -50,26 +50,32 @@ public class OptionsController : MonoBehaviour
     //VelbetixServer
     public void ResetCloud()
     {
-
+        GPG_CloudSaveSystem.Instance.DeleteGame();
+        HideDetelePanel();
     }
 
     public void SaveCloud()
     {
-
+        GPG_CloudSaveSystem.Instance.SaveToCloud();
+        forceSaveButton.interactable = false;
+        forceSaveText.text = "Saved";
     }
 
     public void LoadCloud()
     {
+        GPG_CloudSaveSystem.Instance.LoadFromCloud();
     }
 
     //DELETE CHARACTER
     public void ShowDeletePanel()
     {
-
+        deletePanel.SetActive(true);
+        cloudSettings.SetActive(false);
     }
 
     public void HideDetelePanel()
     {
-
+        deletePanel.SetActive(false);
+        cloudSettings.SetActive(true);
     }
 }

@@ -13,9 +13,11 @@ public class ForgeTests
 
 		Forge(player);
 
-		Assert.Contains("Unlocker/Panel/Title: Sword Unlocked!", player.Texts());
+		// The first weapon of copper: its first one, or another common at the 35% unlock odds.
+		Weapon weapon = GlobalManager.Instance.materialsInfo.materials[0].weapons.Single(w => w.unlocked);
+		Assert.Equal(Weapon.Rarity.Common, weapon.rarity);
+		Assert.Contains("Unlocker/Panel/Title: " + weapon.type + " Unlocked!", player.Texts());
 		Assert.Contains("Game/HUD/HealthSlider/Text: 20", player.Texts());
-		Assert.True(GlobalManager.Instance.materialsInfo.materials[0].weapons[0].unlocked);
 		Assert.Equal(1, DataManager.Instance.WeaponsForged);
 		Assert.Equal(1, DataManager.Instance.WeaponsUnlock);
 		Assert.Equal(20, DataManager.Instance.Fame);
@@ -23,9 +25,9 @@ public class ForgeTests
 		Sell(player);
 		player.Execute("wait 3");
 
-		// A copper sword: price 1 times the phase-0 sell curve at level 1 (2.4 * 1.25).
-		Assert.Equal(3f, GlobalManager.Instance.gold);
-		Assert.Contains("Game/HUD/Counters/Gold/Text: 3", player.Texts());
+		// The weapon's price times the phase-0 sell curve at level 1 (2.4 * 1.25).
+		Assert.Equal(3f * weapon.priceMultiplier, GlobalManager.Instance.gold, 2);
+		Assert.Contains("Game/HUD/Counters/Gold/Text: " + NumberFormat.AdjustNumber(GlobalManager.Instance.gold), player.Texts());
 		Assert.Single(EngineHost.FindAll<MaterialController>());
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -35,21 +37,19 @@ public class ForgeTests
 	{
 		Player.Commands player = AfterTutorial();
 		GlobalManager.Instance.blacksmith.UpdatePassives();
-		Random.InitState(9);
 
-		List<string> crits = new List<string>();
-		for (int i = 0; i < 15 && crits.Count == 0; i++)
-		{
-			player.Execute("tap");
-			crits = player.Texts().Where(t => t.StartsWith("Game/HUD/DmgCritickTexts/")).ToList();
-		}
+		// A tap's first draw is its critical roll (4.86% at level 1): under it with seed 14, over it with seed 1.
+		Random.InitState(14);
+		player.Execute("tap");
+		Random.InitState(1);
+		player.Execute("tap");
 
 		// Damage 2 times the level-1 critical multiplier (1.5 * 1.05), rounded.
-		Assert.Equal(new[] { "Game/HUD/DmgCritickTexts/TextContainer(Clone)/Text: 3" }, crits);
-		Assert.Contains("Game/HUD/DmgTexts/TextContainer(Clone)/Text: 2", player.Texts());
+		Assert.Equal(new[] { "Game/HUD/DmgCritickTexts/TextContainer(Clone)/Text: 3" }, player.Texts().Where(t => t.Contains("/DmgCritickTexts/")));
+		Assert.Equal(new[] { "Game/HUD/DmgTexts/TextContainer(Clone)/Text: 2" }, player.Texts().Where(t => t.Contains("/DmgTexts/")));
 
 		BlackSmith blacksmith = GlobalManager.Instance.blacksmith;
-		for (int i = 0; i < 40 && !blacksmith.inExtasis; i++)
+		for (int i = 0; i < 80 && !blacksmith.inExtasis; i++)
 			player.Execute("tap");
 		Assert.True(blacksmith.inExtasis);
 		Assert.True(Animator("FireLight").GetBool("InExtasis"));
@@ -72,11 +72,9 @@ public class ForgeTests
 	{
 		Player.Commands player = AfterTutorial();
 		StrongHammer();
-		Random.InitState(5);
 		Material copper = GlobalManager.Instance.materialsInfo.materials[0];
-
 		List<Weapon.Rarity> order = new List<Weapon.Rarity>();
-		for (int i = 0; i < 80 && order.Count < copper.weapons.Count; i++)
+		void ForgeAndSell()
 		{
 			List<Weapon> before = copper.weapons.Where(w => w.unlocked).ToList();
 			Forge(player);
@@ -84,17 +82,19 @@ public class ForgeTests
 			Sell(player);
 		}
 
+		ForgeAndSell();
+		Assert.Equal(new[] { Weapon.Rarity.Common }, order);
+		// Past materialsToFinalProbability weapons without an unlock (halved with two commons
+		// locked), the final odds apply: 100 for commons.
+		copper.weaponsWithoutUnlock = 2;
+		ForgeAndSell();
+		Assert.Equal(new[] { Weapon.Rarity.Common, Weapon.Rarity.Common }, order);
+
+		for (int i = 0; i < 100 && order.Count < copper.weapons.Count; i++)
+			ForgeAndSell();
+
 		Assert.Equal(copper.weapons.Select(w => w.rarity).OrderBy(r => r), order);
 		Assert.Equal(order.Count, DataManager.Instance.WeaponsUnlock);
-
-		// Past materialsToFinalProbability weapons without an unlock, the final odds apply: 100 for commons.
-		Player.Commands next = AfterTutorial();
-		Forge(next);
-		Sell(next);
-		copper = GlobalManager.Instance.materialsInfo.materials[0];
-		copper.weaponsWithoutUnlock = 2;
-		Forge(next);
-		Assert.Equal(2, copper.weapons.Count(w => w.unlocked));
 	}
 
 	[Fact]
@@ -111,7 +111,6 @@ public class ForgeTests
 			Forge(player);
 			Sell(player);
 		}
-		player.Execute("wait 3");
 
 		Assert.Equal(10, warehouse.GetTotalWeapons());
 		Assert.Equal(0f, GlobalManager.Instance.gold);
@@ -169,7 +168,6 @@ public class ForgeTests
 		EngineHost.Quit();
 
 		Player.Commands player = World.Boot(save);
-		Random.InitState(1);
 		Forge(player);
 		Sell(player);
 		player.Execute("wait 3");

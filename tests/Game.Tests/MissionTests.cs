@@ -15,7 +15,7 @@ public class MissionTests
 		Assert.Equal("The Captain's Order", Assert.Single(GlobalManager.Instance.currentMissions).title);
 		Assert.InRange(MissionsManager.Instance.timePassed, 8, 10);
 		OpenBoard(player);
-		Assert.Contains(player.Texts(), t => t.Contains("Next Mission: 2"));
+		Assert.Contains(player.Texts(), t => t.EndsWith("Timer: Next Mission: " + (30 - MissionsManager.Instance.timePassed)));
 
 		// Without the gems nothing is bought; near the end of the wait it is free.
 		player.Execute("call MissionsBoardManager.ForceNewMission");
@@ -102,6 +102,12 @@ public class MissionTests
 		EngineHost.Quit();
 
 		player = World.Boot(save);
+		player.Execute("click Day1");
+		player.Execute("wait 1");
+		player.Execute("click DailyReward/CloseButton");
+		player.Execute("click AcceptButton");
+		player.Execute("wait 1");
+		Assert.Equal(0u, Blocker.NumBlocks);
 		OpenBoard(player);
 		Assert.Contains(player.Texts(), t => t.EndsWith("Info0: Requires: 40 secs  |  Repair weapons: 3"));
 		player.Execute("click DoButton");
@@ -109,13 +115,14 @@ public class MissionTests
 		player.Execute("wait 3");
 		float gold = GlobalManager.Instance.gold;
 		RepairSliderController bar = World.Find<RepairSliderController>();
-		for (int i = 0; i < 3000 && GlobalManager.Instance.currentMissions.Count > 0; i++)
+		for (int i = 0; i < 600 && GlobalManager.Instance.missionsInfo.completedMissions < 2; i++)
 			player.Execute(bar.DetectRepairBar() > 0 ? "tap" : "wait 0.03");
 		player.Execute("wait 3");
 
-		Assert.Empty(GlobalManager.Instance.currentMissions);
+		// Paid once, off the board, and the phase's boss follows.
 		Assert.Equal(gold + 40, GlobalManager.Instance.gold);
 		Assert.Equal(2, GlobalManager.Instance.missionsInfo.completedMissions);
+		Assert.Equal("The Iron Drake", Assert.Single(GlobalManager.Instance.currentMissions).title);
 	}
 
 	// Plays phase 0's two night missions from the board, then starts the boss it brings.

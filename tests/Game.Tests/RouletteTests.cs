@@ -74,9 +74,6 @@ public class RouletteTests
 
 	static Player.Commands BootPastTutorial()
 	{
-		// The block count is static: a new run (a new process in Unity) starts it at zero.
-		while (Blocker.NumBlocks > 0)
-			Blocker.RemoveBlockSmash();
 		// Seeded before the boot: GiftCenter draws its delay (here about 157 s) as it starts.
 		Random.InitState(5);
 		Player.Commands player = World.Boot();

@@ -21,7 +21,11 @@ public static class World
 		EngineHost.Reset();
 		// A new run is a new process in Unity: the statics that hold the last run's objects go.
 		DataManager.onSaveUserData = DataManager.onLoadUserData = DataManager.onLoadTitleData = null;
+		NativeShare.onNativeShare = null;
 		typeof(IAPManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		while (Blocker.NumBlocks > 0)
+			Blocker.RemoveBlockSmash();
+		typeof(CoinSpawner).GetField("isStoneCreated", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		EngineHost.PersistentDataPath = saveFolder ?? NewSaveFolder();
 		Player.Commands player = new Player.Commands { Out = new StringWriter() };
 		player.Boot();

@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.SceneManagement: scenes are the host's build list (EngineHost.AddScene); a load happens at the start of the next frame.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
@@ -55,7 +57,7 @@ namespace UnityEngine.SceneManagement
 		public static Scene GetSceneByName(string name)
 		{
 			foreach (KeyValuePair<int, (string, int)> kv in s_Loaded)
-				if (kv.Value.Item1 == name)
+				if (string.Equals(kv.Value.Item1, name, StringComparison.OrdinalIgnoreCase))
 					return SceneFromHandle(kv.Key);
 			return default(Scene);
 		}
@@ -69,7 +71,7 @@ namespace UnityEngine.SceneManagement
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Queue(sceneBuildIndex, null, mode, new AsyncOperation()); }
 
-		// By name or by path ("Assets/Scenes/menu.unity", "Scenes/menu"), exactly, as Unity matches them.
+		// By name or by path ("Assets/Scenes/menu.unity", "Scenes/menu"), ignoring case, as Unity matches them.
 		static int Find(string sceneName)
 		{
 			if (sceneName == null)
@@ -77,7 +79,7 @@ namespace UnityEngine.SceneManagement
 			for (int i = 0; i < EngineHost.s_Scenes.Count; i++)
 			{
 				string n = EngineHost.s_Scenes[i].Name;
-				if (sceneName == n || sceneName.EndsWith("/" + n) || sceneName.EndsWith("/" + n + ".unity"))
+				if (string.Equals(sceneName, n, StringComparison.OrdinalIgnoreCase) || sceneName.EndsWith("/" + n, StringComparison.OrdinalIgnoreCase) || sceneName.EndsWith("/" + n + ".unity", StringComparison.OrdinalIgnoreCase))
 					return i;
 			}
 			return -1;
@@ -121,6 +123,11 @@ namespace UnityEngine.SceneManagement
 
 		internal static Scene LoadNow(int index, LoadSceneMode mode)
 		{
+			// The player settings' preloaded assets (Resources paths in ProjectSettings/PreloadedAssets.json) load at start.
+			string preloaded = Path.Combine(EngineHost.SettingsRoot, "PreloadedAssets.json");
+			if (s_Counter == 0 && File.Exists(preloaded))
+				foreach (string path in JArray.Parse(File.ReadAllText(preloaded)).Values<string>())
+					Resources.Load<ScriptableObject>(path);
 			Scene old = GetActiveScene();
 			if (mode == LoadSceneMode.Single)
 			{
