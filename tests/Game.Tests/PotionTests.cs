@@ -11,7 +11,7 @@ public class PotionTests
 	public void ATutorialPotionBoughtWithGemsRagesWhileItsTimerCountsDownThenRecharges()
 	{
 		Player.Commands player = World.Boot();
-		Gems(12);
+		World.GiveGems(12);
 		player.Execute("call ObjectDummyLoader.LoadSceneObject PotionsPanel");
 		player.Execute("wait 1");
 		Assert.Equal(new[] { "Tutorial Potion" }, EngineHost.FindAll<PotionController>().Select(Name));
@@ -191,16 +191,10 @@ public class PotionTests
 			p.duration = p.remainingTime = duration;
 		for (int i = 0; i < unlocked; i++)
 			player.Execute("call GameManager.UnlockNextPotion");
-		Gems(gems);
+		World.GiveGems(gems);
 		player.Execute("call ObjectDummyLoader.LoadSceneObject PotionsPanel");
 		player.Execute("wait 2");
 		return player;
-	}
-
-	static void Gems(float gems)
-	{
-		GlobalManager.Instance.AddHiddenGems(gems);
-		GlobalManager.Instance.AddGems(gems);
 	}
 
 	static string Name(PotionController row)

@@ -10,16 +10,10 @@ public class ShopTests
 		StandardPurchasingModule.PayNextPurchase = false;
 		Random.InitState(14);
 		Player.Commands player = World.Boot(save);
-		GiveGems(gems);
+		World.GiveGems(gems);
 		player.Execute("call ObjectDummyLoader.LoadSceneObject ShopPanel");
 		player.Execute("wait 1");
 		return player;
-	}
-
-	static void GiveGems(float gems)
-	{
-		GlobalManager.Instance.AddHiddenGems(gems);
-		GlobalManager.Instance.AddGems(gems);
 	}
 
 	static void Click(Player.Commands player, string button)
@@ -74,7 +68,7 @@ public class ShopTests
 		Assert.False(night.bougth);
 		Assert.True(skins.isThisBackgroundSkinEquiped("Classic"));
 
-		GiveGems(201);
+		World.GiveGems(201);
 		ShopController.Instance.BuySkin(night, ShopController.MoneyType.Gems);
 		Click(player, "Ticket/BuyButton");
 		player.Execute("wait 3");

@@ -32,6 +32,13 @@ public static class World
 		return player;
 	}
 
+	// Gems as the collector counts them: the saved total and the shown one.
+	public static void GiveGems(float gems)
+	{
+		GlobalManager.Instance.AddHiddenGems(gems);
+		GlobalManager.Instance.AddGems(gems);
+	}
+
 	public static T Find<T>() where T : class
 	{
 		return EngineHost.FindAll<T>().Find(x => true);
