@@ -214,7 +214,10 @@ public class GameManager : MonoBehaviour
 
     public void Smash(bool isUser = false)
     {
-		
+        // A tap obeys the cooldown and the blocks that the automatic smashes check in Update.
+        if (isUser && !CanSmash())
+            return;
+
         // Only a user tap resets the automatic smash timer.
         if(isUser)
             blacksmith.ResetAutoSmash();

@@ -33,6 +33,25 @@ public class ForgeTests
 	}
 
 	[Fact]
+	public void TapsFasterThanTheCooldownOrUnderABlockDoNothing()
+	{
+		Player.Commands player = World.Boot();
+
+		player.Execute("click AnvilButton");
+		player.Execute("click AnvilButton");	// a frame later, inside the 0.1 s cooldown
+		Assert.Contains("Game/HUD/HealthSlider/Text: 2", player.Texts());
+
+		Blocker.BlockSmash();
+		player.Execute("wait 0.2");
+		player.Execute("click AnvilButton");
+		Assert.Contains("Game/HUD/HealthSlider/Text: 2", player.Texts());
+
+		Blocker.RemoveBlockSmash();
+		player.Execute("click AnvilButton");
+		Assert.Contains("Game/HUD/HealthSlider/Text: 4", player.Texts());
+	}
+
+	[Fact]
 	public void CriticalHitsPopInTheirOwnContainerAndExtasisAutoSmashesThenDrains()
 	{
 		Player.Commands player = AfterTutorial();
@@ -168,6 +187,8 @@ public class ForgeTests
 		EngineHost.Quit();
 
 		Player.Commands player = World.Boot(save);
+		player.Execute("click Day1");	// the daily reward opens on the second run
+		player.Execute("call DailyReward.ClosePanel");
 		Forge(player);
 		Sell(player);
 		player.Execute("wait 3");
