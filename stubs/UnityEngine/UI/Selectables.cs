@@ -15,19 +15,12 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : Selectable
 	{
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-		// A click presses the button only while it is active and interactable, as in Unity.
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (IsActive() && interactable)
-				onClick.Invoke();
-		}
 	}
 
 	public class Slider : Selectable
