@@ -204,16 +204,10 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
-
 	public static class Screen
 	{
 		public static int width { get; set; } = 1080;
 		public static int height { get; set; } = 1920;
-		public static float dpi { get; set; } = 420f;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static bool fullScreen { get; set; } = true;
-		public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
 	}
 }

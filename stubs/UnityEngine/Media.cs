@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine media and rendering components: Sprite, Texture2D, AudioClip, AudioSource, Animator, Animation, CanvasGroup, Canvas, Camera.
+// Stand-in for UnityEngine media and rendering components: Sprite, Texture2D, AudioClip, AudioSource, Animator, Animation, CanvasGroup, Camera.
 using System;
 using System.Collections.Generic;
 
@@ -247,17 +247,6 @@ namespace UnityEngine
 		public bool interactable = true;
 		public bool blocksRaycasts = true;
 		public bool ignoreParentGroups;
-	}
-
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
-	public sealed class Canvas : Behaviour
-	{
-		public RenderMode renderMode;
-		public Camera worldCamera;
-		public int sortingOrder;
-		public bool overrideSorting;
-		public float scaleFactor = 1f;
 	}
 
 	// Orthographic camera without rotation: one screen pixel is 2*orthographicSize/Screen.height world units,

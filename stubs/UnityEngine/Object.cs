@@ -4,16 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		static int nextId;
 		[NonSerialized] internal bool m_Destroyed;
 		[NonSerialized] readonly int m_Id = ++nextId;
 		[NonSerialized] string m_Name;
-		[NonSerialized] public HideFlags hideFlags;
 
 		public string name { get { return GetName(); } set { SetName(value); } }
 		internal virtual string GetName() { return m_Name ?? ""; }

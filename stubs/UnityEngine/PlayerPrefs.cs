@@ -6,11 +6,6 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-	public class PlayerPrefsException : System.Exception
-	{
-		public PlayerPrefsException(string error) : base(error) { }
-	}
-
 	// File: { "ints": {key: n}, "floats": {key: x}, "strings": {key: "s"} }; a key lives in one section.
 	public class PlayerPrefs
 	{
