@@ -54,7 +54,7 @@ public class ForgeTests
 	[Fact]
 	public void CriticalHitsPopInTheirOwnContainerAndExtasisAutoSmashesThenDrains()
 	{
-		Player.Commands player = AfterTutorial();
+		Player.Commands player = World.AfterTutorial();
 		GlobalManager.Instance.blacksmith.UpdatePassives();
 
 		// A tap's first draw is its critical roll (4.86% at level 1): under it with seed 14, over it with seed 1.
@@ -89,7 +89,7 @@ public class ForgeTests
 	[Fact]
 	public void WeaponsUnlockCommonThenRareThenLegendary()
 	{
-		Player.Commands player = AfterTutorial();
+		Player.Commands player = World.AfterTutorial();
 		StrongHammer();
 		Material copper = GlobalManager.Instance.materialsInfo.materials[0];
 		List<Weapon.Rarity> order = new List<Weapon.Rarity>();
@@ -119,7 +119,7 @@ public class ForgeTests
 	[Fact]
 	public void TheWarehouseStoresUpToItsCapacityAndSellsAllAtOnce()
 	{
-		Player.Commands player = AfterTutorial();
+		Player.Commands player = World.AfterTutorial();
 		StrongHammer();
 		player.Execute("call GameManager.ChangeGameMode");
 		Warehouse warehouse = GameManager.Instance.warehouse;
@@ -153,7 +153,7 @@ public class ForgeTests
 	[Fact]
 	public void AStrangeRockOpensTheGiftPopupAndPaysAfterTheVideo()
 	{
-		Player.Commands player = AfterTutorial();
+		Player.Commands player = World.AfterTutorial();
 		Random.InitState(97);
 
 		player.Execute("tap");
@@ -196,13 +196,6 @@ public class ForgeTests
 		Weapon weapon = GlobalManager.Instance.materialsInfo.materials[1].weapons.Single(w => w.unlocked);
 		// The phase-1 sell curve at level 1: 9.6 * 1.25.
 		Assert.Equal(12f * weapon.priceMultiplier, GlobalManager.Instance.gold, 2);
-	}
-
-	static Player.Commands AfterTutorial()
-	{
-		Player.Commands player = World.Boot();
-		TutorialManager.Instance.EndTutorial();
-		return player;
 	}
 
 	// One hit heats any phase-0 material, as a hammer upgraded on the hammer screen does.

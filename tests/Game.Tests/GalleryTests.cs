@@ -12,7 +12,7 @@ public class GalleryTests
 	[Fact]
 	public void TheGalleryOpenedThroughObjectLoaderShowsTheForgedWeaponAndClearsItsAlert()
 	{
-		Player.Commands player = AfterTutorial();
+		Player.Commands player = World.AfterTutorial();
 		Random.InitState(3);
 		for (int i = 0; i < 40 && DataManager.Instance.WeaponsForged == 0; i++)
 			player.Execute("tap");
@@ -47,7 +47,7 @@ public class GalleryTests
 	[Fact]
 	public void TheLegendaryShowsOnceThreeCommonsAndTwoRaresAreUnlockedAndAnotherMaterialRebuildsTheGrid()
 	{
-		Player.Commands player = AfterTutorial();
+		Player.Commands player = World.AfterTutorial();
 		GlobalManager.Instance.phase = 1;
 		Unlock(Copper(), 2, 2);
 		Unlock(GlobalManager.Instance.materialsInfo.materials[1], 3, 2);
@@ -77,7 +77,7 @@ public class GalleryTests
 	[Fact]
 	public void TheSpecialTabIsRefusedBeforePhaseFourAndEvolutionTwo()
 	{
-		Player.Commands player = AfterTutorial();
+		Player.Commands player = World.AfterTutorial();
 		GlobalManager.Instance.phase = 3;
 		OpenGallery(player);
 
@@ -97,7 +97,7 @@ public class GalleryTests
 	[Fact]
 	public void ShowWeaponOpensTheGalleryOnTheWeaponOnTheAnvilAndDoesNothingWithoutOne()
 	{
-		Player.Commands player = AfterTutorial();
+		Player.Commands player = World.AfterTutorial();
 		player.Execute("call GameManager.ShowWeapon");
 		player.Execute("wait 1");
 		Assert.Null(ObjectLoader.Instance.objectLoaded);
@@ -108,13 +108,6 @@ public class GalleryTests
 		player.Execute("call GameManager.ShowWeapon");
 		player.Execute("wait 1");
 		Assert.Contains(Panel + "WeaponInfo/Name: " + Copper().weapons.Single(w => w.unlocked).name, player.Texts());
-	}
-
-	static Player.Commands AfterTutorial()
-	{
-		Player.Commands player = World.Boot();
-		TutorialManager.Instance.EndTutorial();
-		return player;
 	}
 
 	static Material Copper()

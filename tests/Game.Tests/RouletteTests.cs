@@ -76,9 +76,7 @@ public class RouletteTests
 	{
 		// Seeded before the boot: GiftCenter draws its delay (here about 157 s) as it starts.
 		Random.InitState(5);
-		Player.Commands player = World.Boot();
-		player.Execute("call TutorialManager.EndTutorial");
-		return player;
+		return World.AfterTutorial();
 	}
 
 	// Restarts the counter with a 5 s delay and waits for the offer.

@@ -32,6 +32,14 @@ public static class World
 		return player;
 	}
 
+	// A new game whose tutorial is over.
+	public static Player.Commands AfterTutorial()
+	{
+		Player.Commands player = Boot();
+		ValdaTro.TutorialManager.Instance.EndTutorial();
+		return player;
+	}
+
 	// Gems as the collector counts them: the saved total and the shown one.
 	public static void GiveGems(float gems)
 	{
