@@ -18,7 +18,6 @@ namespace Player
 		// Plays the boot scene (build index 0) until it has loaded the next scene, then one more second.
 		public void Boot()
 		{
-			EngineHost.ClearScenes();
 			Scenes.Register();
 			EngineHost.LoadScene(0);
 			for (int i = 0; i < 30 * 60 && SceneManager.GetActiveScene().buildIndex == 0; i++)
@@ -113,12 +112,13 @@ namespace Player
 			return true;
 		}
 
-		// Presses an active, interactable Button found by object name or path.
-		void Click(string name)
+		// Presses an active, interactable Button found by object name or path: "<name>[<i>]" is the i-th active, visible match.
+		void Click(string spec)
 		{
-			Button button = EngineHost.FindAll<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && Visible(b.transform) && (b.name == name || EngineHost.PathOf(b.gameObject).EndsWith("/" + name)));
+			string name = Indexed(spec, out int index);
+			Button button = EngineHost.FindAll<Button>().Where(b => b.gameObject.activeInHierarchy && Visible(b.transform) && (EngineHost.PathOf(b.gameObject) == name || EngineHost.PathOf(b.gameObject).EndsWith("/" + name))).ElementAtOrDefault(index);
 			if (button == null || !button.interactable)
-				throw new ArgumentException("No active button " + name);
+				throw new ArgumentException("No active button " + spec);
 			button.onClick.Invoke();
 			EngineHost.Step();
 		}
@@ -128,18 +128,22 @@ namespace Player
 		{
 			string[] parts = spec.Split(new[] { ' ' }, 2);
 			int dot = parts[0].LastIndexOf('.');
-			string type = parts[0].Substring(0, dot);
-			int index = 0;
-			int bracket = type.IndexOf('[');
-			if (bracket >= 0)
-			{
-				index = int.Parse(type.Substring(bracket + 1, type.IndexOf(']') - bracket - 1));
-				type = type.Substring(0, bracket);
-			}
+			string type = Indexed(parts[0].Substring(0, dot), out int index);
 			object result = EngineHost.Call(Find(type, index), parts[0].Substring(dot + 1), parts.Length > 1 ? parts[1] : null);
 			if (result != null && !(result is System.Collections.IEnumerator))
 				Out.WriteLine(result);
 			EngineHost.Step();
+		}
+
+		// "<name>[<i>]" gives the name and i; a plain name is index 0.
+		static string Indexed(string spec, out int index)
+		{
+			index = 0;
+			int bracket = spec.LastIndexOf('[');
+			if (bracket < 0 || !spec.EndsWith("]"))
+				return spec;
+			index = int.Parse(spec.Substring(bracket + 1, spec.Length - bracket - 2));
+			return spec.Substring(0, bracket);
 		}
 
 		static object Find(string typeName, int index)

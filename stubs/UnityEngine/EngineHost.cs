@@ -157,13 +157,13 @@ namespace UnityEngine
 			return p;
 		}
 
-		// Calls a method by name (any access; public preferred) with an optional argument converted to its parameter type
-		// (strings are parsed for numbers, bools and enums). An IEnumerator result starts as a coroutine on a MonoBehaviour.
+		// Calls a public method by name, as a button's persistent call does, with an optional argument converted to its parameter
+		// type (strings are parsed for numbers, bools and enums); a property accessor only of the engine's own types (a widget's
+		// value, as its input sets it). An IEnumerator result starts as a coroutine on a MonoBehaviour.
 		public static object Call(object target, string method, object arg = null)
 		{
 			Type type = target.GetType();
-			MethodInfo m = Engine.Pick(type.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(x => x.Name == method), arg != null)
-				?? Engine.Pick(type, method, arg != null);
+			MethodInfo m = Engine.Pick(type.GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(x => x.Name == method && (!x.IsSpecialName || x.DeclaringType.Assembly == typeof(EngineHost).Assembly)), arg != null);
 			if (m == null)
 				throw new MissingMethodException(type.Name, method);
 			object r;

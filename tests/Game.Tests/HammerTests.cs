@@ -13,7 +13,7 @@ public class HammerTests
 
 		player.Execute("call ObjectDummyLoader.LoadSceneObject HammerPanel");
 		player.Execute("wait 1");
-		player.Execute("call PassiveController[0].UpgradeHammerPassive");
+		player.Execute("click PassiveCard(Clone)/BuyButton");
 
 		Assert.Equal(4.4f, GlobalManager.Instance.gold, 3);
 		Assert.Contains("PassiveCard(Clone)/Level: Lvl 2", string.Join("\n", player.Texts()));
@@ -32,11 +32,11 @@ public class HammerTests
 		// Costs: hammer 5.6, critical probability 28, critical multiplier 35.
 		Assert.Equal(new[] { true, true, false }, Buttons(3));
 
-		player.Execute("call PassiveController[2].UpgradeHammerPassive");
+		player.Execute("click PassiveCard(Clone)/BuyButton[2]");
 		Assert.Equal(30, GlobalManager.Instance.gold);
 		Assert.Equal(1, GlobalManager.Instance.blacksmith.passives[2].lvl);
 
-		player.Execute("call PassiveController[0].UpgradeHammerPassive");
+		player.Execute("click PassiveCard(Clone)/BuyButton[0]");
 		Assert.Equal(new[] { true, false, false }, Buttons(3));
 	}
 
@@ -54,8 +54,8 @@ public class HammerTests
 		player.Execute("call ObjectDummyLoader.LoadSceneObject HammerPanel");
 		player.Execute("wait 1");
 
-		player.Execute("call PassiveController[4].UpgradeHammerPassive");
-		player.Execute("call PassiveController[5].UpgradeHammerPassive");
+		player.Execute("click PassiveCard(Clone)/BuyButton[4]");
+		player.Execute("click PassiveCard(Clone)/BuyButton[5]");
 		player.Execute("call ObjectDummyLoader.LoadSceneObject GamePanel");
 
 		Assert.Equal(2.1f, GlobalManager.Instance.blacksmith.workedTime, 3);
