@@ -97,6 +97,7 @@ public class MaterialsTests
 		player.Execute("call ObjectDummyLoader.LoadSceneObject GamePanel");
 		GlobalManager.Instance.phase = GlobalManager.Instance.materialSelected = 4;
 		GlobalManager.Instance.AddTokens(30);
+		World.EventWindow(GlobalManager.Instance.materialsInfo.specialMaterials[0].dateLimits, true);
 		Open(player);
 		player.Execute("click Tabs/Special");
 		player.Execute("wait 1");
@@ -113,6 +114,33 @@ public class MaterialsTests
 		Assert.Equal(-1, GlobalManager.Instance.materialSelected);
 		Assert.True(ice.specialUnlocked);
 		Assert.Equal("Ice(Clone)", World.Find<MaterialController>().name);
+	}
+
+	[Fact]
+	public void OutsideItsDatesTheEventIsRefusedAndTheWinterSkinsSellForGemsOnly()
+	{
+		Player.Commands player = World.AfterTutorial();
+		GlobalManager.Instance.phase = GlobalManager.Instance.materialSelected = 4;
+		SkinController skins = GlobalManager.Instance.skinController;
+		World.EventWindow(GlobalManager.Instance.materialsInfo.specialMaterials[0].dateLimits, false);
+		World.EventWindow(System.Array.Find(skins.GetBackgroundSkins(), s => s.name == "Winter").discount, false);
+		World.EventWindow(System.Array.Find(skins.GetValaSkins(), s => s.name == "Winter Vala").discount, false);
+		Open(player);
+		player.Execute("click Tabs/Special");
+		player.Execute("wait 1");
+
+		Assert.Contains(Screen(player), t => t.StartsWith("Info/EventMessage: This event will only be available from:\n"));
+		player.Execute("click ChooseButton");
+		Assert.Equal(4, GlobalManager.Instance.materialSelected);
+
+		player.Execute("call ObjectDummyLoader.LoadSceneObject ShopPanel");
+		player.Execute("wait 1");
+		foreach ((string name, string gems) in new[] { ("Winter Vala Skin", "80"), ("Winter Background", "120") })
+		{
+			Transform card = EngineHost.FindAll<TMPro.TextMeshProUGUI>(true).Find(t => t.text == name).transform.parent;
+			Assert.Equal(new[] { true, false, false, false }, new[] { "BuyGemButton1", "BuyGemButton2", "BuyTokenButton", "Discount" }.Select(c => card.Find(c).gameObject.activeSelf));
+			Assert.Equal(gems, card.Find("BuyGemButton1/Price").GetComponent<TMPro.TextMeshProUGUI>().text);
+		}
 	}
 
 	static void Open(Player.Commands player)

@@ -47,6 +47,15 @@ public static class World
 		GlobalManager.Instance.AddGems(gems);
 	}
 
+	// An event's yearly date window as one day: today (open) or tomorrow (closed).
+	public static void EventWindow(Discount window, bool open)
+	{
+		DateTime day = open ? DateTime.Today : DateTime.Today.AddDays(1);
+		Discount.Date date = new Discount.Date { day = day.Day, month = day.Month, year = day.Year };
+		foreach (string field in new[] { "start", "end" })
+			typeof(Discount).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, date);
+	}
+
 	public static T Find<T>() where T : class
 	{
 		return EngineHost.FindAll<T>().Find(x => true);
