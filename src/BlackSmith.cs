@@ -14,7 +14,7 @@ public class BlackSmith : ScriptableObject
 {
     float hammerDamage;
     float criticalProbability = 0;
-    float criticalMultiplier;
+    float criticalMultiplier = 1;
     float masterWeaponProbability = 0;
 
     public float workedTime;

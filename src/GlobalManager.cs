@@ -320,8 +320,8 @@ public class GlobalManager : MonoBehaviour
         {
             passive.SetEvolution();
         }
-        blacksmith.UpdatePassives();
         phase = DataManager.Instance.Phase;
+        blacksmith.UpdatePassives();
         materialSelected = DataManager.Instance.MaterialSelected;
         weaponsCounter = DataManager.Instance.WeaponsCount;
         DataManager.Instance.SetPotionsInfo(potions);

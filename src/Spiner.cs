@@ -1,10 +1,11 @@
+using System.Collections;
 using TMPro;
 using UnityEngine;
 using ValdaTro;
 
 /// <summary>
-/// The spin panel GiftCenter's circus opens; its wheel's animation ends on DetectorSpiner, and the
-/// collector refreshes its counters as the prize arrives.
+/// The spin panel GiftCenter's circus opens; it turns the wheel to a random slice before the wheel's
+/// animation ends on DetectorSpiner, and the collector refreshes its counters as the prize arrives.
 /// </summary>
 public class Spiner : MonoBehaviour
 {
@@ -12,6 +13,9 @@ public class Spiner : MonoBehaviour
 
 	[SerializeField] TextMeshProUGUI gemsText;
 	[SerializeField] TextMeshProUGUI ticketsText;
+	[SerializeField] Transform wheel;
+	[SerializeField] int slices = 8;
+	[SerializeField] float spinTime = 3.5f;
 
 	void Awake()
 	{
@@ -21,6 +25,21 @@ public class Spiner : MonoBehaviour
 	void Start()
 	{
 		UpdateUI();
+		StartCoroutine(Spin());
+	}
+
+	/// <summary>
+	/// Three whole turns and then a random slice's stop, slowing down to it.
+	/// </summary>
+	IEnumerator Spin()
+	{
+		float stop = 3 * 360f + Random.Range(0, slices) * 360f / slices;
+		for (float t = 0; t < spinTime; t += Time.deltaTime)
+		{
+			wheel.localEulerAngles = new Vector3(0, 0, stop * (1 - (1 - t / spinTime) * (1 - t / spinTime)));
+			yield return null;
+		}
+		wheel.localEulerAngles = new Vector3(0, 0, stop);
 	}
 
 	public void UpdateUI()

@@ -141,6 +141,7 @@ namespace ValdaTro {
                     p.unlocked = true;
                 }
             }
+            GlobalManager.Instance.blacksmith.UpdatePassives();
             GlobalManager.Instance.CheckAll();
             GlobalManager.Instance.InstantiateNotificationManager();
 

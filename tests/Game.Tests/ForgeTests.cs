@@ -55,7 +55,6 @@ public class ForgeTests
 	public void CriticalHitsPopInTheirOwnContainerAndExtasisAutoSmashesThenDrains()
 	{
 		Player.Commands player = World.AfterTutorial();
-		GlobalManager.Instance.blacksmith.UpdatePassives();
 
 		// A tap's first draw is its critical roll (4.86% at level 1): under it with seed 14, over it with seed 1.
 		Random.InitState(14);
@@ -78,7 +77,7 @@ public class ForgeTests
 		GameManager.Instance.OnSmash.AddListener(() => hits++);
 		GameManager.Instance.OnSmashCritick.AddListener(() => hits++);
 		player.Execute("wait 1");
-		Assert.InRange(hits, 7, 9);
+		Assert.Equal(3, hits);
 
 		player.Execute("wait 6");
 		Assert.False(blacksmith.inExtasis);
@@ -103,9 +102,13 @@ public class ForgeTests
 
 		ForgeAndSell();
 		Assert.Equal(new[] { Weapon.Rarity.Common }, order);
-		// Past materialsToFinalProbability weapons without an unlock (halved with two commons
-		// locked), the final odds apply: 100 for commons.
-		copper.weaponsWithoutUnlock = 2;
+		// Under materialsToFinalProbability weapons without an unlock (halved with two commons locked) a
+		// common unlocks at 35%, from there at 70%: seed 2 rolls between the two, failing once, then passing.
+		copper.weaponsWithoutUnlock = 1;
+		Random.InitState(2);
+		ForgeAndSell();
+		Assert.Single(order);
+		Random.InitState(2);
 		ForgeAndSell();
 		Assert.Equal(new[] { Weapon.Rarity.Common, Weapon.Rarity.Common }, order);
 
@@ -120,6 +123,8 @@ public class ForgeTests
 	public void TheWarehouseStoresUpToItsCapacityAndSellsAllAtOnce()
 	{
 		Player.Commands player = World.AfterTutorial();
+		// Seeded: no legendary, which the warehouse's list leaves out, among the ten.
+		Random.InitState(1);
 		StrongHammer();
 		player.Execute("call GameManager.ChangeGameMode");
 		Warehouse warehouse = GameManager.Instance.warehouse;

@@ -70,12 +70,15 @@ public class PotionTests
 
 		Buy("Super Rage Potion");
 		Assert.True(blacksmith.inExtasis);
-		Assert.Equal(16, blacksmith.extasisHPS);
-		// An upgrade recomputes the stats while it lasts: doubled once only.
+		// An upgrade recomputes the stats while it lasts: doubled once only, twice Rage's 3 hits a second.
 		blacksmith.UpdatePassives();
-		Assert.Equal(16, blacksmith.extasisHPS);
-		player.Execute("wait 4");
-		Assert.Equal(8, blacksmith.extasisHPS);
+		int hits = 0;
+		GameManager.Instance.OnSmash.AddListener(() => hits++);
+		GameManager.Instance.OnSmashCritick.AddListener(() => hits++);
+		player.Execute("wait 1");
+		Assert.Equal(6, hits);
+		player.Execute("wait 3");
+		Assert.Equal(3, blacksmith.extasisHPS);
 		Assert.Equal(20, blacksmith.energyLossExtasisPerSecond);
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -123,14 +126,14 @@ public class PotionTests
 		// One hit heats a material.
 		GlobalManager.Instance.blacksmith.passives[0].lvl = 30;
 		GlobalManager.Instance.blacksmith.UpdatePassives();
-		// Neither rarity passes its own draw: a potion's rarity always does.
-		copper.weaponsProbabilities[0].finalProbability = copper.weaponsProbabilities[1].finalProbability = 0;
+		// With the shipped odds (commons 70%, rares 40%), seed 5 draws a Sword and a Spear that fail their rolls before an Axe.
+		Assert.Equal("Copper_Axe", Forged(player, 5));
 		Buy("Rare Weapons");
-		Assert.Equal(1f, RareShare(player, 6));
+		Assert.Equal("Copper_Spear", Forged(player, 5));
 		player.Execute("wait 8");
 
 		Buy("Common Weapons");
-		Assert.Equal(0f, RareShare(player, 6));
+		Assert.Equal("Copper_Sword", Forged(player, 5));
 		Assert.True(GameManager.Instance.IsPotionActive("Common Weapons"));
 	}
 
@@ -228,22 +231,18 @@ public class PotionTests
 		Assert.InRange(crits, percent * 10 - 50, percent * 10 + 50);
 	}
 
-	// Forges and sells weapons, the share of rares among them.
-	static float RareShare(Player.Commands player, int count)
+	// Forges and sells one weapon, each tap drawing from the same seed; the forged weapon's name.
+	static string Forged(Player.Commands player, int seed)
 	{
-		Material copper = GlobalManager.Instance.materialsInfo.materials[0];
-		int rares = 0;
-		for (int n = 0; n < count; n++)
+		int forged = DataManager.Instance.WeaponsForged;
+		for (int i = 0; i < 100 && DataManager.Instance.WeaponsForged == forged; i++)
 		{
-			int forged = DataManager.Instance.WeaponsForged;
-			for (int i = 0; i < 100 && DataManager.Instance.WeaponsForged == forged; i++)
-				player.Execute("tap");
-			string spawned = "/" + EngineHost.FindAll<WeaponController>().Single().name.Replace("(Clone)", "");
-			if (copper.weapons.Single(w => w.prefabName.EndsWith(spawned)).rarity == Weapon.Rarity.Rare)
-				rares++;
-			for (int i = 0; i < 10 && EngineHost.FindAll<WeaponController>().Count > 0; i++)
-				player.Execute("tap");
+			Random.InitState(seed);
+			player.Execute("tap");
 		}
-		return (float)rares / count;
+		string spawned = EngineHost.FindAll<WeaponController>().Single().name.Replace("(Clone)", "");
+		for (int i = 0; i < 10 && EngineHost.FindAll<WeaponController>().Count > 0; i++)
+			player.Execute("tap");
+		return spawned;
 	}
 }

@@ -13,13 +13,16 @@ public class RouletteTests
 		Assert.InRange(WaitForOffer(player), 150, 301);
 		player.Execute("wait 1");
 
+		// Seeded: the wheel stops three quarters of a turn on, with Slice2 (gold, not a lot) under the detector.
+		Random.InitState(2);
 		player.Execute("click CircusPanel/CircusButton");
 		Assert.Equal("SpinPanel(Clone)", ObjectLoader.Instance.objectLoaded.name);
 		Assert.DoesNotContain(player.Texts(), t => t.EndsWith(Offer));
 		Assert.False(GameManager.Instance.CanSmash());
 		player.Execute("wait 10");
 
-		// Nothing turns the wheel here: it stops with Slice0 (gold, not a lot) under the detector.
+		DetectorSpiner wheel = World.Find<DetectorSpiner>();
+		Assert.True(Vector3.Distance(wheel.overlapPoint.position, Slice(wheel, "Slice2").position) < 0.01f);
 		Assert.Equal(20 * SellValue(), GlobalManager.Instance.gold);
 
 		GiftCenter.Instance.minTime = GiftCenter.Instance.maxTime = 5;
@@ -32,23 +35,16 @@ public class RouletteTests
 	}
 
 	[Fact]
-	public void BigSlicesPayFiftyTimesTheSellValueOr125GemsAndTheSpinerShowsThem()
+	public void AGemSlicePaysItsGemsAndTheSpinerShowsThem()
 	{
 		Player.Commands player = BootPastTutorial();
 		OfferSoon(player);
 		player.Execute("wait 1");
+		// Seeded: the wheel stops on Slice3 (gems, a lot).
+		Random.InitState(19);
 		player.Execute("click CircusPanel/CircusButton");
-		DetectorSpiner wheel = World.Find<DetectorSpiner>();
-		// The wheel stops on Slice4 (gold, a lot) at the inner point.
-		wheel.overlapPoint.position = Slice(wheel, "Slice4").position;
 		player.Execute("wait 6");
-		Assert.Equal(50 * SellValue(), GlobalManager.Instance.gold);
-
-		// Nothing at the inner point: the outer one finds Slice3 (gems, a lot).
-		wheel.overlapPoint.position = new Vector3(5, 5, 0);
-		wheel.externalPoint.position = Slice(wheel, "Slice3").position;
-		wheel.DetectCheese();
-		player.Execute("wait 6");
+		Assert.Equal(0, GlobalManager.Instance.gold);
 		Assert.Equal(125, GlobalManager.Instance.gems);
 		Assert.Contains(player.Texts(), t => t.EndsWith("SpinPanel(Clone)/Counters/Gems: 125"));
 	}

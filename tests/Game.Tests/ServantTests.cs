@@ -45,10 +45,11 @@ public class ServantTests
 	[Fact]
 	public void ServantPaysTheGoldEarnedWhileAwayThenTheDailyRewardOpens()
 	{
-		Player.Commands player = Return(TimeSpan.FromHours(1));
+		// At the saved phase's rate: 1.2 gold/s at phase 1.
+		Player.Commands player = Return(TimeSpan.FromHours(1), d => d.phase = 1);
 
 		float earned = GoldPerSecond() * 3600;
-		Assert.True(earned > 0);
+		Assert.Equal(4320, earned, 1);
 		Assert.Contains("ServantManager/ServantPanel/GoldMessage: " + NumberFormat.AdjustNumber(earned), player.Texts());
 		Assert.False(Shown("DailyReward"));
 

@@ -64,6 +64,10 @@ public class TutorialTests
 			player.Execute("wait 0.5");	// the phase's gems fly to the counter
 		player.Execute("click BuyButton");
 		Assert.Equal(7, TutorialManager.Instance.tutorialPhase);
+		// In the potion's rage a critical (its 10% chance) deals the rage's damage (3 times 2), not 0.
+		for (int i = 0; i < 30 && !player.Texts().Any(t => t.Contains("/DmgCritickTexts/")); i++)
+			player.Execute("tap");
+		Assert.Contains("Game/HUD/DmgCritickTexts/TextContainer(Clone)/Text: 6", player.Texts());
 
 		Next(player, 2);
 		Assert.Single(GlobalManager.Instance.currentMissions);
