@@ -181,7 +181,8 @@ public class GPG_CloudSaveSystem
     /// </summary>
     public void GetCloudGameInfo(ref int pr, ref int ph)
     {
-        OpenSlot();
+        if (!OpenSlot())
+            return;
         ph = metaDataGame.TotalTimePlayed.Minutes;
         pr = metaDataGame.TotalTimePlayed.Hours;
     }
@@ -201,16 +202,23 @@ public class GPG_CloudSaveSystem
     /// </summary>
     public void DeleteGame()
     {
-        OpenSlot();
-        ((PlayGamesPlatform)Social.Active).SavedGame.Delete(metaDataGame);
+        if (OpenSlot())
+            ((PlayGamesPlatform)Social.Active).SavedGame.Delete(metaDataGame);
     }
 
     /// <summary>
-    /// Keeps the open's metadata for the calls that read or delete the slot.
+    /// Keeps a successful open's metadata for the calls that read or delete the slot; false when the open fails.
     /// </summary>
-    private void OpenSlot()
+    private bool OpenSlot()
     {
-        ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveName, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => metaDataGame = game);
+        bool opened = false;
+        ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(m_saveName, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, (status, game) =>
+        {
+            opened = status == SavedGameRequestStatus.Success;
+            if (opened)
+                metaDataGame = game;
+        });
+        return opened;
     }
 
     /// <summary>

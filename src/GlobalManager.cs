@@ -719,7 +719,7 @@ public class GlobalManager : MonoBehaviour
         materialAlert.SetActive(false);
     }
     /// <summary>
-    /// A material is flagged when it has an unopened uncommon or rare weapon, or an unopened
+    /// A material is flagged when it has an unopened common or rare weapon, or an unopened
     /// legendary once no rare is still locked.
     /// </summary>
     public void CheckGallery()

@@ -164,6 +164,7 @@ public class ProductController : MonoBehaviour
         // Gems and the followed flag are granted as soon as the link opens, with no check that the
         // account was actually followed.
         CoinSpawner.Gems(25f, spawn.position, true);
+        ShopController.Instance.UpdateAllSkins();
 
         DataManager.Instance.FollowedOnTwitter = true;
 

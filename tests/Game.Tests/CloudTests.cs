@@ -16,7 +16,9 @@ public class CloudTests
 		Assert.Contains(player.Texts(), t => t.EndsWith("Cloud/SaveButton/Text: Saved"));
 		Assert.False(World.Find<OptionsController>().forceSaveButton.interactable);
 
+		// Played on and saved here: the load must bring back the slot's values.
 		Progress(1, 2, 70f);
+		DataManager.SaveAllUserData();
 		player.Execute("click Cloud/LoadButton");
 		player.Execute("wait 3");
 
@@ -37,6 +39,7 @@ public class CloudTests
 		Progress(3, 4, 10f);
 		player.Execute("call OptionsController.SaveCloud");
 		Progress(3, 6, 10f);
+		DataManager.SaveAllUserData();
 		Assert.Equal("Time Vortex: 2 - Phase: 5", Prompt(player));
 		player.Execute("click BackUpPanel/YesButton");
 		player.Execute("wait 3");
@@ -56,6 +59,13 @@ public class CloudTests
 		player.Execute("click DeletePanel/YesButton");
 		Assert.False(File.Exists(Slot()));
 		Assert.Contains(player.Texts(), t => t.EndsWith("Cloud/SaveButton/Text: Save"));
+
+		// Signed out, the slot can be neither read nor deleted.
+		player.Execute("call OptionsController.SaveCloud");
+		player.Execute("call GameCenterManager.LogOut");
+		Assert.Equal("No data.", Prompt(player));
+		player.Execute("click BackUpPanel/DeleteButton");
+		Assert.True(File.Exists(Slot()));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

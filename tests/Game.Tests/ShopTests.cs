@@ -124,12 +124,15 @@ public class ShopTests
 	[Fact]
 	public void TwitterPaysOnceAndRemovesItsTile()
 	{
-		Player.Commands player = OpenShop();
+		Player.Commands player = OpenShop(null, 50);
+		UnityEngine.UI.Button knight = EngineHost.FindAll<TMPro.TextMeshProUGUI>(true).Find(t => t.text == "Knight Skin").transform.parent.Find("BuyGemButton1").GetComponent<UnityEngine.UI.Button>();
+		Assert.False(knight.interactable);
 
 		Click(player, "FollowTwiter/BuyButton");
 		player.Execute("wait 2");
 
-		Assert.Equal(25, GlobalManager.Instance.hidden_gems);
+		Assert.True(knight.interactable);
+		Assert.Equal(75, GlobalManager.Instance.hidden_gems);
 		Assert.True(DataManager.Instance.FollowedOnTwitter);
 		Assert.DoesNotContain(player.Texts(), t => t.Contains("Twitter"));
 	}
