@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine 2D physics: colliders, Rigidbody2D, contact messages, Physics2D queries, LayerMask.
-// Bounds are axis-aligned (rotation ignored; circles are exact). No motion: bodies keep what the code sets.
+// Bounds are axis-aligned (rotation ignored; circles are exact). Bodies move by their velocity with no collision response.
 // Layers and their interactions come from ProjectSettings/Physics2D.json next to the game (EngineHost.SettingsRoot):
 //   { "layers": ["Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Coins", ...],  (index = layer)
 //     "ignore": [["Coins", "Coins"], ["Coins", "UI"]] }                                                   (pairs that do not interact)
@@ -311,10 +311,11 @@ namespace UnityEngine
 			return tmin <= tmax ? (float)tmin : -1f;
 		}
 
-		// One fixed step: Enter/Stay/Exit messages for pairs of colliders whose layers interact and that need a body
-		// (a trigger: any Rigidbody2D; a collision: a Dynamic one).
+		// One fixed step: the bodies move, then Enter/Stay/Exit messages for pairs of colliders whose layers interact and
+		// that need a body (a trigger: any Rigidbody2D; a collision: a Dynamic one).
 		internal static void Step()
 		{
+			Move(Time.fixedDeltaTime);
 			List<Collider2D> cols = Live();
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < cols.Count; i++)
@@ -347,6 +348,25 @@ namespace UnityEngine
 				Send(b, a, trigger, kind);
 			}
 		}
+		// A simulated Dynamic body gains gravity and loses its linear drag, a Kinematic one keeps its velocity, a Static one
+		// stays; the position follows the velocity on the axes that are not frozen.
+		static void Move(float dt)
+		{
+			foreach (Object o in Engine.FindObjects(typeof(Rigidbody2D), false))
+			{
+				Rigidbody2D body = (Rigidbody2D)o;
+				if (!body.simulated || body.bodyType == RigidbodyType2D.Static)
+					continue;
+				if (body.bodyType == RigidbodyType2D.Dynamic)
+					body.velocity = (body.velocity + gravity * body.gravityScale * dt) / (1f + dt * body.drag);
+				if ((body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0)
+					body.velocity.x = 0f;
+				if ((body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0)
+					body.velocity.y = 0f;
+				body.transform.position += new Vector3(body.velocity.x * dt, body.velocity.y * dt, 0f);
+			}
+		}
+
 		static int Layer(Collider2D c) { int l = c.gameObject.layer; return l >= 0 && l < 32 ? l : 0; }
 
 		static void Send(Collider2D self, Collider2D other, bool trigger, string kind)

@@ -23,7 +23,7 @@ public class ForgeTests
 		Assert.Equal(20, DataManager.Instance.Fame);
 
 		Sell(player);
-		player.Execute("wait 3");
+		player.Execute("wait 6");
 
 		// The weapon's price times the phase-0 sell curve at level 1 (2.4 * 1.25).
 		Assert.Equal(3f * weapon.priceMultiplier, GlobalManager.Instance.gold, 2);
@@ -143,14 +143,14 @@ public class ForgeTests
 		// Full: the next weapon is sold.
 		Forge(player);
 		Sell(player);
-		player.Execute("wait 3");
+		player.Execute("wait 6");
 		float sold = GlobalManager.Instance.gold;
 		Assert.True(sold > 0);
 		Assert.Equal(10, warehouse.GetTotalWeapons());
 
 		float stored = warehouse.GetPotentialGold();
 		player.Execute("call GameManager.SellPotentialWeapons");
-		player.Execute("wait 5");
+		player.Execute("wait 7");
 		Assert.Equal(sold + stored, GlobalManager.Instance.gold, 2);
 		Assert.Equal(0, warehouse.GetTotalWeapons());
 	}
@@ -163,7 +163,7 @@ public class ForgeTests
 
 		player.Execute("tap");
 		Assert.Single(EngineHost.FindAll<PiedraController>());
-		player.Execute("wait 1");
+		player.Execute("wait 4");
 		player.Execute("call PiedraController.Go");
 
 		Assert.Contains("GiftCenter/GiftPanel/Title: Strange Gold Rock", player.Texts());
@@ -196,7 +196,7 @@ public class ForgeTests
 		player.Execute("call DailyReward.ClosePanel");
 		Forge(player);
 		Sell(player);
-		player.Execute("wait 3");
+		player.Execute("wait 6");
 
 		Weapon weapon = GlobalManager.Instance.materialsInfo.materials[1].weapons.Single(w => w.unlocked);
 		// The phase-1 sell curve at level 1: 9.6 * 1.25.

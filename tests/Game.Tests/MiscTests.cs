@@ -88,9 +88,9 @@ public class MiscTests
 		player.Execute("wait 0.2");
 		Assert.Equal("Game", ActiveScene());
 
-		// A drag released over the forge is no tap.
+		// A drag released over the forge is no tap (a short one: the forge stays under the finger).
 		player.Execute("touch 540 960 began");
-		player.Execute("touch 500 960 moved");
+		player.Execute("touch 538 960 moved");
 		player.Execute("touch 540 960 ended");
 		player.Execute("wait 0.2");
 		Assert.Equal("Game", ActiveScene());
@@ -112,19 +112,21 @@ public class MiscTests
 		Rigidbody2D body = menu.GetComponent<Rigidbody2D>();
 
 		player.Execute("touch 540 960 began");
-		player.Execute("touch 500 960 moved");
+		player.Execute("touch 480 960 moved");
 		Assert.True(body.velocity.x < 0f);
-
-		// Moved left until the right limit reaches the screen's right edge: stopped there.
-		menu.transform.position = new Vector3(-3.5f, 0f, 0f);
+		float x = menu.transform.position.x;
 		player.Execute("wait 0.1");
+		Assert.True(menu.transform.position.x < x);
+
+		// Moved left until the right limit reaches the screen's right edge: stopped there, and a drag left no longer pushes.
+		player.Execute("wait 1");
 		Assert.Equal(Vector2.zero, body.velocity);
-		player.Execute("touch 460 960 moved");
+		Assert.True(menu.transform.Find("LimitRight").GetComponent<BoxCollider2D>().bounds.Contains(Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height / 2))));
+		player.Execute("touch 420 960 moved");
 		Assert.Equal(Vector2.zero, body.velocity);
 
-		// Back inside the limits, the drag pushes again.
-		menu.transform.position = Vector3.zero;
-		player.Execute("touch 500 960 moved");
+		// Dragged back right, it moves again.
+		player.Execute("touch 480 960 moved");
 		Assert.True(body.velocity.x > 0f);
 		Assert.Empty(EngineHost.Exceptions);
 	}

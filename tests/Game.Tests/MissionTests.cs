@@ -46,7 +46,7 @@ public class MissionTests
 
 		for (int i = 0; i < 150 && GlobalManager.Instance.phase == 0; i++)
 			player.Execute("tap");
-		player.Execute("wait 3");
+		player.Execute("wait 6");
 
 		Assert.Equal(1, GlobalManager.Instance.phase);
 		Assert.Equal(1, GlobalManager.Instance.materialSelected);
@@ -117,7 +117,7 @@ public class MissionTests
 		RepairSliderController bar = World.Find<RepairSliderController>();
 		for (int i = 0; i < 600 && GlobalManager.Instance.missionsInfo.completedMissions < 2; i++)
 			player.Execute(bar.DetectRepairBar() > 0 ? "tap" : "wait 0.03");
-		player.Execute("wait 3");
+		player.Execute("wait 6");
 
 		// Paid once, off the board, and the phase's boss follows.
 		Assert.Equal(gold + 40, GlobalManager.Instance.gold);

@@ -65,7 +65,7 @@ public class TutorialTests
 		player.Execute("click BuyButton");
 		Assert.Equal(7, TutorialManager.Instance.tutorialPhase);
 		// In the potion's rage a critical (its 10% chance) deals the rage's damage (3 times 2), not 0.
-		for (int i = 0; i < 30 && !player.Texts().Any(t => t.Contains("/DmgCritickTexts/")); i++)
+		for (int i = 0; i < 40 && !player.Texts().Any(t => t.Contains("/DmgCritickTexts/")); i++)
 			player.Execute("tap");
 		Assert.Contains("Game/HUD/DmgCritickTexts/TextContainer(Clone)/Text: 6", player.Texts());
 
