@@ -48,12 +48,9 @@ namespace UnityEngine
 			set { Application.persistentDataPath = value; PlayerPrefs.Reload(); }
 		}
 
-		// Player settings seen through Application.
-		public static string ProductName { get { return Application.productName; } set { Application.productName = value; } }
-		public static string Version { get { return Application.version; } set { Application.version = value; } }
-		public static RuntimePlatform Platform { get { return Application.platform; } set { Application.platform = value; } }
+
+		// Seen through Application.internetReachability.
 		public static NetworkReachability InternetReachability { get { return Application.internetReachability; } set { Application.internetReachability = value; } }
-		public static SystemLanguage SystemLanguage { get { return Application.systemLanguage; } set { Application.systemLanguage = value; } }
 
 		// Log sink for Debug.*; default: Log to stdout, the rest to stderr.
 		public static Action<LogType, string> LogHandler;
@@ -62,21 +59,12 @@ namespace UnityEngine
 		// Every AudioSource play since the last Reset.
 		public static readonly List<Sound> Sounds = new List<Sound>();
 		public static bool QuitRequested { get; private set; }
-		public static int ExitCode { get; private set; }
 
 		// ---- scenes (index = build order) ----
-		public static IReadOnlyList<SceneDef> Scenes { get { return s_Scenes; } }
 		public static void AddScene(string name, params string[] rootPrefabs) { s_Scenes.Add(new SceneDef { Name = name, Roots = rootPrefabs }); }
 		public static void ClearScenes() { s_Scenes.Clear(); }
 		// Loads a build scene at once (SceneManager.LoadScene waits for the next frame).
 		public static Scene LoadScene(int buildIndex) { return SceneManager.LoadNow(buildIndex, LoadSceneMode.Single); }
-		public static Scene LoadScene(string name)
-		{
-			int i = s_Scenes.FindIndex(s => s.Name == name);
-			if (i < 0)
-				throw new ArgumentException("Scene '" + name + "' is not in the build list");
-			return LoadScene(i);
-		}
 
 		// Destroys everything (OnDisable/OnDestroy sent), forgets loaded assets, scenes, input, logs; time back to 0; PlayerPrefs re-read.
 		public static void Reset()
@@ -95,7 +83,6 @@ namespace UnityEngine
 			Exceptions.Clear();
 			Sounds.Clear();
 			QuitRequested = false;
-			ExitCode = 0;
 			PlayerPrefs.Reload();
 		}
 
@@ -116,33 +103,20 @@ namespace UnityEngine
 			Engine.Broadcast("OnApplicationQuit", null);
 			PlayerPrefs.Save();
 		}
-		internal static void RequestQuit(int code)
-		{
-			QuitRequested = true;
-			ExitCode = code;
-		}
+		internal static void RequestQuit() { QuitRequested = true; }
 
 		// ---- input for the next frame ----
 		public static void KeyDown(KeyCode key) { Input.s_Down.Add(key); }
-		// A touch at screen pixels (origin bottom-left); also drives mouse button 0 and mousePosition.
+		// A touch at screen pixels (origin bottom-left); also sets mousePosition.
 		public static void Touch(float x, float y, TouchPhase phase)
 		{
 			Vector2 pos = new Vector2(x, y);
-			Vector2 last = Input.s_Mouse;
 			Input.s_Touches.Clear();
-			Input.s_Touches.Add(new Touch { fingerId = 0, position = pos, rawPosition = pos, deltaPosition = phase == TouchPhase.Began ? Vector2.zero : pos - last, deltaTime = Time.FrameLength, tapCount = 1, phase = phase });
+			Input.s_Touches.Add(new Touch { deltaPosition = phase == TouchPhase.Began ? Vector2.zero : pos - (Vector2)Input.s_Mouse, phase = phase });
 			Input.s_Mouse = new Vector3(x, y, 0f);
-			if (phase == TouchPhase.Began)
-				Input.s_Down.Add(KeyCode.Mouse0);
-			else if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled)
-				Input.s_Up.Add(KeyCode.Mouse0);
-			else
-				Input.s_Held.Add(KeyCode.Mouse0);
 		}
 
 		// ---- what is alive ----
-		public static IEnumerable<GameObject> Objects() { return Engine.LiveObjects().ToList(); }
-		public static IEnumerable<ScriptableObject> ScriptableObjects() { return Engine.Scriptables.Where(s => !s.m_Destroyed).ToList(); }
 		// Components (active objects only unless includeInactive) and ScriptableObjects of type T, in scene order.
 		public static List<T> FindAll<T>(bool includeInactive = false) { return Engine.FindObjects(typeof(T), includeInactive).OfType<T>().ToList(); }
 		public static List<Object> FindAll(Type type, bool includeInactive = false) { return Engine.FindObjects(type, includeInactive).ToList(); }

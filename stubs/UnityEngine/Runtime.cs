@@ -318,7 +318,6 @@ namespace UnityEngine
 			if (Time.timeScale > 0f)
 			{
 				Time.s_InFixed = true;
-				Time.s_Fixed += Time.fixedDeltaTime;
 				try
 				{
 					UpdatePass("FixedUpdate");

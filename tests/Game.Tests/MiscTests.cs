@@ -121,7 +121,8 @@ public class MiscTests
 		// Moved left until the right limit reaches the screen's right edge: stopped there, and a drag left no longer pushes.
 		player.Execute("wait 1");
 		Assert.Equal(Vector2.zero, body.velocity);
-		Assert.True(menu.transform.Find("LimitRight").GetComponent<BoxCollider2D>().bounds.Contains(Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height / 2))));
+		// LimitRight is 1 wide.
+		Assert.InRange(Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height / 2)).x - menu.transform.Find("LimitRight").position.x, -0.5f, 0.5f);
 		player.Execute("touch 420 960 moved");
 		Assert.Equal(Vector2.zero, body.velocity);
 

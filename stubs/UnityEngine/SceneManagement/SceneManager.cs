@@ -147,10 +147,7 @@ namespace UnityEngine.SceneManagement
 			s_Loaded[handle] = (EngineHost.s_Scenes[index].Name, index);
 			Scene scene = SceneFromHandle(handle);
 			if (mode == LoadSceneMode.Single)
-			{
 				Engine.ActiveSceneHandle = handle;
-				Time.s_LevelLoad = Time.s_Time;
-			}
 			Serializer.BuildScene(EngineHost.s_Scenes[index].Roots, handle);
 			sceneLoaded?.Invoke(scene, mode);
 			if (mode == LoadSceneMode.Single)
