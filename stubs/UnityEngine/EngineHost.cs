@@ -17,15 +17,6 @@ namespace UnityEngine
 			public string[] Roots; // Resources paths of the root prefabs, in scene order
 		}
 
-		public sealed class Sound
-		{
-			public string Clip;
-			public float Volume;
-			public bool OneShot;
-			public float Time;
-			public AudioSource Source;
-		}
-
 		internal static readonly List<SceneDef> s_Scenes = new List<SceneDef>();
 		static string s_ResourcesRoot, s_SettingsRoot;
 
@@ -56,8 +47,6 @@ namespace UnityEngine
 		public static Action<LogType, string> LogHandler;
 		// Exceptions logged since the last Reset (thrown by game callbacks, or passed to Debug.LogException).
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		// Every AudioSource play since the last Reset.
-		public static readonly List<Sound> Sounds = new List<Sound>();
 		public static bool QuitRequested { get; private set; }
 
 		// ---- scenes (index = build order) ----
@@ -81,7 +70,6 @@ namespace UnityEngine
 			Input.Reset();
 			Time.Reset();
 			Exceptions.Clear();
-			Sounds.Clear();
 			QuitRequested = false;
 			PlayerPrefs.Reload();
 		}
@@ -166,11 +154,6 @@ namespace UnityEngine
 				Console.Out.WriteLine(text);
 			else
 				Console.Error.WriteLine("[" + type + "] " + text);
-		}
-
-		internal static void RecordSound(AudioSource source, AudioClip clip, float volume, bool oneShot)
-		{
-			Sounds.Add(new Sound { Clip = clip.name, Volume = source.mute ? 0f : volume, OneShot = oneShot, Time = UnityEngine.Time.time, Source = source });
 		}
 	}
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-		public void Apply() { }
 	}
 
 	// A material is only a named reference here.
@@ -57,7 +55,7 @@ namespace UnityEngine
 		public float length { get; internal set; }
 	}
 
-	// Plays nothing: records each play (EngineHost.Sounds); isPlaying lasts the clip's length, or until Stop when looping.
+	// Plays nothing: isPlaying lasts the clip's length, or until Stop when looping.
 	public sealed class AudioSource : Behaviour
 	{
 		[NonSerialized] double m_End = -1;
@@ -68,7 +66,6 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		public bool playOnAwake = true;
-		public float pitch = 1f;
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 		public bool isPlaying { get { return m_Looping || (m_End >= 0 && Time.timeAsDouble < m_End); } }
 		public float time { get { return 0f; } set { } }
@@ -77,20 +74,11 @@ namespace UnityEngine
 		{
 			if (clip == null)
 				return;
-			EngineHost.RecordSound(this, clip, m_Volume, false);
 			m_Looping = loop;
 			m_End = Time.timeAsDouble + clip.length;
 		}
-		public void Play(ulong delay) { Play(); }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			if (clip != null)
-				EngineHost.RecordSound(this, clip, m_Volume * volumeScale, true);
-		}
 		public void Stop() { m_Looping = false; m_End = -1; }
 		public void Pause() { Stop(); }
-		public void UnPause() { }
 
 		internal override void EngineEnable()
 		{
@@ -109,32 +97,22 @@ namespace UnityEngine
 		public object arg;
 	}
 
-	// Keeps parameters. "events" (from asset JSON) maps a state or trigger name ("" or "Entry" for the entry state) to events.
+	// A trigger, or a bool set true, enters that state. "events" (from asset JSON) maps a state or trigger name ("" or "Entry" for the entry state) to events.
 	public sealed class Animator : Behaviour
 	{
-		[NonSerialized] readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
 		[NonSerialized] readonly List<object> m_Pending = new List<object>();
 		[SerializeField] Dictionary<string, List<AnimationEventInfo>> events = new Dictionary<string, List<AnimationEventInfo>>();
 		public float speed = 1f;
-		public bool applyRootMotion;
 
-		public void SetTrigger(string name) { m_Params[name] = true; Enter(name); }
-		public void ResetTrigger(string name) { m_Params[name] = false; }
+		public void SetTrigger(string name) { Enter(name); }
 		public void SetBool(string name, bool value)
 		{
-			m_Params[name] = value;
 			if (value)
 				Enter(name);
 		}
-		public bool GetBool(string name) { return m_Params.TryGetValue(name, out object v) && v is bool b && b; }
-		public void SetFloat(string name, float value) { m_Params[name] = value; }
-		public float GetFloat(string name) { return m_Params.TryGetValue(name, out object v) && v is float f ? f : 0f; }
-		public void SetInteger(string name, int value) { m_Params[name] = value; }
-		public int GetInteger(string name) { return m_Params.TryGetValue(name, out object v) && v is int i ? i : 0; }
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 		public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName); }
-		public void Rebind() { m_Params.Clear(); }
 
 		// A new state drops the events still pending from the previous one.
 		void Enter(string state)
@@ -172,7 +150,6 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		public float length { get; internal set; }
-		public bool legacy { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		[SerializeField] internal List<AnimationEventInfo> events = new List<AnimationEventInfo>();
 	}
@@ -220,8 +197,6 @@ namespace UnityEngine
 				Engine.Cancel(token);
 			m_Pending.Clear();
 		}
-		public void AddClip(AnimationClip clip, string newName) { clip.name = newName; clips.Add(clip); }
-		public int GetClipCount() { return clips.Count; }
 
 		AnimationClip DefaultClip { get { return clip != null ? clip : clips.Count > 0 ? clips[0] : null; } }
 		AnimationClip Clip(string name)
@@ -256,10 +231,7 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float depth;
-		public Color backgroundColor = Color.black;
 		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		public static Camera main
 		{
@@ -285,12 +257,6 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			float k = UnitsPerPixel;
 			return new Vector3(c.x + (position.x - Screen.width / 2f) * k, c.y + (position.y - Screen.height / 2f) * k, c.z + position.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 c = transform.position;
-			float k = UnitsPerPixel;
-			return k == 0f ? Vector3.zero : new Vector3((position.x - c.x) / k + Screen.width / 2f, (position.y - c.y) / k + Screen.height / 2f, position.z - c.z);
 		}
 	}
 }

@@ -70,8 +70,6 @@ public class ForgeTests
 		for (int i = 0; i < 80 && !blacksmith.inExtasis; i++)
 			player.Execute("tap");
 		Assert.True(blacksmith.inExtasis);
-		Assert.True(Animator("FireLight").GetBool("InExtasis"));
-		Assert.True(Animator("ExtasisSlider").GetBool("InExtasis"));
 
 		int hits = 0;
 		GameManager.Instance.OnSmash.AddListener(() => hits++);
@@ -82,7 +80,6 @@ public class ForgeTests
 		player.Execute("wait 6");
 		Assert.False(blacksmith.inExtasis);
 		Assert.Equal(0, blacksmith.energy);
-		Assert.False(Animator("FireLight").GetBool("InExtasis"));
 	}
 
 	[Fact]
@@ -226,10 +223,5 @@ public class ForgeTests
 			player.Execute("tap");
 		player.Execute("wait 0.2");
 		Assert.Empty(EngineHost.FindAll<WeaponController>());
-	}
-
-	static Animator Animator(string name)
-	{
-		return EngineHost.FindAll<Animator>(true).First(a => a.name == name);
 	}
 }

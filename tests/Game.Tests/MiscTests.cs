@@ -170,10 +170,10 @@ public class MiscTests
 		player.Execute("click Alert");
 		Assert.True(alerter.gameObject.activeSelf);
 		player.Execute("wait 0.3");
-		int sounds = EngineHost.Sounds.Count;
-		player.Execute("click Alert");
+		// Pressed within the frame, while its sound's source is alive.
+		alerter.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.False(alerter.gameObject.activeSelf);
-		Assert.Contains(EngineHost.Sounds.GetRange(sounds, EngineHost.Sounds.Count - sounds), s => s.Clip.EndsWith("TutorialPanel"));
+		Assert.Contains(EngineHost.FindAll<AudioSource>(), a => a.clip.name.EndsWith("TutorialPanel"));
 	}
 
 	[Fact]

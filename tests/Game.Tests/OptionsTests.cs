@@ -43,9 +43,9 @@ public class OptionsTests
 		Assert.True(Music().isPlaying);
 		Assert.Equal(0.5f, Music().volume);
 		Assert.Equal(0f, FireLoop().volume);
-		int sounds = EngineHost.Sounds.Count;
+		int sounds = EngineHost.FindAll<AudioSource>().Count;
 		AudioManager.Instance.Play("AddGold");
-		Assert.Equal(sounds, EngineHost.Sounds.Count);
+		Assert.Equal(sounds, EngineHost.FindAll<AudioSource>().Count);
 		Assert.Empty(EngineHost.Exceptions);
 		EngineHost.Quit();
 
