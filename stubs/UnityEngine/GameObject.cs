@@ -79,73 +79,39 @@ namespace UnityEngine
 					return c;
 			return null;
 		}
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-		public T[] GetComponents<T>() { return Collect<T>(this, false, false, true).ToArray(); }
-		public Component[] GetComponents(Type type) { return Collect(type, this, false, false, true).ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { List<T> l = Collect<T>(this, true, includeInactive, false); return l.Count > 0 ? l[0] : default(T); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive) { List<Component> l = Collect(type, this, true, includeInactive, false); return l.Count > 0 ? l[0] : null; }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(this, true, includeInactive, true).ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect(type, this, true, includeInactive, true).ToArray(); }
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component GetComponentInParent(Type type)
+		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
+		public Component GetComponentInChildren(Type type, bool includeInactive) { return FirstInChildren(type, this, includeInactive); }
+		public T GetComponentInParent<T>()
 		{
 			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
 			{
 				if (!t.m_GameObject.ActiveChain)
 					continue;
-				Component c = t.m_GameObject.GetComponent(type);
+				Component c = t.m_GameObject.GetComponent(typeof(T));
 				if (c != null)
-					return c;
+					return (T)(object)c;
 			}
-			return null;
+			return default(T);
 		}
 
-		static List<T> Collect<T>(GameObject go, bool children, bool includeInactive, bool all)
-		{
-			List<T> result = new List<T>();
-			foreach (Component c in Collect(typeof(T), go, children, includeInactive, all))
-				result.Add((T)(object)c);
-			return result;
-		}
-		static List<Component> Collect(Type type, GameObject go, bool children, bool includeInactive, bool all)
-		{
-			List<Component> result = new List<Component>();
-			CollectInto(type, go, children, includeInactive, all, result);
-			return result;
-		}
 		// As Unity: the object itself is always searched; inactive children only with includeInactive.
-		static void CollectInto(Type type, GameObject go, bool children, bool includeInactive, bool all, List<Component> result)
+		static Component FirstInChildren(Type type, GameObject go, bool includeInactive)
 		{
-			foreach (Component c in go.m_Components)
-				if (type.IsInstanceOfType(c) && !c.m_Destroyed)
-				{
-					result.Add(c);
-					if (!all)
-						return;
-				}
-			if (!children)
-				return;
+			Component found = go.GetComponent(type);
 			foreach (Transform t in go.m_Transform.m_Children)
 			{
-				if (!includeInactive && !t.m_GameObject.ActiveChain)
-					continue;
-				CollectInto(type, t.m_GameObject, true, includeInactive, all, result);
-				if (!all && result.Count > 0)
-					return;
+				if (found != null)
+					break;
+				if (includeInactive || t.m_GameObject.ActiveChain)
+					found = FirstInChildren(type, t.m_GameObject, includeInactive);
 			}
+			return found;
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, options, false, false); }
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.SendMessage(this, methodName, parameter, options, true, false); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, options); }
 
 		// Find: active objects only, by name or by path "A/B/C" ("/A/B" for a root).
 		public static GameObject Find(string name)
@@ -170,14 +136,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.LiveObjects())
-				if (go.activeInHierarchy && go.CompareTag(tag))
-					return go;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -193,26 +151,12 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public bool TryGetComponent<T>(out T component) { return m_GameObject.TryGetComponent(out component); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
-		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type t, bool includeInactive = false) { return m_GameObject.GetComponentInChildren(t, includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(t, includeInactive); }
-		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type t) { return m_GameObject.GetComponentInParent(t); }
+		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
 	}
 
 	public class Behaviour : Component

@@ -47,18 +47,6 @@ namespace UnityEngine
 					yield return s_Objects[i];
 		}
 		internal static IReadOnlyList<ScriptableObject> Scriptables { get { return s_Scriptables; } }
-		internal static int RootIndex(GameObject go)
-		{
-			int i = 0;
-			foreach (GameObject g in LiveObjects())
-			{
-				if (g == go)
-					return i;
-				if (g.transform.parent == null && g.m_Scene == go.m_Scene)
-					i++;
-			}
-			return 0;
-		}
 
 		// Live objects of a type: components on live GameObjects (active ones unless includeInactive), GameObjects, ScriptableObjects.
 		internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
@@ -655,28 +643,19 @@ namespace UnityEngine
 			return Invoke(m, target, Args(m, value));
 		}
 
-		internal static void SendMessage(GameObject go, string methodName, object value, SendMessageOptions options, bool broadcast, bool upwards)
+		internal static void SendMessage(GameObject go, string methodName, object value, SendMessageOptions options)
 		{
-			List<GameObject> targets = new List<GameObject>();
-			if (broadcast)
-				targets.AddRange(Tree(go).Where(g => g == go || g.activeInHierarchy));
-			else if (upwards)
-				for (Transform t = go.transform; t != null; t = t.parent)
-					targets.Add(t.gameObject);
-			else
-				targets.Add(go);
 			bool received = false;
-			foreach (GameObject g in targets)
-				foreach (Component c in g.m_Components.ToArray())
-				{
-					if (!(c is MonoBehaviour) || c.m_Destroyed)
-						continue;
-					MethodInfo m = Pick(c.GetType(), methodName, value != null);
-					if (m == null)
-						continue;
-					received = true;
-					Invoke(m, c, Args(m, value));
-				}
+			foreach (Component c in go.m_Components.ToArray())
+			{
+				if (!(c is MonoBehaviour) || c.m_Destroyed)
+					continue;
+				MethodInfo m = Pick(c.GetType(), methodName, value != null);
+				if (m == null)
+					continue;
+				received = true;
+				Invoke(m, c, Args(m, value));
+			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}

@@ -22,11 +22,6 @@ namespace UnityEngine
 		{
 			if (parent == m_Parent)
 				return;
-			if (parent != null && parent.IsChildOf(this))
-			{
-				Debug.LogError("Cannot set the parent of " + name + " to one of its own children.");
-				return;
-			}
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			if ((object)m_Parent != null)
@@ -59,13 +54,6 @@ namespace UnityEngine
 				throw new UnityException("Transform child out of bounds");
 			return m_Children[index];
 		}
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; (object)t != null; t = t.m_Parent)
-				if (t == parent)
-					return true;
-			return false;
-		}
 		// Find by name or "A/B" path among children (active or not).
 		public Transform Find(string n)
 		{
@@ -85,20 +73,14 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public int GetSiblingIndex() { return (object)m_Parent != null ? m_Parent.m_Children.IndexOf(this) : Engine.RootIndex(m_GameObject); }
-		public void SetSiblingIndex(int index)
+		public void SetAsFirstSibling() { MoveInParent(0); }
+		public void SetAsLastSibling() { MoveInParent(int.MaxValue); }
+		void MoveInParent(int index)
 		{
 			if ((object)m_Parent == null)
 				return;
 			m_Parent.m_Children.Remove(this);
-			m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_Children.ToArray())
-				c.SetParent(null, true);
+			m_Parent.m_Children.Insert(Math.Min(index, m_Parent.m_Children.Count), this);
 		}
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
@@ -116,12 +98,8 @@ namespace UnityEngine
 			get { return (object)m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
 			set { localRotation = (object)m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		// Scale ignoring rotation (as Unity's lossyScale approximates).
 		public Vector3 lossyScale { get { return (object)m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 position)
 		{
@@ -134,22 +112,10 @@ namespace UnityEngine
 			p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.Self ? rotation * translation : translation; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-				localRotation = m_LocalRotation * q;
-			else
-				rotation = q * rotation;
-		}
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
 
 		internal void CopyLocal(Transform from)
 		{
@@ -162,8 +128,6 @@ namespace UnityEngine
 	// Anchors are taken at the parent's pivot: anchoredPosition is localPosition's x/y.
 	public sealed class RectTransform : Transform
 	{
-		public enum Axis { Horizontal = 0, Vertical = 1 }
-
 		[NonSerialized] Vector2 m_SizeDelta = new Vector2(100f, 100f);
 		[NonSerialized] public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		[NonSerialized] public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
@@ -175,7 +139,6 @@ namespace UnityEngine
 			get { return new Vector2(localPosition.x, localPosition.y); }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
-		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 		// Size: sizeDelta plus the anchors' share of the parent rect.
 		public Rect rect
 		{
@@ -185,23 +148,6 @@ namespace UnityEngine
 				Vector2 size = m_SizeDelta + (p != null ? Vector2.Scale(anchorMax - anchorMin, p.rect.size) : Vector2.zero);
 				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
 			}
-		}
-		public Vector2 offsetMin
-		{
-			get { return anchoredPosition - Vector2.Scale(m_SizeDelta, pivot); }
-			set { Vector2 d = value - offsetMin; m_SizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
-		}
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - pivot); }
-			set { Vector2 d = value - offsetMax; m_SizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
-		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			if (axis == Axis.Horizontal)
-				m_SizeDelta.x = size;
-			else
-				m_SizeDelta.y = size;
 		}
 
 		internal void CopyRect(RectTransform from)
