@@ -125,7 +125,7 @@ namespace UnityEngine
 			foreach (AnimationEventInfo e in list)
 			{
 				AnimationEventInfo ev = e;
-				m_Pending.Add(Engine.Schedule(Time.time + ev.delay / (speed > 0f ? speed : 1f), 0f, () =>
+				m_Pending.Add(Engine.Schedule(Time.time + ev.delay / (speed > 0f ? speed : 1f), () =>
 				{
 					if (isActiveAndEnabled)
 						gameObject.SendMessage(ev.function, ev.arg, SendMessageOptions.RequireReceiver);
@@ -181,7 +181,7 @@ namespace UnityEngine
 			foreach (AnimationEventInfo e in c.events)
 			{
 				AnimationEventInfo ev = e;
-				m_Pending.Add(Engine.Schedule(Time.time + ev.delay, 0f, () =>
+				m_Pending.Add(Engine.Schedule(Time.time + ev.delay, () =>
 				{
 					if (isActiveAndEnabled)
 						gameObject.SendMessage(ev.function, ev.arg, SendMessageOptions.RequireReceiver);

@@ -27,17 +27,7 @@ namespace UnityEngine
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
 		// Invoke by method name after time seconds of game time (as Unity, any access level).
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			if (repeatRate < 0f)
-				repeatRate = 0f;
-			Engine.Schedule(Time.time + time, repeatRate, () => Engine.CallMethod(this, methodName, null, true), this, methodName);
-		}
-		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+		public void Invoke(string methodName, float time) { Engine.Schedule(Time.time + time, () => Engine.CallMethod(this, methodName, null, true), this); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

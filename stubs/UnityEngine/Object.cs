@@ -48,7 +48,7 @@ namespace UnityEngine
 			if (IsNull(obj))
 				return;
 			if (t > 0f)
-				Engine.Schedule(Time.time + t, 0f, () => Engine.QueueDestroy(obj), obj);
+				Engine.Schedule(Time.time + t, () => Engine.QueueDestroy(obj), obj);
 			else
 				Engine.QueueDestroy(obj);
 		}

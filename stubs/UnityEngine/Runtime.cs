@@ -27,10 +27,8 @@ namespace UnityEngine
 		internal sealed class Timer
 		{
 			public double Due;
-			public float Repeat;
 			public Action Action;
 			public Object Owner;
-			public string Name;
 			public bool Cancelled;
 		}
 
@@ -390,50 +388,29 @@ namespace UnityEngine
 		}
 
 		// ---- timers: Invoke, delayed Destroy, animation events (game time) ----
-		internal static Timer Schedule(double due, float repeat, Action action, Object owner, string name = null)
+		internal static Timer Schedule(double due, Action action, Object owner)
 		{
-			Timer t = new Timer { Due = due, Repeat = repeat, Action = action, Owner = owner, Name = name };
+			Timer t = new Timer { Due = due, Action = action, Owner = owner };
 			s_Timers.Add(t);
 			return t;
 		}
 		internal static void Cancel(object token) { if (token is Timer t) t.Cancelled = true; }
-		internal static void CancelInvokes(MonoBehaviour mb, string name)
-		{
-			foreach (Timer t in s_Timers)
-				if (ReferenceEquals(t.Owner, mb) && t.Name != null && (name == null || t.Name == name))
-					t.Cancelled = true;
-		}
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			foreach (Timer t in s_Timers)
-				if (!t.Cancelled && ReferenceEquals(t.Owner, mb) && t.Name != null && (name == null || t.Name == name))
-					return true;
-			return false;
-		}
 		static void TimerPass()
 		{
 			foreach (Timer t in s_Timers.ToArray())
 			{
-				int guard = 0;
-				while (!t.Cancelled && t.Due <= Time.s_Time + 1e-6 && guard++ < 1000)
+				if (t.Cancelled || t.Due > Time.s_Time + 1e-6)
+					continue;
+				t.Cancelled = true;
+				if ((object)t.Owner != null && t.Owner.m_Destroyed)
+					continue;
+				try
 				{
-					if ((object)t.Owner != null && t.Owner.m_Destroyed)
-					{
-						t.Cancelled = true;
-						break;
-					}
-					if (t.Repeat > 0f)
-						t.Due += t.Repeat;
-					else
-						t.Cancelled = true;
-					try
-					{
-						t.Action();
-					}
-					catch (Exception e)
-					{
-						Debug.LogException(Unwrap(e));
-					}
+					t.Action();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(Unwrap(e));
 				}
 			}
 		}

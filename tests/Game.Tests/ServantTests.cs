@@ -24,7 +24,6 @@ public class ServantTests
 		data.cT = DateTime.Now.Subtract(away).ToString();
 		edit?.Invoke(data);
 		string save = EngineHost.PersistentDataPath = World.NewSaveFolder();
-		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetString("GameDataC", JsonUtility.ToJson(data));
 		PlayerPrefs.Save();
 

@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-	public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
-
 	// A call wired in the asset: a method by name on the target object (a GameObject: its first component having
 	// the method, else the GameObject itself) or, when only a type name is given, on that type's live instance.
 	[Serializable]
@@ -22,7 +20,6 @@ namespace UnityEngine.Events
 		public string method;
 		public object arg;
 		public bool hasArg;
-		public UnityEventCallState callState = UnityEventCallState.RuntimeOnly;
 	}
 
 	[Serializable]
@@ -31,17 +28,12 @@ namespace UnityEngine.Events
 		internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 		[NonSerialized] internal readonly List<Delegate> m_Listeners = new List<Delegate>();
 
-		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-		public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].method; }
-		public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].target; }
-		public void SetPersistentListenerState(int index, UnityEventCallState state) { m_PersistentCalls[index].callState = state; }
 		public void RemoveAllListeners() { m_Listeners.Clear(); }
 
 		protected void InvokeAll(object[] args)
 		{
 			foreach (PersistentCall call in m_PersistentCalls.ToArray())
-				if (call.callState != UnityEventCallState.Off)
-					Engine.InvokePersistent(call, args);
+				Engine.InvokePersistent(call, args);
 			foreach (Delegate d in m_Listeners.ToArray())
 				d.DynamicInvoke(args);
 		}

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json.Linq;
-using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -12,14 +11,9 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		internal int m_Handle;
-		public int handle { get { return m_Handle; } }
 		public string name { get { return SceneManager.Info(m_Handle).Item1; } }
 		public int buildIndex { get { return SceneManager.Info(m_Handle).Item2; } }
-		public string path { get { return buildIndex >= 0 ? "Assets/Scenes/" + name + ".unity" : ""; } }
-		public bool isLoaded { get { return m_Handle != 0 && SceneManager.s_Loaded.ContainsKey(m_Handle); } }
-		public bool IsValid() { return m_Handle != 0; }
-		public int rootCount { get { return GetRootGameObjects().Length; } }
-		public GameObject[] GetRootGameObjects()
+		internal GameObject[] GetRootGameObjects()
 		{
 			List<GameObject> roots = new List<GameObject>();
 			foreach (GameObject go in Engine.LiveObjects())
@@ -27,10 +21,6 @@ namespace UnityEngine.SceneManagement
 					roots.Add(go);
 			return roots.ToArray();
 		}
-		public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
-		public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
-		public override bool Equals(object other) { return other is Scene s && s.m_Handle == m_Handle; }
-		public override int GetHashCode() { return m_Handle; }
 	}
 
 	public static class SceneManager
@@ -38,10 +28,6 @@ namespace UnityEngine.SceneManagement
 		internal const int DontDestroyHandle = -1;
 		internal static readonly Dictionary<int, (string, int)> s_Loaded = new Dictionary<int, (string, int)>();
 		internal static readonly List<(int index, LoadSceneMode mode, AsyncOperation op)> s_Pending = new List<(int, LoadSceneMode, AsyncOperation)>();
-
-		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		public static event UnityAction<Scene> sceneUnloaded;
-		public static event UnityAction<Scene, Scene> activeSceneChanged;
 
 		internal static (string, int) Info(int handle)
 		{
@@ -51,25 +37,12 @@ namespace UnityEngine.SceneManagement
 		}
 		internal static Scene SceneFromHandle(int handle) { return new Scene { m_Handle = handle }; }
 
-		public static int sceneCount { get { return Math.Max(1, s_Loaded.Count); } }
-		public static int sceneCountInBuildSettings { get { return EngineHost.s_Scenes.Count; } }
 		public static Scene GetActiveScene() { return SceneFromHandle(Engine.ActiveSceneHandle); }
-		public static Scene GetSceneByName(string name)
-		{
-			foreach (KeyValuePair<int, (string, int)> kv in s_Loaded)
-				if (string.Equals(kv.Value.Item1, name, StringComparison.OrdinalIgnoreCase))
-					return SceneFromHandle(kv.Key);
-			return default(Scene);
-		}
 
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(Find(sceneName), sceneName, mode, null); }
 		public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(sceneBuildIndex, null, mode, null); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(Find(sceneName), sceneName, mode, new AsyncOperation()); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Queue(sceneBuildIndex, null, mode, new AsyncOperation()); }
 
 		// By name or by path ("Assets/Scenes/menu.unity", "Scenes/menu"), ignoring case, as Unity matches them.
 		static int Find(string sceneName)
@@ -128,7 +101,6 @@ namespace UnityEngine.SceneManagement
 			if (s_Counter == 0 && File.Exists(preloaded))
 				foreach (string path in JArray.Parse(File.ReadAllText(preloaded)).Values<string>())
 					Resources.Load<ScriptableObject>(path);
-			Scene old = GetActiveScene();
 			if (mode == LoadSceneMode.Single)
 			{
 				foreach (int h in new List<int>(s_Loaded.Keys))
@@ -137,7 +109,6 @@ namespace UnityEngine.SceneManagement
 					foreach (GameObject root in s.GetRootGameObjects())
 						Engine.DestroyNow(root);
 					s_Loaded.Remove(h);
-					sceneUnloaded?.Invoke(s);
 				}
 				if (Engine.ActiveSceneHandle == 0)
 					foreach (GameObject root in SceneFromHandle(0).GetRootGameObjects())
@@ -149,9 +120,6 @@ namespace UnityEngine.SceneManagement
 			if (mode == LoadSceneMode.Single)
 				Engine.ActiveSceneHandle = handle;
 			Serializer.BuildScene(EngineHost.s_Scenes[index].Roots, handle);
-			sceneLoaded?.Invoke(scene, mode);
-			if (mode == LoadSceneMode.Single)
-				activeSceneChanged?.Invoke(old, scene);
 			return scene;
 		}
 		static int s_Counter;
@@ -161,9 +129,6 @@ namespace UnityEngine.SceneManagement
 			s_Loaded.Clear();
 			s_Pending.Clear();
 			s_Counter = 0;
-			sceneLoaded = null;
-			sceneUnloaded = null;
-			activeSceneChanged = null;
 		}
 	}
 }
