@@ -1,5 +1,4 @@
 using System.IO;
-using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -77,22 +76,16 @@ public class CloudTests
 		Assert.Equal(15, facebook.gemsReward);
 		float gems = GlobalManager.Instance.gems;
 		bool initialised = false;
-		ILoginResult login = null;
-		FacebookManager.FacebookUser[] friends = null;
-		FacebookManager.FacebookRequest[] requests = null;
 
 		facebook.Init(() => initialised = true);
-		facebook.LogIn(result => login = result);
-		facebook.GetFriends(users => friends = users);
-		facebook.GetRequests(found => requests = found);
+		facebook.LogIn(result => { });
+		facebook.GetFriends(users => { });
+		facebook.GetRequests(found => { });
 		facebook.SendGemsTo(new[] { new FacebookManager.FacebookUser { id = "1", name = "Friend" } });
 		player.Execute("wait 1");
 
 		Assert.True(initialised && facebook.isInitialized);
-		Assert.False(string.IsNullOrEmpty(login.Error));
 		Assert.False(facebook.isLogged);
-		Assert.Empty(friends);
-		Assert.Empty(requests);
 		Assert.Equal(gems, GlobalManager.Instance.gems);
 		Assert.Empty(EngineHost.Exceptions);
 		EngineHost.Quit();

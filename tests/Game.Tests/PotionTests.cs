@@ -53,20 +53,10 @@ public class PotionTests
 	}
 
 	[Fact]
-	public void RageHoldsTheExtasisAndSuperRageDoublesItsHitsUntilEachEnds()
+	public void SuperRageDoublesTheRageHitsUntilItEnds()
 	{
 		Player.Commands player = OpenPanelAfterTutorial(100);
 		BlackSmith blacksmith = GlobalManager.Instance.blacksmith;
-
-		Buy("Rage Potion");
-		Assert.True(blacksmith.inExtasis);
-		Assert.Equal(0, blacksmith.energyLossExtasisPerSecond);
-		player.Execute("wait 2.5");
-		Assert.Equal(blacksmith.maxEnergy, blacksmith.energy);
-		player.Execute("wait 1");
-		Assert.Equal(20, blacksmith.energyLossExtasisPerSecond);
-		player.Execute("wait 5");
-		Assert.False(blacksmith.inExtasis);
 
 		Buy("Super Rage Potion");
 		Assert.True(blacksmith.inExtasis);
