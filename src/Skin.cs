@@ -57,10 +57,11 @@ public class Discount
             // Without checkYear the window repeats every year.
             DateTime now = DateTime.Now;
 
-            // Check if it is on or after the start date
+            // Check if it is on or after the start date, wrapping the month when the year is ignored
+            int startMonth = !checkYear && end.month < start.month && now.Month <= end.month ? start.month - 12 : start.month;
             bool check1 = now.Year >= start.year || !checkYear;
-            bool check2 = now.Month >= start.month || (checkYear && now.Year > start.year);
-            bool check3 = now.Day >= start.day || now.Month > start.month;
+            bool check2 = now.Month >= startMonth || (checkYear && now.Year > start.year);
+            bool check3 = now.Day >= start.day || now.Month > startMonth;
             bool started = check1 && check2 && check3;
 
             if (started)

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -141,6 +142,24 @@ public class MaterialsTests
 			Assert.Equal(new[] { true, false, false, false }, new[] { "BuyGemButton1", "BuyGemButton2", "BuyTokenButton", "Discount" }.Select(c => card.Find(c).gameObject.activeSelf));
 			Assert.Equal(gems, card.Find("BuyGemButton1/Price").GetComponent<TMPro.TextMeshProUGUI>().text);
 		}
+	}
+
+	[Fact]
+	public void AWindowAcrossTheNewYearIsOpenInItsLastMonths()
+	{
+		Player.Commands player = World.AfterTutorial();
+		GlobalManager.Instance.phase = GlobalManager.Instance.materialSelected = 4;
+		// The year ignored, from the 1st of next month to the last day of this one: across the new year from January to November.
+		System.DateTime today = System.DateTime.Today, next = today.AddMonths(1);
+		Discount window = GlobalManager.Instance.materialsInfo.specialMaterials[0].dateLimits;
+		typeof(Discount).GetField("start", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, new Discount.Date { day = 1, month = next.Month, year = next.Year });
+		typeof(Discount).GetField("end", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, new Discount.Date { day = System.DateTime.DaysInMonth(today.Year, today.Month), month = today.Month, year = today.Year });
+		Open(player);
+		player.Execute("click Tabs/Special");
+		player.Execute("wait 1");
+		player.Execute("click ChooseButton");
+		Assert.Equal(-1, GlobalManager.Instance.materialSelected);
+		Assert.True(GlobalManager.Instance.materialsInfo.specialMaterials[0].specialUnlocked);
 	}
 
 	static void Open(Player.Commands player)
