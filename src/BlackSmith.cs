@@ -195,7 +195,10 @@ public class BlackSmith : ScriptableObject
     public void UpdatePassives()
     {
         // Each passive adds to the stats through a ref, so the order of the calls matters only
-        // inside those passives.
+        // inside those passives. The stats start again from their base values, so a passive locked
+        // since the last call no longer counts.
+        hammerDamage = criticalProbability = masterWeaponProbability = workedTime = goldPerHour = 0;
+        criticalMultiplier = 1;
         foreach (Passive passive in passives)
         {
             if (passive.unlocked)

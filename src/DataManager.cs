@@ -158,9 +158,10 @@ public class DataManager : SingletonScriptableObject<DataManager> {
         ResetMaterials();
 
         for (int i = 0; i < gameData.materials.Length; i++) {
-            // Find returns null when a saved phase has no matching material, and the next line
-            // then throws.
+            // Find returns null when a saved phase has no matching material, which is skipped.
             Material material = materialsInfo.materials.Find(x => x.phase == gameData.materials[i].p);
+            if (material == null)
+                continue;
 
             material.levelPassiveSell = gameData.materials[i].psl;
             material.levelPassivePercentage = gameData.materials[i].ppl;
@@ -186,6 +187,8 @@ public class DataManager : SingletonScriptableObject<DataManager> {
 
         for (int i = 0; i < gameData.sMaterials.Length; i++) {
             SpecialMaterial material = materialsInfo.specialMaterials.Find(x => x.phase == gameData.sMaterials[i].p);
+            if (material == null)
+                continue;
 
             material.levelPassiveSell = gameData.sMaterials[i].psl;
             material.levelPassivePercentage = gameData.sMaterials[i].ppl;
@@ -195,8 +198,10 @@ public class DataManager : SingletonScriptableObject<DataManager> {
 
             for (int j = 0; j < gameData.sMaterials[i].wd.Length; j++) {
                 Weapon weapon = material.weapons.Find(x => x.type == gameData.sMaterials[i].wd[j].wt);
-                weapon.unlocked = gameData.sMaterials[i].wd[j].u;
-                weapon.created = true;
+                if (weapon != null) {
+                    weapon.unlocked = gameData.sMaterials[i].wd[j].u;
+                    weapon.created = true;
+                }
             }
         }
 
@@ -244,12 +249,14 @@ public class DataManager : SingletonScriptableObject<DataManager> {
         List<Passive> passives = new List<Passive>(bsPas);
 
         // Each saved passive is matched by title. A saved title that no longer exists makes Find
-        // return null.
+        // return null, and that entry is skipped.
         foreach (PassiveDataC pasData in gameData.bPassives) {
             Passive pas = passives.Find(x => x.title == pasData.n);
-            pas.lvl = pasData.l;
-            pas.unlocked = pasData.u;
-            pas.created = pasData.c;
+            if (pas != null) {
+                pas.lvl = pasData.l;
+                pas.unlocked = pasData.u;
+                pas.created = pasData.c;
+            }
         }
 
         return passives.ToArray();
@@ -587,10 +594,10 @@ public class DataManager : SingletonScriptableObject<DataManager> {
             System.DateTime dt = GetVideoTime(), current = System.DateTime.Now;
             int fechaComparada = System.DateTime.Compare(dt, current);
             // A stored video time in the future returns 0 videos. Otherwise the 10-video allowance
-            // refills when the day of the year has moved on, or when no time is stored.
+            // refills when the date has moved on, or when no time is stored.
             if (fechaComparada <= 0) {
                 // Compruebo si ha pasado un dia para recargar
-                if ((current.DayOfYear > dt.DayOfYear && current.Year >= dt.Year) || gameData.vT == string.Empty) {
+                if (current.Date > dt.Date || gameData.vT == string.Empty) {
                     gameData.infoData.vr = 10;
                     gameData.vT = current.ToString();
                 }

@@ -77,6 +77,7 @@ public class GameDataC
 		gold = gd.gold;
 		gems = gd.gems;
 		tickets = gd.tickets;
+		tokens = gd.tokens;
 		// Time strings are reset instead of copied across during conversion.
 		cT = string.Empty;
 		vT = string.Empty;
@@ -86,9 +87,8 @@ public class GameDataC
 		nM = gd.numMission;
 		fGT = gd.freeGemsTime;
 		dMB = string.Empty;
-		// Only the first 18 materials are converted; any further slots in the array stay null.
 		materials = new MaterialsDataC[gd.materials.Length];
-		for (int i = 0; i < gd.materials.Length && i < 18; i++)
+		for (int i = 0; i < gd.materials.Length; i++)
 		{
 			materials[i] = new MaterialsDataC(gd.materials[i]);
 		}

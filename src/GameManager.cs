@@ -146,7 +146,9 @@ public class GameManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		SaveGlobalInfo();
+		// A second instance destroyed in Awake holds no mission of its own to store.
+		if (Instance == this)
+			SaveGlobalInfo();
     }
     // Update is called once per frame
     private void Update()
@@ -242,7 +244,7 @@ public class GameManager : MonoBehaviour
         Invoke("SmashCooldown", smashCooldown);
 
 		//If materials is active
-		if (visibleMaterialInstance.activeInHierarchy) {
+		if (visibleMaterialInstance != null && visibleMaterialInstance.activeInHierarchy) {
 
 			SmashMaterial (dmgOnThisSmash, critico);
 
@@ -450,7 +452,7 @@ public class GameManager : MonoBehaviour
 			return;
 
 		//Turn off instance
-		if (visibleMaterialInstance.activeInHierarchy) {
+		if (visibleMaterialInstance != null && visibleMaterialInstance.activeInHierarchy) {
 			visibleMaterialInstance.SetActive(false);
 		}
 
@@ -947,7 +949,7 @@ public class GameManager : MonoBehaviour
             DestroyImmediate(visibleMaterialInstance);
 
         if (currentWeapon != null && currentWeaponController != null)
-            Destroy(currentWeaponController.gameObject);
+            DestroyImmediate(currentWeaponController.gameObject);
     }
 
     private void GetGlobalInfo()

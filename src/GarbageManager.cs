@@ -18,6 +18,11 @@ public class GarbageManager : MonoBehaviour
             Instance = this;
         }
     }
+    // Its coroutine stops with it, so the next manager starts a new burn loop.
+    void OnDestroy()
+    {
+        coroutine = null;
+    }
     /// <summary>
     /// Null objects are ignored. Requires a GarbageManager to have woken first, since Instance is
     /// read without a check.

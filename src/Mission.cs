@@ -213,7 +213,8 @@ public class Mission : IMission
 
 	public virtual void Reset()
 	{
-		requirements.Reset();
+		if (requirements != null)
+			requirements.Reset();
 		accepted = ended = false;
 	}
 

@@ -110,7 +110,7 @@ public class MissionController : MonoBehaviour
         {
             if (!mission.completed)
             {
-                addButton.interactable = false;
+                doButton.interactable = false;
                 doText.text = "Doing";
             }
             else

@@ -85,7 +85,11 @@ public class MissionsManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        SaveGlobalInfo();
+        // A second instance destroyed in Awake never loaded anything to save.
+        if (Instance == this)
+        {
+            SaveGlobalInfo();
+        }
 
         if (co_timer != null)
         {
@@ -427,8 +431,6 @@ public class MissionsManager : MonoBehaviour
         }
 
         MissionPanelInfo("Mission Completed!");
-
-        OnMissionCompleted.Invoke();
 
         CompletMission(m);
 

@@ -48,13 +48,13 @@ public class ServantManager : MonoBehaviour {
 
     /// <summary>
     /// Resuming from the background measures time away from the moment of pausing, not from the
-    /// last close.
+    /// last close. The resume Unity sends at launch, with no pause before it, is left to Start.
     /// </summary>
     void OnApplicationPause(bool paused) {
         if (paused) {
             // Save the time when it is paused/minimized
             pausedTime = DateTime.Now;
-        } else {
+        } else if (pausedTime != default(DateTime)) {
             // Application re-opened, find weapons time                       
             ShowServantWeaponsInfo(DateTime.Now, pausedTime);
             AudioManager.Instance.Play(AudioManager.hello, false, false);

@@ -116,4 +116,20 @@ public class AchievementTests
 		Assert.Equal(1, DataManager.Instance.SharesDone);
 		Assert.True(AlertLit());
 	}
+
+	[Fact]
+	public void IconsHandedOverAfterTheSceneReloadsAreStillDestroyed()
+	{
+		Player.Commands player = World.Boot();
+		player.Execute("call ObjectDummyLoader.LoadSceneObject OptionsPanel");
+		player.Execute("wait 1");
+		GarbageManager.AddGarbage(new Texture2D(1, 1));
+		player.Execute("call OptionsController.ResetGame");
+		player.Execute("wait 3");
+
+		Texture2D icon = new Texture2D(1, 1);
+		GarbageManager.AddGarbage(icon);
+		player.Execute("wait 0.1");
+		Assert.True(icon == null);
+	}
 }

@@ -30,4 +30,21 @@ public class BootTests
 		Assert.Equal(123, GlobalManager.Instance.gold);
 		Assert.Equal(0, GlobalManager.Instance.phase);
 	}
+
+	[Fact]
+	public void AnOlderSaveComesOverWithItsTokensAndSkipsWhatTheGameNoLongerHas()
+	{
+		string save = EngineHost.PersistentDataPath = World.NewSaveFolder();
+		// A material and a Bow the game never had, and a passive under a title no longer used.
+		PlayerPrefs.SetString("GameData", "{\"tokens\":7,\"firstTime\":false,\"materials\":[{\"phase\":30,\"weaponData\":[]}],\"potions\":[]," +
+			"\"specialMaterials\":[{\"phase\":-1,\"weaponData\":[{\"weaponType\":2,\"unlocked\":true}]}]," +
+			"\"blacksmithPassives\":[{\"name\":\"Hammer Power\",\"level\":2},{\"name\":\"Hammer Damage\",\"unlocked\":true,\"level\":4}]}");
+		PlayerPrefs.Save();
+
+		World.Boot(save);
+
+		Assert.Equal(7, GlobalManager.Instance.tokens);
+		Assert.Equal(4, GlobalManager.Instance.blacksmith.passives[0].lvl);
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }

@@ -17,12 +17,16 @@ public class CloudTests
 
 		// Played on and saved here: the load must bring back the slot's values.
 		Progress(1, 2, 70f);
+		GlobalManager.Instance.blacksmith.passives[4].unlocked = true;
+		GlobalManager.Instance.blacksmith.UpdatePassives();
 		DataManager.SaveAllUserData();
 		player.Execute("click Cloud/LoadButton");
 		player.Execute("wait 3");
 
 		Assert.Equal(1, GlobalManager.Instance.phase);
 		Assert.Equal(30f, GlobalManager.Instance.gold);
+		// The slot's servant works no hours: its work time passive was still locked.
+		Assert.Equal(0, GlobalManager.Instance.blacksmith.workedTime);
 		Assert.Contains(player.Texts(), t => t.EndsWith("Phase/PhaseText: 2"));
 		Assert.Empty(EngineHost.Exceptions);
 	}

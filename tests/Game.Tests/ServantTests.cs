@@ -84,9 +84,12 @@ public class ServantTests
 	[Fact]
 	public void NothingIsEarnedUnderFiveMinutesOrDuringTheTutorial()
 	{
-		Return(TimeSpan.FromMinutes(4));
+		Player.Commands player = Return(TimeSpan.FromMinutes(4));
 		Assert.False(Shown("ServantPanel"));
 		Assert.True(Shown("DailyReward"));
+		// Unity's resume at launch, with no pause before it, counts no time away.
+		player.Execute("resume");
+		Assert.False(Shown("ServantPanel"));
 
 		Return(TimeSpan.FromHours(1), d => d.tP = 0);
 		Assert.False(Shown("ServantPanel"));

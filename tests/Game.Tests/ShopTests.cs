@@ -119,6 +119,10 @@ public class ShopTests
 		Assert.Equal(50, GlobalManager.Instance.hidden_gems);
 		Assert.Equal(0, DataManager.Instance.VideosRemaining);
 		Assert.Contains(player.Texts(), t => t.EndsWith("Video/Info: Watch Video\n0 remaining"));
+
+		// The last one watched late in the old year: the new year's days bring them back.
+		DataManager.Instance.gameData.vT = new System.DateTime(System.DateTime.Today.Year - 1, 12, 31, 23, 0, 0).ToString();
+		Assert.Equal(10, DataManager.Instance.VideosRemaining);
 	}
 
 	[Fact]
