@@ -375,6 +375,8 @@ public class CollectionManager : MonoBehaviour
         }
 
         this.materialSelected = m.phase;
+        // An earlier grid still appearing stops, so only the new material's weapons are added.
+        StopAllCoroutines();
         StartCoroutine(CreateWeaponsUI());
     }
 

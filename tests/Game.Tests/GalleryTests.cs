@@ -75,6 +75,20 @@ public class GalleryTests
 	}
 
 	[Fact]
+	public void AnotherMaterialChosenWhileTheGridStillAppearsReplacesItWhole()
+	{
+		Player.Commands player = World.AfterTutorial();
+		GlobalManager.Instance.phase = 1;
+		Unlock(GlobalManager.Instance.materialsInfo.materials[1], 2, 2);
+
+		// Copper's tiles are new, so they still appear one by one when Bronze's button is pressed.
+		player.Execute("call ObjectDummyLoader.LoadSceneObject CollectionPanel");
+		GameObject.Find("Materials/Standard").transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
+		player.Execute("wait 2");
+		Assert.Equal(new[] { "Bronze_Sword", "Bronze_Axe", "Bronze_Dagger", "Bronze_Mace", "Bronze_Spear" }, Tiles().Select(t => Image(t, "Weapon").sprite.name));
+	}
+
+	[Fact]
 	public void TheSpecialTabIsRefusedBeforePhaseFourAndEvolutionTwo()
 	{
 		Player.Commands player = World.AfterTutorial();
