@@ -61,7 +61,7 @@ public class Discount
             int startMonth = !checkYear && end.month < start.month && now.Month <= end.month ? start.month - 12 : start.month;
             bool check1 = now.Year >= start.year || !checkYear;
             bool check2 = now.Month >= startMonth || (checkYear && now.Year > start.year);
-            bool check3 = now.Day >= start.day || now.Month > startMonth;
+            bool check3 = now.Day >= start.day || now.Month > startMonth || (checkYear && now.Year > start.year);
             bool started = check1 && check2 && check3;
 
             if (started)
@@ -70,7 +70,7 @@ public class Discount
                 int endMonth = !checkYear && end.month < this.start.month && end.month < now.Month ? end.month + 12 : end.month;
                 check1 = end.year >= now.Year || !checkYear;
                 check2 = endMonth >= now.Month || (checkYear && end.year > now.Year);
-                check3 = end.day >= now.Day || endMonth > now.Month;
+                check3 = end.day >= now.Day || endMonth > now.Month || (checkYear && end.year > now.Year);
 
                 bool isinEvent = check1 && check2 && check3;
 

@@ -145,7 +145,7 @@ public class MaterialsTests
 	}
 
 	[Fact]
-	public void AWindowAcrossTheNewYearIsOpenInItsLastMonths()
+	public void WindowsAcrossTheNewYearAreOpenBetweenTheirDates()
 	{
 		Player.Commands player = World.AfterTutorial();
 		GlobalManager.Instance.phase = GlobalManager.Instance.materialSelected = 4;
@@ -160,6 +160,12 @@ public class MaterialsTests
 		player.Execute("click ChooseButton");
 		Assert.Equal(-1, GlobalManager.Instance.materialSelected);
 		Assert.True(GlobalManager.Instance.materialsInfo.specialMaterials[0].specialUnlocked);
+
+		// The year checked, from a year ago tomorrow to a year ahead yesterday: open, though (but on a month's first or last day) today's day is past the end's and short of the start's.
+		typeof(Discount).GetField("checkYear", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, true);
+		foreach ((string field, System.DateTime day) in new[] { ("start", today.AddYears(-1).AddDays(1)), ("end", today.AddYears(1).AddDays(-1)) })
+			typeof(Discount).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, new Discount.Date { day = day.Day, month = day.Month, year = day.Year });
+		Assert.True(window.HasDiscount);
 	}
 
 	static void Open(Player.Commands player)
