@@ -241,7 +241,7 @@ public class GiftCenter : MonoBehaviour
 			}
 			else
 			{
-				UpdateReward(title.text, "You have found a strange rock!\nIt contains a lot of gold.", amount, isGold: true, aLot: true);
+				UpdateReward("Strange Gold Rock", "You have found a strange rock!\nIt contains a lot of gold.", amount, isGold: true, aLot: true);
 			}
 			giftPanel.gameObject.SetActive(value: true);
 		}
@@ -274,7 +274,7 @@ public class GiftCenter : MonoBehaviour
 			}
 			else
 			{
-				UpdateReward(title.text, "You have found a strange rock!\nIt contains a lot of gems.", amount, isGold: false, aLot: true);
+				UpdateReward("Strange Gems Rock", "You have found a strange rock!\nIt contains a lot of gems.", amount, isGold: false, aLot: true);
 			}
 			giftPanel.gameObject.SetActive(value: true);
 		}
