@@ -48,7 +48,9 @@ public class MobileDebug : MonoBehaviour
 
     public void Clear()
     {
-        for (int i = 0; i < debugContent.childCount; i++)
+        if (!canCreate) return;
+
+        for (int i = 0; i < m_debugContent.childCount; i++)
         {
             Destroy(m_debugContent.GetChild(i).gameObject);
         }
@@ -56,6 +58,8 @@ public class MobileDebug : MonoBehaviour
 
     public static void ClearConsole()
     {
+        if (!canCreate) return;
+
         for (int i = 0; i < m_debugContent.childCount; i++)
         {
             Destroy(m_debugContent.GetChild(i).gameObject);
