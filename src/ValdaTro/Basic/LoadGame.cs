@@ -46,7 +46,7 @@ namespace ValdaTro.Basic
 
 		private void Update()
 		{
-			if (async != null)
+			if (async != null && !loadCompleted)
 			{
 				loadSlider.value = async.progress;
 				if (async.progress > maxLoad && !loadCompleted)
