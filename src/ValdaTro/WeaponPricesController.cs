@@ -47,14 +47,14 @@ namespace ValdaTro
                 // 12.4 × 1.5 = 18.6 gives 19.
                 currentPrice.text = NumberFormat.AdjustNumber(Mathf.Round(value * w.priceMultiplier));
                 futurePrice.text = NumberFormat.AdjustNumber(Mathf.Round(nextValue * w.priceMultiplier));
+                arrowImage.enabled = true;
             }
             else
             {
                 title.text = "???";
                 currentPrice.text = string.Empty;
                 futurePrice.text = string.Empty;
-                // The arrow is only hidden for locked weapons, and nothing here turns it back on
-                // for unlocked ones.
+                // The arrow is hidden for locked weapons and shown again for unlocked ones.
                 arrowImage.enabled = false;
             }
         }
