@@ -523,7 +523,7 @@ public class MaterialsManager : MonoBehaviour
             passiveSellCost.text = (materialSelected.levelPassiveSell < 10) ? NumberFormat.AdjustNumber(materials.passiveSell.GetPassiveCost(materials.passiveSell.lvl)) : "Maxed";
             // Cost text moves 32 units left to make room for the currency icon while not maxed and
             // is centred when maxed.
-            passiveSellCost.transform.localPosition = new Vector3((materialSelected.levelPassiveSell < 10) ? -32f : 0, passiveSellCost.rectTransform.position.y);
+            passiveSellCost.transform.localPosition = new Vector3((materialSelected.levelPassiveSell < 10) ? -32f : 0, passiveSellCost.transform.localPosition.y);
             sellCostGoldImage.enabled = materialSelected.levelPassiveSell < 10;
             sellCostTokenImage.enabled = false;
         }
@@ -531,7 +531,7 @@ public class MaterialsManager : MonoBehaviour
         {
             passiveSellLevel.text = $"Level: {(materialSelected.levelPassiveSell < 10 ? materialSelected.levelPassiveSell.ToString() : "Max")}";
             passiveSellCost.text = (materialSelected.levelPassiveSell < 10) ? ((SpecialMaterial)materialSelected).specialSellPassiveCost.ToString() : "Maxed";
-            passiveSellCost.transform.localPosition = new Vector3((materialSelected.levelPassiveSell < 10) ? -32f : 0, passiveSellCost.rectTransform.position.y);
+            passiveSellCost.transform.localPosition = new Vector3((materialSelected.levelPassiveSell < 10) ? -32f : 0, passiveSellCost.transform.localPosition.y);
             sellCostGoldImage.enabled = false;
             sellCostTokenImage.enabled = materialSelected.levelPassiveSell < 10;
         }
