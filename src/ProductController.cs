@@ -47,15 +47,14 @@ public class ProductController : MonoBehaviour
 
         // Init the info text
         if (info != null && product == IAPManager.ShopConsumableProduct.Video)
-            info.text = "Watch Video\n" + videosReamining + " remaining";
+            info.text = "Watch Video\n" + DataManager.Instance.VideosRemaining + " remaining";
 
         // The most recent Video product is kept in the static field so that pack purchases can
         // remove it later.
         if (product == IAPManager.ShopConsumableProduct.Video)
         {
             videoProduct = this.gameObject;
-            // This count is read after the info text has already been written, so the first label
-            // can show the older static value.
+            // The saved count, as the info text above shows it, replaces the older static value.
             videosReamining = DataManager.Instance.VideosRemaining;
         }
 
