@@ -103,8 +103,8 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Music reuses a single AudioSource on this object; the gain is stored only when it is first
-	/// created, so later tracks keep the first track's gain.
+	/// Music reuses a single AudioSource on this object; the gain is stored with each track, so
+	/// later volume changes use the current track's gain.
 	/// </summary>
 	private void CreateMusicSource(AudioClip audioClip, float volume = 1f, bool loop = false, float gain = 1f)
 	{
@@ -112,8 +112,8 @@ public class AudioManager : MonoBehaviour
 		{
 			base.gameObject.AddComponent<AudioSource>();
 			musicAudioSourceGain.ASource = GetComponent<AudioSource>();
-			musicAudioSourceGain.Gain = gain;
 		}
+		musicAudioSourceGain.Gain = gain;
 		musicAudioSourceGain.ASource.clip = audioClip;
 		musicAudioSourceGain.ASource.volume = volume * gain;
 		musicAudioSourceGain.ASource.loop = loop;
