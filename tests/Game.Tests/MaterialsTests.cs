@@ -161,7 +161,8 @@ public class MaterialsTests
 		Assert.Equal(-1, GlobalManager.Instance.materialSelected);
 		Assert.True(GlobalManager.Instance.materialsInfo.specialMaterials[0].specialUnlocked);
 
-		// The year checked, from a year ago tomorrow to a year ahead yesterday: open, though (but on a month's first or last day) today's day is past the end's and short of the start's.
+		// The year checked, from a year ago tomorrow to a year ahead yesterday: open, though today's day is short of the
+		// start's and past the end's (but on a month's first or last day).
 		typeof(Discount).GetField("checkYear", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, true);
 		foreach ((string field, System.DateTime day) in new[] { ("start", today.AddYears(-1).AddDays(1)), ("end", today.AddYears(1).AddDays(-1)) })
 			typeof(Discount).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, new Discount.Date { day = day.Day, month = day.Month, year = day.Year });
