@@ -40,10 +40,8 @@ public class AchievementController : MonoBehaviour {
         completedText.gameObject.SetActive(true);
     }
 
-    private void NextAchievement() {
-        // Locates the current entry by its displayed title, so a hidden entry showing "???" is not
-        // found and FindIndex returns -1, which then loads the first entry.
-        int index = m_infos.FindIndex(x => x.description.title == title.text);
+    private void NextAchievement(GameCenterController.AchievementInfo current) {
+        int index = m_infos.IndexOf(current);
 
         if (index == m_infos.Count - 1) {
             EndAchievement();
@@ -62,7 +60,7 @@ public class AchievementController : MonoBehaviour {
         PercentCompleted(info.description);
         completedText.gameObject.SetActive(false);
 
-        StartCoroutine(GetImageFromURL(info.achievement.id));
+        StartCoroutine(GetImageFromURL(info.description.id));
 
         if (!isCompleted) {
             // Reward is claimable when the platform marks it completed or the local progress
@@ -77,7 +75,7 @@ public class AchievementController : MonoBehaviour {
                     CoinSpawner.Gems(info.description.points / 100, rewardButton.transform.position);
                     GameCenterManager.Instance.PostAchievementCompleted(info.description.id);
                     rewardButton.interactable = false;
-                    NextAchievement();
+                    NextAchievement(info);
 
                     // Recorded after NextAchievement so the next entry loads before this one is
                     // saved.

@@ -55,7 +55,7 @@ public class LeaderboardController : MonoBehaviour
             // floored first, so 12.9 becomes 12.
             if (SingletonScriptableObject<DataManager>.Instance.Fame < score.value)
             {
-                SingletonScriptableObject<DataManager>.Instance.AddFame(Mathf.FloorToInt(score.value));
+                SingletonScriptableObject<DataManager>.Instance.AddFame(Mathf.FloorToInt(score.value) - SingletonScriptableObject<DataManager>.Instance.Fame);
             }
         }
     }
@@ -102,7 +102,7 @@ public class LeaderboardController : MonoBehaviour
 
             if (SingletonScriptableObject<DataManager>.Instance.Fame < scoreFriends.value)
             {
-                SingletonScriptableObject<DataManager>.Instance.AddFame(Mathf.FloorToInt(scoreFriends.value));
+                SingletonScriptableObject<DataManager>.Instance.AddFame(Mathf.FloorToInt(scoreFriends.value) - SingletonScriptableObject<DataManager>.Instance.Fame);
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -58,6 +59,40 @@ public class AchievementTests
 		player.Execute("wait 1");
 		Assert.Null(ObjectLoader.Instance.objectLoaded);
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AHiddenTierWithoutAPlatformRecordIsClaimedOnceAndTheChainMovesOn()
+	{
+		Player.Commands player = World.Boot();
+		player.Execute("call GameCenterController.ShowAchievements");
+		AchievementController card = Card("Legend Forger").GetComponent<AchievementController>();
+		DataManager.Instance.LegendaryWeapon = 1;
+		card.SetAchieve(new[] { 1, 2 }.Select(i => new GameCenterController.AchievementInfo(new UnityEngine.SocialPlatforms.Impl.AchievementDescription { id = Legendary + i, title = "Tier " + i, hidden = true, points = 500 * i }, null)).ToList());
+		Button reward = card.transform.Find("RewardButton").GetComponent<Button>();
+		Assert.True(reward.interactable);
+
+		reward.onClick.Invoke();
+		Assert.Equal("10", reward.transform.Find("Points").GetComponent<TMPro.TextMeshProUGUI>().text);	// the second tier, not the first again
+		Assert.False(reward.interactable);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void FameBelowTheBoardsScoreIsRaisedToItOnTheRanksAndTheFriends()
+	{
+		string folder = World.NewSaveFolder();
+		World.Boot(folder).Execute("call GameCenterManager.AddFameScore 120");
+		GameCenterManager.Instance.PostScoreFameLeaderboard();
+		foreach (string tab in new[] { "ShowRanks", "ShowFriends" })
+		{
+			// A new game on this device: the board keeps the 120 posted before.
+			File.Delete(Path.Combine(folder, "PlayerPrefs.json"));
+			Player.Commands player = World.Boot(folder);
+			player.Execute("call GameCenterManager.AddFameScore 50");
+			player.Execute("call GameCenterController." + tab);
+			Assert.Equal(120, DataManager.Instance.Fame);
+		}
 	}
 
 	[Fact]
