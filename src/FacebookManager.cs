@@ -104,10 +104,11 @@ public class FacebookManager : SingletonScriptableObject<FacebookManager>
     public void Init(Action callback)
     {
 
-        // When the SDK is already initialized, only ActivateApp runs and callback is not invoked.
+        // When the SDK is already initialized, only ActivateApp runs before callback is invoked.
         if (isInitialized)
         {
             FB.ActivateApp();
+            callback.Invoke();
             return;
         }
 

@@ -140,7 +140,7 @@ public class GPG_CloudSaveSystem
                 // of 60 or more into hours, so a phase of 60 or more would not read back as the
                 // same pair.
                 updateForMetaData.mNewPlayedTime = new TimeSpan(localLvl, localPhase, 0);
-                MobileDebug.Log("y le añado el tiempo al metadata prestigio " + updateForMetaData.mNewPlayedTime.Value.Hours + " fase " + updateForMetaData.mNewPlayedTime.Value.Minutes);
+                MobileDebug.Log("y le añado el tiempo al metadata prestigio " + (int)updateForMetaData.mNewPlayedTime.Value.TotalHours + " fase " + updateForMetaData.mNewPlayedTime.Value.Minutes);
 
                 updatedMetadata = updateForMetaData.Build();
                 DataManager.SaveAllUserData();
@@ -184,7 +184,7 @@ public class GPG_CloudSaveSystem
         if (!OpenSlot())
             return;
         ph = metaDataGame.TotalTimePlayed.Minutes;
-        pr = metaDataGame.TotalTimePlayed.Hours;
+        pr = (int)metaDataGame.TotalTimePlayed.TotalHours;
     }
 
     /// <summary>
@@ -335,9 +335,8 @@ public class GPG_CloudSaveSystem
                 {
                     if (status != SelectUIStatus.SavedGameSelected)
                     {
-                        // Any result other than a selection, including a cancel, reopens the
-                        // picker, so the callback only ever sees a selected game.
-                        ShowSaveSystemUI(user, callback);
+                        // A cancel or an error leaves the picker closed without calling back,
+                        // so the callback only ever sees a selected game.
                         return;
                     }
 

@@ -66,6 +66,7 @@ public class CloudTests
 		// Signed out, the slot can be neither read nor deleted.
 		player.Execute("call OptionsController.SaveCloud");
 		player.Execute("call GameCenterManager.LogOut");
+		GPG_CloudSaveSystem.Instance.showUI();	// the picker's sign-in error closes it
 		Assert.Equal("No data.", Prompt(player));
 		player.Execute("click BackUpPanel/DeleteButton");
 		Assert.True(File.Exists(Slot()));
@@ -79,16 +80,18 @@ public class CloudTests
 		FacebookManager facebook = FacebookManager.Instance;
 		Assert.Equal(15, facebook.gemsReward);
 		float gems = GlobalManager.Instance.gems;
-		bool initialised = false;
+		int initialised = 0;
 
-		facebook.Init(() => initialised = true);
+		facebook.Init(() => initialised++);
+		facebook.Init(() => initialised++);	// the SDK is up: the app is activated and the caller still hears back
 		facebook.LogIn(result => { });
 		facebook.GetFriends(users => { });
 		facebook.GetRequests(found => { });
 		facebook.SendGemsTo(new[] { new FacebookManager.FacebookUser { id = "1", name = "Friend" } });
 		player.Execute("wait 1");
 
-		Assert.True(initialised && facebook.isInitialized);
+		Assert.Equal(2, initialised);
+		Assert.True(facebook.isInitialized);
 		Assert.False(facebook.isLogged);
 		Assert.Equal(gems, GlobalManager.Instance.gems);
 		Assert.Empty(EngineHost.Exceptions);
