@@ -282,7 +282,7 @@ public class GameCenterController : MonoBehaviour
 
     void LoadLeaderboardUI(IScore[] scores)
     {
-        if (gameObject == null) return;
+        if (this == null) return;
 
         if (scores == null || scores.Length == 0)
         {
@@ -306,7 +306,7 @@ public class GameCenterController : MonoBehaviour
     
     void LoadLeaderboardFriendsUI(IScore[] scores)
     {
-        if (gameObject == null) return;
+        if (this == null) return;
 
         if (scores == null || scores.Length == 0)
         {
@@ -330,7 +330,7 @@ public class GameCenterController : MonoBehaviour
 
     void LoadUsersUI(IUserProfile[] users)
     {
-        if (gameObject == null) return;
+        if (this == null) return;
 
         if (users == null || users.Length == 0)
         {
@@ -353,7 +353,7 @@ public class GameCenterController : MonoBehaviour
    
     void LoadFriendsUI(IUserProfile[] users)
     {
-        if (gameObject == null) return;
+        if (this == null) return;
 
         if (users == null || users.Length == 0)
         {
@@ -411,7 +411,7 @@ public class GameCenterController : MonoBehaviour
 
     void LoadAchievementsUI(IAchievement[] achievements)
     {
-        if (gameObject == null) return;
+        if (this == null) return;
 
         if (achievements == null || achievements.Length == 0)
         {
@@ -427,7 +427,7 @@ public class GameCenterController : MonoBehaviour
 
     void LoadAchievementsDescriptionsUI(IAchievementDescription[] achievementsDescriptions)
     {
-        if (gameObject == null) return;
+        if (this == null) return;
 
         if (achievementsDescriptions == null || achievementsDescriptions.Length == 0)
         {
