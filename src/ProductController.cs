@@ -45,18 +45,18 @@ public class ProductController : MonoBehaviour
         if (reward != null)
             reward.text = IAPManager.Instance.GetProductReward(product) + " GEMS";
 
-        // Init the info text
-        if (info != null && product == IAPManager.ShopConsumableProduct.Video)
-            info.text = "Watch Video\n" + DataManager.Instance.VideosRemaining + " remaining";
-
         // The most recent Video product is kept in the static field so that pack purchases can
         // remove it later.
         if (product == IAPManager.ShopConsumableProduct.Video)
         {
             videoProduct = this.gameObject;
-            // The saved count, as the info text above shows it, replaces the older static value.
+            // The saved count replaces the older static value before the info text shows it.
             videosReamining = DataManager.Instance.VideosRemaining;
         }
+
+        // Init the info text
+        if (info != null && product == IAPManager.ShopConsumableProduct.Video)
+            info.text = "Watch Video\n" + videosReamining + " remaining";
 
         // init the button
         if (buyButton != null && Application.internetReachability == NetworkReachability.NotReachable)
