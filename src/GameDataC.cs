@@ -132,37 +132,35 @@ public class GameDataC
 	/// </summary>
 	public void LoadData(Materials materialsInfo, Passive[] bsPas, Potion[] potionsInfo)
 	{
-		System.Collections.Generic.List<MaterialsDataC> list = new System.Collections.Generic.List<MaterialsDataC>();
+		System.Collections.Generic.List<MaterialsDataC> materialsList = new System.Collections.Generic.List<MaterialsDataC>();
 		foreach (Material material in materialsInfo.materials)
 		{
-			list.Add(new MaterialsDataC(material));
+			materialsList.Add(new MaterialsDataC(material));
 		}
-		materials = list.ToArray();
-		System.Collections.Generic.List<MaterialsDataC> list2 = new System.Collections.Generic.List<MaterialsDataC>();
+		materials = materialsList.ToArray();
+		System.Collections.Generic.List<MaterialsDataC> specialMaterialsList = new System.Collections.Generic.List<MaterialsDataC>();
 		foreach (SpecialMaterial specialMaterial in materialsInfo.specialMaterials)
 		{
-			list2.Add(new MaterialsDataC(specialMaterial));
+			specialMaterialsList.Add(new MaterialsDataC(specialMaterial));
 		}
-		sMaterials = list2.ToArray();
-		System.Collections.Generic.List<PassiveDataC> list3 = new System.Collections.Generic.List<PassiveDataC>();
-		Passive[] array = bsPas;
-		foreach (Passive passive in array)
+		sMaterials = specialMaterialsList.ToArray();
+		System.Collections.Generic.List<PassiveDataC> passivesList = new System.Collections.Generic.List<PassiveDataC>();
+		foreach (Passive passive in bsPas)
 		{
 			if (passive.unlocked)
 			{
-				list3.Add(new PassiveDataC(passive));
+				passivesList.Add(new PassiveDataC(passive));
 			}
 		}
-		bPassives = list3.ToArray();
-		System.Collections.Generic.List<PotionsDataC> list4 = new System.Collections.Generic.List<PotionsDataC>();
-		Potion[] array2 = potionsInfo;
-		foreach (Potion potion in array2)
+		bPassives = passivesList.ToArray();
+		System.Collections.Generic.List<PotionsDataC> potionsList = new System.Collections.Generic.List<PotionsDataC>();
+		foreach (Potion potion in potionsInfo)
 		{
 			if (potion.isUnlocked)
 			{
-				list4.Add(new PotionsDataC(potion));
+				potionsList.Add(new PotionsDataC(potion));
 			}
 		}
-		potions = list4.ToArray();
+		potions = potionsList.ToArray();
 	}
 }

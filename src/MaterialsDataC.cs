@@ -43,16 +43,15 @@ public class MaterialsDataC
 	public MaterialsDataC(Material material)
 	{
 		p = material.phase;
-		List<WeaponsDataC> list = new List<WeaponsDataC>();
-		List<Weapon> weapons = material.weapons;
-		foreach (Weapon weapon in weapons)
+		List<WeaponsDataC> unlockedWeapons = new List<WeaponsDataC>();
+		foreach (Weapon weapon in material.weapons)
 		{
 			if (weapon.unlocked)
 			{
-				list.Add(new WeaponsDataC(weapon));
+				unlockedWeapons.Add(new WeaponsDataC(weapon));
 			}
 		}
-		wd = list.ToArray();
+		wd = unlockedWeapons.ToArray();
 		ppl = material.levelPassivePercentage;
 		psl = material.levelPassiveSell;
 		wu = material.weaponsWithoutUnlock;
