@@ -169,15 +169,15 @@ public class MissionController : MonoBehaviour
 
         if (!infoCreated)
         {
-            Material skin = GlobalManager.Instance.materialsInfo.GetLastPhaseMaterial();
-            // Picks rarity 0 when common weapons are required, else 1 for rare, else 2; the second
-            // row below lists rare types only when both are required.
-            var uniqueValues = from weapon in skin.weapons
-                               where (int)weapon.rarity == (wr.commonTotal > 0 ? 0 : (wr.rareTotal > 0 ? 1 : 2))
+            Material lastMaterial = GlobalManager.Instance.materialsInfo.GetLastPhaseMaterial();
+            // Picks common weapons when common weapons are required, else rare, else legendary; the
+            // second row below lists rare types only when both are required.
+            var weaponTypes = from weapon in lastMaterial.weapons
+                               where weapon.rarity == (wr.commonTotal > 0 ? Weapon.Rarity.Common : (wr.rareTotal > 0 ? Weapon.Rarity.Rare : Weapon.Rarity.Legendary))
                                select weapon.type;
             GameObject imageObject = ObjectLoader.LoadOtherObject("Image");
 
-            foreach (Weapon.Type type in uniqueValues)
+            foreach (Weapon.Type type in weaponTypes)
             {
                 GameObject imageInfo = Instantiate(imageObject, imageInfoContent[0], false);
                 imageInfo.GetComponent<RectTransform>().sizeDelta = new Vector2(27, 44.7f);
@@ -191,10 +191,10 @@ public class MissionController : MonoBehaviour
 
             if(wr.commonTotal > 0 && wr.rareTotal > 0)
             {
-                uniqueValues = from weapon in skin.weapons
+                weaponTypes = from weapon in lastMaterial.weapons
                                    where weapon.rarity == Weapon.Rarity.Rare
                                    select weapon.type;
-                foreach (Weapon.Type type in uniqueValues)
+                foreach (Weapon.Type type in weaponTypes)
                 {
                     GameObject imageInfo = Instantiate(imageObject, imageInfoContent[1], false);
                     imageInfo.GetComponent<RectTransform>().sizeDelta = new Vector2(27, 44.7f);
@@ -234,13 +234,13 @@ public class MissionController : MonoBehaviour
 
         if (!infoCreated)
         {
-            Material skin = GlobalManager.Instance.materialsInfo.GetLastPhaseMaterial();
-            var uniqueValues = from weapon in skin.weapons
-                               where (int)weapon.rarity == 0 || weapon.rarity == Weapon.Rarity.Rare
+            Material lastMaterial = GlobalManager.Instance.materialsInfo.GetLastPhaseMaterial();
+            var weaponTypes = from weapon in lastMaterial.weapons
+                               where weapon.rarity == Weapon.Rarity.Common || weapon.rarity == Weapon.Rarity.Rare
                                select weapon.type;
 
             GameObject imageObject = ObjectLoader.LoadOtherObject("Image");
-            foreach (Weapon.Type type in uniqueValues)
+            foreach (Weapon.Type type in weaponTypes)
             {
                 GameObject imageInfo = Instantiate(imageObject, imageInfoContent[0], false);
                 imageInfo.GetComponent<RectTransform>().sizeDelta = new Vector2(27, 44.7f);
@@ -261,7 +261,7 @@ public class MissionController : MonoBehaviour
         // Each half contributes up to 1, so maxValue 2 means both done. The gold term divides the
         // fields directly; if they are integer types the result is whole-number division, so
         // 500/1000 adds 0.
-        progress.value = ((float)wr.weaponsDonated / (float)wr.weaponsToDonate) + (wr.goldDonated / wr.goldToDonate);
+        progress.value = ((float)wr.weaponsDonated / wr.weaponsToDonate) + (wr.goldDonated / wr.goldToDonate);
     }
 
     void CreateGoldMissionUI()
