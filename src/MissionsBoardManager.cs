@@ -117,7 +117,7 @@ public class MissionsBoardManager : MonoBehaviour
             yield return new WaitForSeconds(startDelay);
         }
 
-        bool check = false;
+        bool hasNewMissions = false;
 
         foreach (Mission m in currentMissions)
         {
@@ -125,10 +125,10 @@ public class MissionsBoardManager : MonoBehaviour
             // show only one card.
             if (currentMissionsControllers.Find(x => x.mission.title == m.title) == null)
             {
-                // Once any new mission appears, check stays true and every later card is delayed
+                // Once any new mission appears, the flag stays true and every later card is delayed
                 // 0.15 s, so the cards appear one by one.
                 if (!m.created)
-                    check = true;
+                    hasNewMissions = true;
 
                 if (m.completed)
                 {
@@ -141,13 +141,13 @@ public class MissionsBoardManager : MonoBehaviour
                     CreateUIMission(m);
                 }
 
-                if (check)
+                if (hasNewMissions)
                     yield return new WaitForSeconds(0.15f);
             }
         }
 
         // Refreshes the global mission state when new missions were drawn or an alert is pending.
-        if (check || GlobalManager.Instance.MissionsAlert())
+        if (hasNewMissions || GlobalManager.Instance.MissionsAlert())
         {
             GlobalManager.Instance.CheckMissions();
         }
