@@ -288,19 +288,11 @@ public class GlobalManager : MonoBehaviour
     public void Load()
     {
         {
-            float auxGold;
             // Shown and hidden start equal after loading.
-            hidden_gold = auxGold = DataManager.Instance.Gold;
-            gold = auxGold;
-            float auxGems;
-            hidden_gems = auxGems = DataManager.Instance.Gems;
-            gems = auxGems;
-            float auxTicket;
-            hidden_tickets = auxTicket = DataManager.Instance.Tickets;
-            tickets = auxTicket;
-            float auxToken;
-            hidden_tokens = auxToken = DataManager.Instance.Tokens;
-            tokens = auxToken;
+            gold = hidden_gold = DataManager.Instance.Gold;
+            gems = hidden_gems = DataManager.Instance.Gems;
+            tickets = hidden_tickets = DataManager.Instance.Tickets;
+            tokens = hidden_tokens = DataManager.Instance.Tokens;
         }
         currentMissions = DataManager.Instance.GetCurrentMissions();
         missionSelected = new Mission();
@@ -691,8 +683,8 @@ public class GlobalManager : MonoBehaviour
             // Phase 3 checks indices 0 to 4.
             for (int i = 0; i < phase + 2; ++i)
             {
-                Material one = materialsInfo.materials[i];
-                if (!one.created)
+                Material material = materialsInfo.materials[i];
+                if (!material.created)
                 {
                     materialAlert.SetActive(true);
                     return;
