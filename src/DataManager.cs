@@ -365,11 +365,11 @@ public class DataManager : SingletonScriptableObject<DataManager> {
         return missions;
     }
 
-    public void SaveMissions (Mission[] mis) {
+    public void SaveMissions (Mission[] missions) {
         gameData.missions = new Mission[0];
         List<MissionData> data = new List<MissionData>();
-        foreach (Mission nM in mis) {
-            data.Add(new MissionData(nM));
+        foreach (Mission mission in missions) {
+            data.Add(new MissionData(mission));
         }
         gameData.missionsData = data.ToArray();
     }
