@@ -612,8 +612,8 @@ public class MissionsManager : MonoBehaviour
             // "1:05".
             int seconds = secondsToCreateMission - timePassed;
             int hours = seconds / (60 * 60);
-            int minutes = (seconds - (hours * (60 * 60))) / 60;
-            int secs = seconds - minutes * 60 - hours * 60 * 60;
+            int minutes = (seconds - (hours * (60 * 60))) / Constants.SecondsInMinute;
+            int secs = seconds - minutes * Constants.SecondsInMinute - hours * 60 * 60;
 
             text = "Next Mission: ";
             text += hours > 0 ? hours.ToString(hours > 9 ? "00" : "0") + ":" : string.Empty;
