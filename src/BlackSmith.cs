@@ -150,7 +150,7 @@ public class BlackSmith : ScriptableObject
         return false;
     }
 
-    public float GetDefaulHammedtDamage()
+    public float GetDefaultHammerDamage()
     {
         return Mathf.Round(hammerDamage);
     }

@@ -102,7 +102,7 @@ public class HammerTests
 		Assert.Equal(new float[] { 0, 0, 1, 2, 0 }, new float[] { g.gold, g.phase, g.blacksmith.passives[0].lvl, g.evolution.lvl, g.missionsInfo.completedMissions });
 		Assert.Equal(new float[] { 7, 3, 4, 5 }, new float[] { g.gems, g.tickets, g.tokens, g.materialsInfo.specialMaterials[0].levelPassiveSell });
 		Assert.Equal(g.potions.list[1].duration, g.potions.list[1].remainingTime);
-		Assert.Equal(4, g.blacksmith.GetDefaulHammedtDamage());
+		Assert.Equal(4, g.blacksmith.GetDefaultHammerDamage());
 		Assert.Null(ObjectLoader.Instance.objectLoaded);
 		Assert.Contains("Unlocker/Panel/Title: Journey Completed!", player.Texts());
 		Assert.Contains("Unlocker/Panel/Reward: Reward: 50", player.Texts());
