@@ -355,7 +355,7 @@ public class GameManager : MonoBehaviour
             {
                 TimeSpan timeElapsed = DateTime.Now.Subtract(time);
 
-                // missionEvent must have a subscriber here. GetGlobalInfo adds Mierda whenever a
+                // missionEvent must have a subscriber here. GetGlobalInfo adds UpdateMissionReward whenever a
                 // mission is loaded.
                 missionEvent(new MissionEventData(currentMaterial, 0, GlobalManager.Instance.phase, (float)timeElapsed.TotalSeconds));
 
@@ -964,12 +964,12 @@ public class GameManager : MonoBehaviour
 
             // Removing before adding keeps exactly one subscription across repeated
             // StartGameManager calls.
-            missionEvent -= Mierda;
-            missionEvent += Mierda;
+            missionEvent -= UpdateMissionReward;
+            missionEvent += UpdateMissionReward;
         }
     }
 
-    void Mierda(MissionEventData ev)
+    void UpdateMissionReward(MissionEventData ev)
     {
         if (missionSelected != null && missionSelected.subType != Mission.SubType.None)
         {
