@@ -127,8 +127,7 @@ public class PotionController : MonoBehaviour
     {
         var rareWeapons = GlobalManager.Instance.materialsInfo.GetSelectedMaterial().weapons.FindAll(x =>
         {
-            bool unlocked = true;
-            return x.rarity == Weapon.Rarity.Rare && x.unlocked == unlocked;
+            return x.rarity == Weapon.Rarity.Rare && x.unlocked;
         });
 
         // Rare and Common weapon potions exclude each other, and both need at least one unlocked

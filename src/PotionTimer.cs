@@ -59,8 +59,8 @@ public class PotionTimer : MonoBehaviour
                 // Rounding up keeps the label from showing zero while part of a second is still
                 // left, e.g. 0.3 seconds shows as 1.
                 int timeToConvert = (int)Mathf.Ceil(_potion.remainingTime);
-                int minutes = timeToConvert / 60;
-                int seconds = timeToConvert - (minutes * 60);
+                int minutes = timeToConvert / ValdaTro.Constants.SecondsInMinute;
+                int seconds = timeToConvert - (minutes * ValdaTro.Constants.SecondsInMinute);
 
                 // Minutes are shown only when non-zero, so 75 seconds reads "1:15" and 9 seconds
                 // reads "9".
