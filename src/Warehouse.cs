@@ -120,47 +120,47 @@ public class Warehouse : MonoBehaviour
 				case Weapon.Type.Sword:
 					// The gold has to be taken off before the count drops, because the average is
 					// worked out from the current count.
-					goldSwords -= Mathf.Round(goldSwords / (float)swords * amount);
+					goldSwords -= Mathf.Round(goldSwords / swords * amount);
 					swords -= amount;
 					break;
 				case Weapon.Type.Axe:
-					goldAxes -= Mathf.Round(goldAxes / (float)axes * amount);
+					goldAxes -= Mathf.Round(goldAxes / axes * amount);
 					axes -= amount;
 					break;
 				case Weapon.Type.Bow:
-					goldBows -= Mathf.Round(goldBows / (float)bows * amount);
+					goldBows -= Mathf.Round(goldBows / bows * amount);
 					bows -= amount;
 					break;
 				case Weapon.Type.Shield:
-					goldShields -= Mathf.Round(goldShields / (float)shields * amount);
+					goldShields -= Mathf.Round(goldShields / shields * amount);
 					shields -= amount;
 					break;
 				case Weapon.Type.Mace:
-					goldMaces -= Mathf.Round(goldMaces / (float)maces * amount);
+					goldMaces -= Mathf.Round(goldMaces / maces * amount);
 					maces -= amount;
 					break;
 				case Weapon.Type.Spear:
-					goldSpears -= Mathf.Round(goldSpears / (float)spears * amount);
+					goldSpears -= Mathf.Round(goldSpears / spears * amount);
 					spears -= amount;
 					break;
 				case Weapon.Type.Dagger:
-					goldDaggers -= Mathf.Round(goldDaggers / (float)daggers * amount);
+					goldDaggers -= Mathf.Round(goldDaggers / daggers * amount);
 					daggers -= amount;
 					break;
 				case Weapon.Type.Crosier:
-					goldCrosiers -= Mathf.Round(goldCrosiers / (float)crosiers * amount);
+					goldCrosiers -= Mathf.Round(goldCrosiers / crosiers * amount);
 					crosiers -= amount;
 					break;
 				case Weapon.Type.Staff:
-					goldStaffs -= Mathf.Round(goldStaffs / (float)staffs * amount);
+					goldStaffs -= Mathf.Round(goldStaffs / staffs * amount);
 					staffs -= amount;
 					break;
 				case Weapon.Type.Scythe:
-					goldScythes -= Mathf.Round(goldScythes / (float)scythes * amount);
+					goldScythes -= Mathf.Round(goldScythes / scythes * amount);
 					scythes -= amount;
 					break;
 				case Weapon.Type.Glaive:
-					goldGlaives -= Mathf.Round(goldGlaives / (float)glaives * amount);
+					goldGlaives -= Mathf.Round(goldGlaives / glaives * amount);
 					glaives -= amount;
 					break;
 
