@@ -386,7 +386,7 @@ public class MaterialsManager : MonoBehaviour
 
         #region Comprobar para comprar con tokens
         else if (materialSelected.isSpecial == true &&
-            ((SpecialMaterial)materialSelected).specialSellPassiveCost <= GlobalManager.Instance.tokens &&
+            materialSelected.specialSellPassiveCost <= GlobalManager.Instance.tokens &&
             materialSelected.levelPassiveSell < 10)
         {
             AudioManager.Instance.Play("Upgrade");
@@ -487,7 +487,7 @@ public class MaterialsManager : MonoBehaviour
         if (materialSelected.isSpecial == true && ((SpecialMaterial)materialSelected).dateLimits.HasDiscount && !((SpecialMaterial)materialSelected).specialUnlocked)
         {
             ((SpecialMaterial)materialSelected).specialUnlocked = true;
-            AnalyticsHelper.SpecialMaterialDiscovered(((SpecialMaterial)materialSelected).materialName);
+            AnalyticsHelper.SpecialMaterialDiscovered(materialSelected.materialName);
             GlobalManager.Instance.CheckMaterials();
             Unlocker.Instance.AddUnlock(Unlocker.UnlockType.Material, $"{materialSelected.materialName} Unlocked!", "", ObjectLoader.LoadMaterialObject(materialSelected.prefabName).GetComponent<Image>().sprite);
             var special = (SpecialMaterial)materialSelected;
@@ -530,7 +530,7 @@ public class MaterialsManager : MonoBehaviour
         else
         {
             passiveSellLevel.text = $"Level: {(materialSelected.levelPassiveSell < 10 ? materialSelected.levelPassiveSell.ToString() : "Max")}";
-            passiveSellCost.text = (materialSelected.levelPassiveSell < 10) ? ((SpecialMaterial)materialSelected).specialSellPassiveCost.ToString() : "Maxed";
+            passiveSellCost.text = (materialSelected.levelPassiveSell < 10) ? materialSelected.specialSellPassiveCost.ToString() : "Maxed";
             passiveSellCost.transform.localPosition = new Vector3((materialSelected.levelPassiveSell < 10) ? -32f : 0, passiveSellCost.transform.localPosition.y);
             sellCostGoldImage.enabled = false;
             sellCostTokenImage.enabled = materialSelected.levelPassiveSell < 10;
@@ -621,7 +621,7 @@ public class MaterialsManager : MonoBehaviour
 
         //En el caso de que sea especial entonces compraras con tokens
         else
-            passiveBuyButton.interactable = (((SpecialMaterial)materialSelected).specialSellPassiveCost <= GlobalManager.Instance.tokens && materialSelected.levelPassiveSell < 10);
+            passiveBuyButton.interactable = (materialSelected.specialSellPassiveCost <= GlobalManager.Instance.tokens && materialSelected.levelPassiveSell < 10);
     }
     #endregion UI
 }
