@@ -413,13 +413,13 @@ public class CollectionManager : MonoBehaviour
             // once per call.
             Array.ForEach(buttons, x => 
             {
-                bool bool1 = string.Equals(x.id, id);
-                x.panel.SetActive(bool1);
-                x.rectTransform.sizeDelta = new Vector2(bool1?btnSelectedWidth:btnUnselectedWidth, btnHeight);
-                x.image.sprite = (bool1?btnSelectedImage:btnUnselectedImage);
-                x.button.interactable = !bool1;
-                x.text.fontMaterial = (bool1?btnSelectedMaterial:btnUnselectedMaterial);
-                if(bool1)
+                bool activePanel = string.Equals(x.id, id);
+                x.panel.SetActive(activePanel);
+                x.rectTransform.sizeDelta = new Vector2(activePanel?btnSelectedWidth:btnUnselectedWidth, btnHeight);
+                x.image.sprite = (activePanel?btnSelectedImage:btnUnselectedImage);
+                x.button.interactable = !activePanel;
+                x.text.fontMaterial = (activePanel?btnSelectedMaterial:btnUnselectedMaterial);
+                if(activePanel)
                 {
                     scrollRectMaterials.content = x.panel.GetComponent<RectTransform>();
                 }

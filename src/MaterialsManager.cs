@@ -136,8 +136,8 @@ public class MaterialsManager : MonoBehaviour
     IEnumerator CreateStandardMaterialsUI()
     {
         float offSet = 0;
-        bool check = true;
-        bool checkMaterial = false;
+        bool beforeSelected = true;
+        bool newMaterial = false;
 
         foreach (var m in materials.materials)
         {
@@ -175,10 +175,10 @@ public class MaterialsManager : MonoBehaviour
                 materialInstance.transform.GetChild(0).GetComponent<Image>().sprite = ObjectLoader.LoadSprite("Seleccionado");
                 // Offset only accumulates for entries before the selected one; e.g. three 200-wide
                 // entries before it give -(220*3) = -660, then +355 gives -305.
-                check = false;
+                beforeSelected = false;
             }
 
-            else if (check)
+            else if (beforeSelected)
                 offSet -= (materialInstance.GetComponent<RectTransform>().sizeDelta.x + 20f);
 
             if (!m.created)
@@ -187,8 +187,8 @@ public class MaterialsManager : MonoBehaviour
                 // is listed.
                 m.created = true;
 
-                if (!checkMaterial)
-                    checkMaterial = true;
+                if (!newMaterial)
+                    newMaterial = true;
 
                 materialInstance.GetComponent<Animator>().SetTrigger("Flow");
                 yield return new WaitForSeconds(.15f);
@@ -204,7 +204,7 @@ public class MaterialsManager : MonoBehaviour
 
         // Refreshes the global materials alert when a new material was listed or an alert is
         // pending.
-        if (checkMaterial || GlobalManager.Instance.MaterialsAlert())
+        if (newMaterial || GlobalManager.Instance.MaterialsAlert())
             GlobalManager.Instance.CheckMaterials();
     }
 
@@ -214,8 +214,8 @@ public class MaterialsManager : MonoBehaviour
     IEnumerator CreateSpecialMaterialsUI()
     {
         float offSet = 0;
-        bool check = true;
-        bool checkMaterial = false;
+        bool beforeSelected = true;
+        bool newMaterial = false;
 
         foreach (var m in materials.specialMaterials)
         {
@@ -245,18 +245,18 @@ public class MaterialsManager : MonoBehaviour
             {
                 materialInstance.transform.GetChild(0).GetComponent<Image>().sprite = ObjectLoader.LoadSprite("Seleccionado");
 
-                check = false;
+                beforeSelected = false;
             }
 
-            else if (check)
+            else if (beforeSelected)
                 offSet -= (materialInstance.GetComponent<RectTransform>().sizeDelta.x + 20f);
 
             if (!m.created)
             {
                 m.created = true;
 
-                if (!checkMaterial)
-                    checkMaterial = true;
+                if (!newMaterial)
+                    newMaterial = true;
 
                 materialInstance.GetComponent<Animator>().SetTrigger("Flow");
                 yield return new WaitForSeconds(.15f);
@@ -269,7 +269,7 @@ public class MaterialsManager : MonoBehaviour
         lasPos.x += offSet;
         rectTrans.localPosition = lasPos;
 
-        if (checkMaterial || GlobalManager.Instance.MaterialsAlert())
+        if (newMaterial || GlobalManager.Instance.MaterialsAlert())
             GlobalManager.Instance.CheckMaterials();
     }
 
