@@ -80,7 +80,7 @@ public class HammerManager : MonoBehaviour
         }
 
         float offSet = 0;
-        bool check = false;
+        bool newPassive = false;
         if (GlobalManager.Instance.phase >= 4 || GlobalManager.Instance.evolution.lvl > 1)
         {
             if(GlobalManager.Instance.evolution.lvl < 5)
@@ -88,9 +88,9 @@ public class HammerManager : MonoBehaviour
                 if(GlobalManager.Instance.evolution.unlocked)
                 {
                     EvolveController passiveController = Instantiate(evolvePassivePrefab, containerHammer).GetComponent<EvolveController>();
-                    bool creat = GlobalManager.Instance.evolution.created;
+                    bool created = GlobalManager.Instance.evolution.created;
                     passiveController.SetPassive(GlobalManager.Instance.evolution);
-                    if (!creat)
+                    if (!created)
                     {
                         yield return new WaitForSeconds(0.15f);
                     }
@@ -110,15 +110,15 @@ public class HammerManager : MonoBehaviour
                 PassiveController passiveController = Instantiate(hammerPassivePrefab, containerHammer).GetComponent<PassiveController>();
                 if (!passive.created)
                 {
-                    check = true;
+                    newPassive = true;
                 }
                 passiveController.SetPassive(passive);
                 // Sums card heights plus a 20 spacing to scroll the list. The 1000 subtracted
                 // afterward offsets this.
                 offSet += (passiveController.GetComponent<RectTransform>().sizeDelta.y + 20);
-                // Once one unopened passive is found, every later card also pauses, because check
+                // Once one unopened passive is found, every later card also pauses, because newPassive
                 // stays true.
-                if (check)
+                if (newPassive)
                 {
                     yield return new WaitForSeconds(0.15f);
                 }
@@ -126,7 +126,7 @@ public class HammerManager : MonoBehaviour
         }
         offSet -= 1000;
         // Scrolls only when there is something new to show, then refreshes the hammer alert.
-        if (check || GlobalManager.Instance.HammerAlert())
+        if (newPassive || GlobalManager.Instance.HammerAlert())
         {
             RectTransform rectTransform = containerHammer.GetComponent<RectTransform>();
             Vector3 position = rectTransform.localPosition;

@@ -57,20 +57,20 @@ public class PotionsManager : MonoBehaviour {
             potCont.SetPotion(GlobalManager.Instance.potions.list.Find(x => x.potionName == "Tutorial Potion"));
         } else {
             float offSet = 0;
-            bool check = false;
+            bool newPotion = false;
             // Each unlocked non-tutorial potion gets a row, and each row adds its height plus 20
             // to the scroll offset.
             foreach(Potion p in potions.list) {
                 if (p.potionName != "Tutorial Potion" && p.isUnlocked) {
                     PotionController potCont = Instantiate(potionPrefab, containerPotions, false).GetComponent<PotionController>();
                     if (!p.created) {
-                        check = true;
+                        newPotion = true;
                     }
                     potCont.SetPotion(p);
                     offSet += potCont.GetComponent<RectTransform>().sizeDelta.y + 20;
                     // Once a newly created potion has been seen, every later row waits 0.15 s, so
                     // new rows appear one by one.
-                    if (check) {
+                    if (newPotion) {
                         yield return new WaitForSeconds(0.15f);
                     }
                 }
@@ -80,7 +80,7 @@ public class PotionsManager : MonoBehaviour {
             offSet -= 1000;
             // The container is only scrolled when a new potion appeared or GlobalManager reports a
             // potion alert.
-            if (check || GlobalManager.Instance.PotionsAlert()) {
+            if (newPotion || GlobalManager.Instance.PotionsAlert()) {
                 RectTransform rt = containerPotions.GetComponent<RectTransform>();
                 Vector3 pos = rt.localPosition;
                 pos.y += offSet;
