@@ -60,16 +60,16 @@ public class CoinSpawner : MonoBehaviour {
 
         // Random.Range with ints excludes the upper bound, so the default gives 2 to 4 coins; aLot
         // with 20 gives 8 to 14.
-        int a = 4, b = 2;
+        int max = 4, min = 2;
         if (aLot == true) {
-            a = (coinAmount > 15) ? 15 : Mathf.FloorToInt(coinAmount);
-            b = (coinAmount > 8) ? 8 : Mathf.FloorToInt(coinAmount);
+            max = (coinAmount > 15) ? 15 : Mathf.FloorToInt(coinAmount);
+            min = (coinAmount > 8) ? 8 : Mathf.FloorToInt(coinAmount);
         }
-        else a = (coinAmount > 4) ? 5 : Mathf.FloorToInt(coinAmount);
+        else max = (coinAmount > 4) ? 5 : Mathf.FloorToInt(coinAmount);
 
-        // With amounts below 2 the range can collapse or invert, so amount may be 0 or equal b;
-        // when b equals a, Range returns b.
-        int amount = UnityEngine.Random.Range(b, a);
+        // With amounts below 2 the range can collapse or invert, so amount may be 0 or equal min;
+        // when min equals max, Range returns min.
+        int amount = UnityEngine.Random.Range(min, max);
 
         for (int i = 0; i < amount; i++) {
             // Each piece gets floor(total/amount) and the last also gets the remainder, so the
@@ -174,15 +174,15 @@ public class CoinSpawner : MonoBehaviour {
         if (tokensAmount <= 0) return;
         GlobalManager.Instance.AddHiddenTokens(tokensAmount);
 
-        int a = 3, b = 1;
+        int max = 3, min = 1;
         if (aLot == true) {
-            a = (tokensAmount > 15) ? 15 : Mathf.FloorToInt(tokensAmount);
-            b = (tokensAmount > 8) ? 8 : Mathf.FloorToInt(tokensAmount);
+            max = (tokensAmount > 15) ? 15 : Mathf.FloorToInt(tokensAmount);
+            min = (tokensAmount > 8) ? 8 : Mathf.FloorToInt(tokensAmount);
         }
         else 
-            a = (tokensAmount > 2) ? 4 : Mathf.FloorToInt(tokensAmount);
+            max = (tokensAmount > 2) ? 4 : Mathf.FloorToInt(tokensAmount);
 
-        int amount = UnityEngine.Random.Range(b, a);
+        int amount = UnityEngine.Random.Range(min, max);
 
         for (int i = 0; i < amount; i++) {
             float price = Mathf.Floor(tokensAmount / amount);
