@@ -74,16 +74,16 @@ public class DailyReward : MonoBehaviour
 
 		DateTime currentTime = DateTime.Now;
 		
-		int diferentDays = DateTime.Compare(lastReward, currentTime);
-		if (diferentDays < 0)
+		int compareTimes = DateTime.Compare(lastReward, currentTime);
+		if (compareTimes < 0)
 		{
-			TimeSpan test = (currentTime.Subtract(lastReward));
+			TimeSpan timeSinceReward = (currentTime.Subtract(lastReward));
 			// This needs a full 24 hours. A claim at 20:00 unlocks the next one at 20:00 the
 			// following day, not at midnight.
-			if (test.TotalDays >= 1)
+			if (timeSinceReward.TotalDays >= 1)
 			{
 				// Si son dos días en lugar de uno, reiniciamos el Daily Reward al día 0
-				reStart = test.TotalDays >= 2 ? true : false;
+				reStart = timeSinceReward.TotalDays >= 2 ? true : false;
 				return true;
 			}
 		}
@@ -94,18 +94,18 @@ public class DailyReward : MonoBehaviour
 	private void CreateRewards()
 	{
 		// One entry per day already claimed, so the length is the index of today's button.
-		RewardType[] rewards = SingletonScriptableObject<DataManager>.Instance.GetDailyRewards();
+		RewardType[] claimedRewards = SingletonScriptableObject<DataManager>.Instance.GetDailyRewards();
 
 		// Si ha pasado un día de más, reiniciamos el Daily Reward
-		if (reStart || rewards.Length >= 7)
-			rewards = SingletonScriptableObject<DataManager>.Instance.RestartDailyRewards();
+		if (reStart || claimedRewards.Length >= 7)
+			claimedRewards = SingletonScriptableObject<DataManager>.Instance.RestartDailyRewards();
 
-		for (int i = 0; i < rewards.Length; i++)
+		for (int i = 0; i < claimedRewards.Length; i++)
 		{
 			Image image = buttonRewards[i].GetComponentInChildren<Image>();
 			TextMeshProUGUI text = buttonRewards[i].GetComponentInChildren<TextMeshProUGUI>();
 
-			switch (rewards[i])
+			switch (claimedRewards[i])
 			{
 				case RewardType.Gems:
 					image.sprite = gemRewardSprite;
@@ -123,9 +123,9 @@ public class DailyReward : MonoBehaviour
 			text.fontSharedMaterial = selectedMaterial;
 		}
 
-		// buttonRewards needs at least rewards.Length + 1 entries, which means seven buttons for
+		// buttonRewards needs at least claimedRewards.Length + 1 entries, which means seven buttons for
 		// day indices 0 to 6.
-		int day = rewards.Length;
+		int day = claimedRewards.Length;
 		buttonRewards[day].GetComponentInChildren<TextMeshProUGUI>().fontSharedMaterial = selectedMaterial;
 
 		// Activamos el Resplandor del botón

@@ -57,11 +57,11 @@ public class NotificationsManager : MonoBehaviour
             if (compareTimes <= 0)
             {
                 TimeSpan diffOfTime = currentTime.Subtract(lastRewardTime);
-                int secondsLeft = Mathf.RoundToInt((float)diffOfTime.TotalSeconds);
+                int secondsSinceReward = Mathf.RoundToInt((float)diffOfTime.TotalSeconds);
                 // Within a day of the last reward, the delay is the rest of the 86400-second day,
                 // e.g. claimed 20000 s ago gives 66400 s. From a day on, the reward is already
                 // due, so it fires after 100 s.
-                long secondsUntilReward = diffOfTime.TotalDays < 1 ? 86400 - secondsLeft : 100; // 100 second after TimeToReward (for example: user close app at 11:59:50pm --> notification arrives at 00:00 and 00:00:50)
+                long secondsUntilReward = diffOfTime.TotalDays < 1 ? 86400 - secondsSinceReward : 100; // 100 second after TimeToReward (for example: user close app at 11:59:50pm --> notification arrives at 00:00 and 00:00:50)
                 SendNotification(
                     "Medieval Clicker",
                     "Your daily reward is ready to be opened!",
