@@ -125,9 +125,9 @@ public class ServantManager : MonoBehaviour {
         Passive[] passives = GlobalManager.Instance.blacksmith.passives;
         // Indices 4 and 3 must hold these passive types; any other type gives a zero cap.
         float workTime = passives[4] is WorkTimePassive ? passives[4].Value() : 0;
-        float workS = passives[3] is GoldPerSecondPassive ? passives[3].Value() : 0;
+        float goldPerSecond = passives[3] is GoldPerSecondPassive ? passives[3].Value() : 0;
 
-        float result = workTime * workS * 3600;
+        float result = workTime * goldPerSecond * 3600;
         return result >= gold ? gold : result;
     }
 
@@ -162,10 +162,10 @@ public class ServantManager : MonoBehaviour {
     public void WatchAdServantInfo() {
         AnalyticsHelper.VideoRequested("Servant");
         // Only the success callback doubles; the empty callback leaves gold unchanged.
-        UnityAdsManager.Instance.RewardVideo((Action)(() => {
+        UnityAdsManager.Instance.RewardVideo(() => {
             earnedGold *= 2;
             goldMessage.text = NumberFormat.AdjustNumber(earnedGold) + " Gold";
             watchAdButton.gameObject.SetActive(false);
-        }), () => { }, "DuplicateGold");
+        }, () => { }, "DuplicateGold");
     }
 }
