@@ -179,21 +179,21 @@ public class GPG_CloudSaveSystem
     /// <summary>
     /// Opens the slot and reads hours back as the level and minutes as the phase.
     /// </summary>
-    public void GetCloudGameInfo(ref int pr, ref int ph)
+    public void GetCloudGameInfo(ref int prestige, ref int phase)
     {
         if (!OpenSlot())
             return;
-        ph = metaDataGame.TotalTimePlayed.Minutes;
-        pr = (int)metaDataGame.TotalTimePlayed.TotalHours;
+        phase = metaDataGame.TotalTimePlayed.Minutes;
+        prestige = (int)metaDataGame.TotalTimePlayed.TotalHours;
     }
 
     /// <summary>
     /// Depends on SaveToCloud having opened the slot and built updatedMetadata; the open is
     /// asynchronous, so this must run after its callback.
     /// </summary>
-    public void FinalSave(byte[] gDBytes)
+    public void FinalSave(byte[] bytes)
     {
-        gameDataBytes = gDBytes;
+        gameDataBytes = bytes;
         ((PlayGamesPlatform)Social.Active).SavedGame.CommitUpdate(metaDataGame, updatedMetadata, gameDataBytes, SavedGameWritten);
     }
 
@@ -298,8 +298,7 @@ public class GPG_CloudSaveSystem
     /// <returns>The bytes.</returns>
     private byte[] ToBytes()
     {
-        byte[] bytes = Encoding.UTF8.GetBytes(saveString);
-        return bytes;
+        return Encoding.UTF8.GetBytes(saveString);
     }
 
     /// <summary>
@@ -309,8 +308,7 @@ public class GPG_CloudSaveSystem
     /// <param name="bytes">Bytes.</param>
     private string FromBytes(byte[] bytes)
     {
-        string str = Encoding.UTF8.GetString(bytes);
-        return str;
+        return Encoding.UTF8.GetString(bytes);
     }
 
     public void showUI()
