@@ -213,7 +213,7 @@ public class FacebookManager : SingletonScriptableObject<FacebookManager>
         string query = "/me/friends";
         FB.API(query, HttpMethod.GET, delegate (IGraphResult result)
         {
-         List<FacebookUser> aux = new List<FacebookUser>();
+         List<FacebookUser> friends = new List<FacebookUser>();
          // A parse failure is logged and the callback still runs. It gets whatever users were
          // added before the exception, possibly none.
          try
@@ -227,7 +227,7 @@ public class FacebookManager : SingletonScriptableObject<FacebookManager>
                      foreach (var entry in entries)
                      {
                          var dataEntry = entry as Dictionary<string, object>;
-                         aux.Add(new FacebookUser()
+                         friends.Add(new FacebookUser()
                          {
                              name = dataEntry["name"] as string,
                              id = dataEntry["id"] as string
@@ -243,7 +243,7 @@ public class FacebookManager : SingletonScriptableObject<FacebookManager>
                  MobileDebug.LogError(e.StackTrace);
              }
              // appUsers is replaced on every call, even when parsing failed.
-             appUsers = aux.ToArray();
+             appUsers = friends.ToArray();
              resultCallback(appUsers);
          });
     }
@@ -288,14 +288,14 @@ public class FacebookManager : SingletonScriptableObject<FacebookManager>
     public void SendGemsTo(FacebookUser[] users)
     {
         // Every selected user gets the same message and data.
-        List<string> aux = new List<string>();
+        List<string> userIds = new List<string>();
         foreach (var user in users)
         {
-            aux.Add(user.id);
+            userIds.Add(user.id);
         }
         FB.AppRequest(
             "Use them wisely",
-            aux.ToArray(),
+            userIds.ToArray(),
             callback: delegate (IAppRequestResult result)
              {
                  MobileDebug.Log(result.Error);
@@ -309,14 +309,14 @@ public class FacebookManager : SingletonScriptableObject<FacebookManager>
 
     public void AskGemsFrom(FacebookUser[] users)
     {
-        List<string> aux = new List<string>();
+        List<string> userIds = new List<string>();
         foreach (var user in users)
         {
-            aux.Add(user.id);
+            userIds.Add(user.id);
         }
         FB.AppRequest(
             "I need some gems!",
-            aux.ToArray(),
+            userIds.ToArray(),
             callback: delegate (IAppRequestResult result)
         {
             MobileDebug.Log(result.Error);
@@ -333,7 +333,7 @@ public class FacebookManager : SingletonScriptableObject<FacebookManager>
         string query = "/me/apprequests";
         FB.API(query, HttpMethod.GET, delegate (IGraphResult result)
         {
-            List<FacebookRequest> aux = new List<FacebookRequest>();
+            List<FacebookRequest> requests = new List<FacebookRequest>();
             try
             {
                 MobileDebug.LogWarning("GetRequestsResult");
@@ -363,10 +363,10 @@ public class FacebookManager : SingletonScriptableObject<FacebookManager>
                             // Requests are grouped by sender. The first request supplies from and
                             // message, and later ones only add their id. For example, three
                             // requests from one friend become one FacebookRequest with three ids.
-                            FacebookRequest fr = aux.Find((request) => request.fromId.Equals(fromId));
+                            FacebookRequest fr = requests.Find((request) => request.fromId.Equals(fromId));
                             if (fr == null)
                             {
-                                aux.Add(new FacebookRequest()
+                                requests.Add(new FacebookRequest()
                                 {
                                     ids = new List<string>() { id },
                                     fromId = fromId,
@@ -390,7 +390,7 @@ public class FacebookManager : SingletonScriptableObject<FacebookManager>
                 MobileDebug.LogError(e.StackTrace);
             }
             // The callback always runs, with an empty array if the query or parsing failed.
-            resultCallback(aux.ToArray());
+            resultCallback(requests.ToArray());
         });
     }
 
