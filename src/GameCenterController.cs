@@ -38,10 +38,10 @@ public class GameCenterController : MonoBehaviour
         public IAchievementDescription description;
         public IAchievement achievement;
 
-        public AchievementInfo(IAchievementDescription des, IAchievement achiv)
+        public AchievementInfo(IAchievementDescription description, IAchievement achievement)
         {
-            description = des;
-            achievement = achiv;
+            this.description = description;
+            this.achievement = achievement;
         }
     }
     private List<IScore> m_scores = new List<IScore>();
