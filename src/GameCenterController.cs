@@ -379,7 +379,7 @@ public class GameCenterController : MonoBehaviour
 
         if (!userCurrentIsInFriends && GameCenterManager.Instance != null && GameCenterManager.Instance.isAuthenticated())
         {
-            GameCenterManager.Instance.GetUserLeaderboardGoldScore((IScore userScore) =>
+            GameCenterManager.Instance.GetUserLeaderboardFameScore((IScore userScore) =>
             {
                 GameObject leaderboard = Instantiate(leaderboardPrefab, friendsContainer, false);
                 leaderboard.GetComponent<LeaderboardController>().SetUser(Social.Active.localUser, userScore, true);

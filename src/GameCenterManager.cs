@@ -150,25 +150,25 @@ public class GameCenterManager : MonoBehaviour
 
     public void LoadLeaderboardFameScores(UnityEngine.SocialPlatforms.Range range, bool checkRange, UserScope scope, Action<IScore[]> callback)
     {
-        ILeaderboard leaderboardGold = CreateLeaderBoard();
+        ILeaderboard leaderboard = CreateLeaderBoard();
 
         // Without checkRange, the range passed in is discarded and the leaderboard keeps its
         // default range.
         if(checkRange)
         {
-            leaderboardGold.range = range;
+            leaderboard.range = range;
         }
 
-        leaderboardGold.userScope = scope;
-        leaderboardGold.timeScope = TimeScope.AllTime;
+        leaderboard.userScope = scope;
+        leaderboard.timeScope = TimeScope.AllTime;
         // The success flag is ignored. The callback receives whatever scores the leaderboard
         // holds, even after a failed load.
-        leaderboardGold.LoadScores(result =>
+        leaderboard.LoadScores(result =>
         {
-            callback?.Invoke(leaderboardGold.scores);
+            callback?.Invoke(leaderboard.scores);
         });
     }
-    public void GetUserLeaderboardGoldScore(Action<IScore> callback)
+    public void GetUserLeaderboardFameScore(Action<IScore> callback)
     {
         ILeaderboard leaderboard = CreateLeaderBoard();
         // The filter uses the display name, not the user id.

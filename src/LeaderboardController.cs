@@ -60,7 +60,7 @@ public class LeaderboardController : MonoBehaviour
         }
     }
 
-    public void SetUser(IUserProfile user, IScore scoreFriends, int LocalUserRank, bool reSize = false)
+    public void SetUser(IUserProfile user, IScore scoreFriends, int localUserRank, bool reSize = false)
     {
         if (user == null || scoreFriends == null)
         {
@@ -72,7 +72,7 @@ public class LeaderboardController : MonoBehaviour
         // passed in by the caller instead.
         if (user.id == Social.localUser.id)
         {
-            rank.text = LocalUserRank + ".";
+            rank.text = localUserRank + ".";
         }
         else
         {
