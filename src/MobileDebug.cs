@@ -102,7 +102,6 @@ public class MobileDebug : MonoBehaviour
 
         var textInstanciated = CreateText();
         textInstanciated.color = Color.red;
-        var st = new StackTrace();
         textInstanciated.text = m_debugContent.childCount + ". (" + new StackFrame(frame).GetMethod().Name + ") " + message;
     }
 
@@ -120,7 +119,6 @@ public class MobileDebug : MonoBehaviour
 
         var textInstanciated = CreateText();
         textInstanciated.color = Color.yellow;
-        var st = new StackTrace();
         textInstanciated.text = m_debugContent.childCount + ". (" + new StackFrame(frame).GetMethod().Name + ") " + message;
     }
 
