@@ -363,10 +363,7 @@ namespace ValdaTro {
                     .ToList();
 
                 foreach (var ev in events) {
-                    FieldInfo rInfo = ev as FieldInfo;
-                    if (rInfo != null) {
-                        cEvent.eventsList.Add(rInfo);
-                    }
+                    cEvent.eventsList.Add(ev);
                 }
                 classesEvents.Add(cEvent);
             }
