@@ -93,9 +93,7 @@ namespace ValdaTro.Basics {
         /// Moves the background transform directly; nothing shown calls it.
         /// </summary>
         void DragBackground() {
-            Touch[] touches = Input.touches;
-
-            foreach (Touch touch in touches) {
+            foreach (Touch touch in Input.touches) {
                 if (touch.phase == TouchPhase.Moved) {
                     // Se va a la derecha
                     if (touch.deltaPosition.x < 0 && canMoveRight) {
