@@ -26,16 +26,16 @@ public class ContentChildFitter : MonoBehaviour {
         if (!horizontal && !vertical) return;
 
         if (rectTrans == null) rectTrans = GetComponent<RectTransform>();
-        float width = offset;
+        float total = offset;
         foreach (GameObject child in childs) {
             if (child.activeSelf) {
                 RectTransform trans = child.GetComponent<RectTransform>();
                 // Horizontal takes priority: with both flags set, widths are summed and used for
                 // both axes.
-                width += horizontal ? trans.sizeDelta.x : vertical ? trans.sizeDelta.y : 0;
+                total += horizontal ? trans.sizeDelta.x : vertical ? trans.sizeDelta.y : 0;
             }
         }
-        Vector2 sizeD = new Vector2(horizontal ? width : rectTrans.sizeDelta.x, vertical ? width : rectTrans.sizeDelta.y);
+        Vector2 sizeD = new Vector2(horizontal ? total : rectTrans.sizeDelta.x, vertical ? total : rectTrans.sizeDelta.y);
         rectTrans.sizeDelta = sizeD;
     }
 
