@@ -51,7 +51,7 @@ public class AudioManager : MonoBehaviour
 		}
 		else
 		{
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 
@@ -110,7 +110,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (musicAudioSourceGain.ASource == null)
 		{
-			base.gameObject.AddComponent<AudioSource>();
+			gameObject.AddComponent<AudioSource>();
 			musicAudioSourceGain.ASource = GetComponent<AudioSource>();
 		}
 		musicAudioSourceGain.Gain = gain;
@@ -127,7 +127,7 @@ public class AudioManager : MonoBehaviour
 
 	private void CreateSoundSource(AudioClip audioClip, float volume = 1f, bool loop = false, bool isMelody = false, float gain = 1f)
 	{
-		_currentAudioSource = Object.Instantiate(audioSourcePrefab, base.transform.position, Quaternion.identity);
+		_currentAudioSource = Object.Instantiate(audioSourcePrefab, transform.position, Quaternion.identity);
 		PairAudioSourceGain pairAudioSourceGain = new PairAudioSourceGain();
 		pairAudioSourceGain.ASource = _currentAudioSource.GetComponent<AudioSource>();
 		pairAudioSourceGain.ASource.clip = audioClip;

@@ -34,7 +34,7 @@ namespace ValdaTro.Basic
 
 		private void Awake()
 		{
-			Object.DontDestroyOnLoad(base.gameObject);
+			Object.DontDestroyOnLoad(gameObject);
 		}
 
 		private void Start()
