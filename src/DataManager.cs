@@ -145,7 +145,7 @@ public class DataManager : SingletonScriptableObject<DataManager> {
     {
         // Levels below 1, including the 0 of new data, are read as level 1.
         get { return gameData.eLvl < 1 ? 1 : gameData.eLvl; }
-        set { gameData.eLvl = value; ; }
+        set { gameData.eLvl = value; }
     }
 
     #endregion

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TMPro;
-using MissionEvent = MissionEventData;
 using UnityEngine;
 using ValdaTro;
 using UnityEngine.Events;

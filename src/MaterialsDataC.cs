@@ -57,7 +57,7 @@ public class MaterialsDataC
 		wu = material.weaponsWithoutUnlock;
 		if (material.isSpecial)
 		{
-			// Throws an InvalidCastException if isSpecial is set on something that is not a
+			// Throws a NullReferenceException if isSpecial is set on something that is not a
 			// SpecialMaterial.
 			SpecialMaterial specialMaterial = material as SpecialMaterial;
 			su = specialMaterial.specialUnlocked;

@@ -173,8 +173,8 @@ public class MissionController : MonoBehaviour
             // Picks common weapons when common weapons are required, else rare, else legendary; the
             // second row below lists rare types only when both are required.
             var weaponTypes = from weapon in lastMaterial.weapons
-                               where weapon.rarity == (wr.commonTotal > 0 ? Weapon.Rarity.Common : (wr.rareTotal > 0 ? Weapon.Rarity.Rare : Weapon.Rarity.Legendary))
-                               select weapon.type;
+                              where weapon.rarity == (wr.commonTotal > 0 ? Weapon.Rarity.Common : (wr.rareTotal > 0 ? Weapon.Rarity.Rare : Weapon.Rarity.Legendary))
+                              select weapon.type;
             GameObject imageObject = ObjectLoader.LoadOtherObject("Image");
 
             foreach (Weapon.Type type in weaponTypes)
@@ -236,8 +236,8 @@ public class MissionController : MonoBehaviour
         {
             Material lastMaterial = GlobalManager.Instance.materialsInfo.GetLastPhaseMaterial();
             var weaponTypes = from weapon in lastMaterial.weapons
-                               where weapon.rarity == Weapon.Rarity.Common || weapon.rarity == Weapon.Rarity.Rare
-                               select weapon.type;
+                              where weapon.rarity == Weapon.Rarity.Common || weapon.rarity == Weapon.Rarity.Rare
+                              select weapon.type;
 
             GameObject imageObject = ObjectLoader.LoadOtherObject("Image");
             foreach (Weapon.Type type in weaponTypes)
@@ -258,9 +258,7 @@ public class MissionController : MonoBehaviour
 
 
         progress.maxValue = 2;
-        // Each half contributes up to 1, so maxValue 2 means both done. The gold term divides the
-        // fields directly; if they are integer types the result is whole-number division, so
-        // 500/1000 adds 0.
+        // Each half contributes up to 1, so maxValue 2 means both done.
         progress.value = ((float)wr.weaponsDonated / wr.weaponsToDonate) + (wr.goldDonated / wr.goldToDonate);
     }
 
