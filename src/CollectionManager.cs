@@ -92,7 +92,7 @@ public class CollectionManager : MonoBehaviour
     private void CreateStandardMaterialsUI()
     {
         float pos = 0;
-        bool foundSelected = true;
+        bool beforeSelected = true;
 
         foreach(Material m in GlobalManager.Instance.materialsInfo.materials)
         {
@@ -138,9 +138,9 @@ public class CollectionManager : MonoBehaviour
                     materialInstance.GetComponent<Image>().sprite = ObjectLoader.LoadSprite("Seleccionado");
                     // Once the selected material is found, later buttons no longer shift the
                     // offset, so pos ends as minus the width of every earlier button.
-                    foundSelected = false;
+                    beforeSelected = false;
                 }
-                else if(foundSelected)
+                else if(beforeSelected)
                 {
                     // Each earlier button adds its width plus spacing; for example, two 200-wide
                     // buttons give pos = -440 before centering.
@@ -171,7 +171,7 @@ public class CollectionManager : MonoBehaviour
     private void CreateSpecialMaterialsUI()
     {
         float pos = 0;
-        bool foundSelected = true;
+        bool beforeSelected = true;
 
         //Materiales especiales
         foreach(SpecialMaterial m in GlobalManager.Instance.materialsInfo.specialMaterials)
@@ -212,9 +212,9 @@ public class CollectionManager : MonoBehaviour
                 if(m.phase == materialSelected)
                 {
                     materialInstance.GetComponent<Image>().sprite = ObjectLoader.LoadSprite("Seleccionado");
-                    foundSelected = false;
+                    beforeSelected = false;
                 }
-                else if(foundSelected)
+                else if(beforeSelected)
                 {
                     pos -= materialInstance.GetComponent<RectTransform>().sizeDelta.x + 20f; //20 es el spacing del layout group
                 }
