@@ -77,7 +77,7 @@ public class GiftCenter : MonoBehaviour
 		}
 		else
 		{
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 
@@ -135,7 +135,7 @@ public class GiftCenter : MonoBehaviour
 	/// </summary>
 	public void StartCounter()
 	{
-		circusPanel.SetActive(value: false);
+		circusPanel.SetActive(false);
 		StartCoroutine(ROOOOOLLL());
 	}
 
@@ -148,7 +148,7 @@ public class GiftCenter : MonoBehaviour
 		circusCanBePressed = false;
 		Invoke("CircusCanBePressed", 0.8f);
 		Blocker.BlockSmash();
-		circusPanel.SetActive(value: true);
+		circusPanel.SetActive(true);
 		// Listeners are cleared before adding so repeated openings do not stack handlers on the
 		// same button.
 		circusButton.onClick.RemoveAllListeners();
@@ -161,7 +161,7 @@ public class GiftCenter : MonoBehaviour
 			Blocker.RemoveBlockSmash();
 			Blocker.BlockDown(true);
 			ObjectLoader.Instance.LoadSceneObject("SpinPanel");
-			circusPanel.SetActive(value: false);
+			circusPanel.SetActive(false);
 			circusButton.onClick.RemoveAllListeners();
 			closeCircusButton.onClick.RemoveAllListeners();
 		});
@@ -171,7 +171,7 @@ public class GiftCenter : MonoBehaviour
 			if (circusCanBePressed)
 			{
 				Blocker.RemoveBlockSmash();
-				circusPanel.SetActive(value: false);
+				circusPanel.SetActive(false);
 				// Closing without spinning restarts the countdown; the spin path does not, so
 				// whatever handles the spin panel has to call StartCounter again.
 				StartCounter();
@@ -194,7 +194,7 @@ public class GiftCenter : MonoBehaviour
 			ObjectLoader.Instance.LoadSceneObject("GamePanel");
 			Blocker.BlockSmash();
 			UpdateReward("Golden Rock", "You have found a golden rock!\nIt contains some gold.", amount, isGold: true);
-			giftPanel.gameObject.SetActive(value: true);
+			giftPanel.gameObject.SetActive(true);
 		}
 	}
 
@@ -205,7 +205,7 @@ public class GiftCenter : MonoBehaviour
 			ObjectLoader.Instance.LoadSceneObject("GamePanel");
 			Blocker.BlockSmash();
 			UpdateReward("Gems Rock", "You have found a rock full of gems!\nIt contains some gems.", amount, isGold: false);
-			giftPanel.gameObject.SetActive(value: true);
+			giftPanel.gameObject.SetActive(true);
 		}
 	}
 
@@ -218,9 +218,9 @@ public class GiftCenter : MonoBehaviour
 			// Pro players skip the video and get the reward screen straight away.
 			if (!DataManager.Instance.ProVersion)
 			{
-				noButton.gameObject.SetActive(value: true);
+				noButton.gameObject.SetActive(true);
 				yesButton.GetComponentInChildren<TextMeshProUGUI>().text = "YES";
-				rewardText.transform.parent.gameObject.SetActive(value: false);
+				rewardText.transform.parent.gameObject.SetActive(false);
 				title.text = "Strange Gold Rock";
 				description.text = "You have found a strange rock!\nIt contains a lot of gold.\nWatch a video to research it!";
 				yesButton.onClick.RemoveAllListeners();
@@ -243,7 +243,7 @@ public class GiftCenter : MonoBehaviour
 			{
 				UpdateReward("Strange Gold Rock", "You have found a strange rock!\nIt contains a lot of gold.", amount, isGold: true, aLot: true);
 			}
-			giftPanel.gameObject.SetActive(value: true);
+			giftPanel.gameObject.SetActive(true);
 		}
 	}
 
@@ -255,9 +255,9 @@ public class GiftCenter : MonoBehaviour
 			Blocker.BlockSmash();
 			if (!DataManager.Instance.ProVersion)
 			{
-				noButton.gameObject.SetActive(value: true);
+				noButton.gameObject.SetActive(true);
 				yesButton.GetComponentInChildren<TextMeshProUGUI>().text = "YES";
-				rewardText.transform.parent.gameObject.SetActive(value: false);
+				rewardText.transform.parent.gameObject.SetActive(false);
 				title.text = "Strange Gems Rock";
 				description.text = "You have found a strange rock!\nIt contains a lot of gems.\nWatch a video to research it!";
 				yesButton.onClick.RemoveAllListeners();
@@ -276,7 +276,7 @@ public class GiftCenter : MonoBehaviour
 			{
 				UpdateReward("Strange Gems Rock", "You have found a strange rock!\nIt contains a lot of gems.", amount, isGold: false, aLot: true);
 			}
-			giftPanel.gameObject.SetActive(value: true);
+			giftPanel.gameObject.SetActive(true);
 		}
 	}
 
@@ -286,9 +286,9 @@ public class GiftCenter : MonoBehaviour
 	/// </summary>
 	private void UpdateReward(string title, string description, float amount, bool isGold, bool aLot = false)
 	{
-		noButton.gameObject.SetActive(value: false);
+		noButton.gameObject.SetActive(false);
 		yesButton.GetComponentInChildren<TextMeshProUGUI>().text = "Ok";
-		rewardText.transform.parent.gameObject.SetActive(value: true);
+		rewardText.transform.parent.gameObject.SetActive(true);
 		this.title.text = title;
 		this.description.text = description;
 		// Only gold goes through AdjustNumber; gems print with the default float formatting.
@@ -322,7 +322,7 @@ public class GiftCenter : MonoBehaviour
 			Blocker.BlockSmash();
 			// Grants gems only, through the same reward screen as a plain gem gift.
 			UpdateReward("Pro Version", "You have purchased a epic or legendary pack. Here you have the video rewards.", amount, isGold: false);
-			giftPanel.gameObject.SetActive(value: true);
+			giftPanel.gameObject.SetActive(true);
 		}
 	}
 
@@ -332,7 +332,7 @@ public class GiftCenter : MonoBehaviour
 	/// </summary>
 	public void ExitGift()
 	{
-		giftPanel.gameObject.SetActive(value: false);
+		giftPanel.gameObject.SetActive(false);
 		Blocker.RemoveBlockSmash();
 	}
 }

@@ -28,7 +28,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
 		}
 		else
 		{
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 
