@@ -48,12 +48,7 @@ public class MobileDebug : MonoBehaviour
 
     public void Clear()
     {
-        if (!canCreate) return;
-
-        for (int i = 0; i < m_debugContent.childCount; i++)
-        {
-            Destroy(m_debugContent.GetChild(i).gameObject);
-        }
+        ClearConsole();
     }
 
     public static void ClearConsole()
