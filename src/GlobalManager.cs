@@ -286,13 +286,11 @@ public class GlobalManager : MonoBehaviour
 
     public void Load()
     {
-        {
-            // Shown and hidden start equal after loading.
-            gold = hidden_gold = DataManager.Instance.Gold;
-            gems = hidden_gems = DataManager.Instance.Gems;
-            tickets = hidden_tickets = DataManager.Instance.Tickets;
-            tokens = hidden_tokens = DataManager.Instance.Tokens;
-        }
+        // Shown and hidden start equal after loading.
+        gold = hidden_gold = DataManager.Instance.Gold;
+        gems = hidden_gems = DataManager.Instance.Gems;
+        tickets = hidden_tickets = DataManager.Instance.Tickets;
+        tokens = hidden_tokens = DataManager.Instance.Tokens;
         currentMissions = DataManager.Instance.GetCurrentMissions();
         missionSelected = new Mission();
         timerMission = DataManager.Instance.TimerMission;
